@@ -101,6 +101,19 @@ public class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The number shown on a level of a book: the level's own number, counted on from the levels
+	/// of the books before it.
+	/// </summary>
+	public static int getCurrentLevelNumber(int bookIndex, string levelName)
+	{
+		int number = int.Parse (levelName);
+		for (int i = 0; i < bookIndex; i++) {
+			number += levelsCount [i];
+		}
+		return number;
+	}
+
+	/// <summary>
 	/// Indexed as [chapter][element][shade]. There are eight chapters in chapterName order, each
 	/// holding six element palettes of six hex strings. Every string must be a six-digit code that
 	/// HexToColor can parse.

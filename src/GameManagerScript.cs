@@ -378,7 +378,7 @@ public class GameManagerScript : MonoBehaviour
     /// <summary>
     /// withHint is not used. Completion always advances to the next level.
     /// </summary>
-    public void levelDone(bool withHint)
+    public void levelDone(bool withHint = false)
     {
         AnimatingLineController.instance.clearAllLines();
         instance.GetComponent<lineGentrator>().clearLine();

@@ -567,7 +567,7 @@ public class TileUtility : MonoBehaviour
     }
 
     // True ise aç false ise kapat
-    public static void checkInterchange(PlayerType type, bool changeState, bool animation)
+    public static void checkInterchange(PlayerType type, bool changeState, bool animation = true)
     {
         foreach (var grid in LevelManager.instance.interChangeTiles)
         {

@@ -688,7 +688,7 @@ public class UndoManager : MonoBehaviour
 		tweenSequence.Append(rect.DOScale(1f, 0.1f));
 	}
 
-	public void highLightUndoButton(float delay)
+	public void highLightUndoButton(float delay = 0f)
 	{
 		Sequence mSequence = DOTween.Sequence();
 		// The callback does nothing, so this sequence has no visible effect.

@@ -1,0 +1,11 @@
+/// <summary>
+/// The four sides of a tile.
+/// </summary>
+public enum Direction
+{
+    None,
+    Up,
+    Down,
+    Left,
+    Right
+}

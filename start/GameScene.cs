@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds the Game scene in code: the objects that Game's code reads, with the names, tags, child
+/// order, colliders and fields it expects, built inactive, wired, then activated in the order
+/// Unity's load would wake them. Also prints the board for `show` and resolves the board names a
+/// user types ("tile:X,Y", "piece:TYPE").
+/// </summary>
+public static class GameScene
+{
+	/// <summary>The board: 9 x 9 cells 1.15 apart, row i at z = -1.15 i, column j at x = 1.15 j (LevelManager).</summary>
+	static readonly Vector3 boardCentre = new Vector3(4.6f, 0.05f, -4.6f);
+
+	public static void Build()
+	{
+		var camera = Root("Main Camera");
+		var world = Root("Game");
+		var background = Root("Background");
+		var gradient = Root("Gradient");
+		var particle = Root("Particle");
+		var prefabs = Root("Prefabs");
+		var canvas = Root("Canvas");
+		var managers = Root("GameManager");
+		var tap = Root("TapAction");
+		var navigation = Root("PageNavigation");
+		var fps = Root("Fps");
+
+		// Managers first, so that the other parts can be pointed at them; GameManagerScript comes last,
+		// after HintManager, whose instance its Awake reads through InputManager.clickAllow.
+		var hints = managers.AddComponent<HintManager>();
+		foreach (var t in new[] { typeof(LevelManager), typeof(UndoManager), typeof(InputManager), typeof(MovementManager),
+			typeof(ElementManager), typeof(PlayerUtility), typeof(AnimatingLineController), typeof(AchievementManagerScript), typeof(lineGentrator) })
+			managers.AddComponent(t);
+		var boxes = managers.AddComponent<BoxPariticle>();
+		var gms = managers.AddComponent<GameManagerScript>();
+		var undo = managers.GetComponent<UndoManager>();
+
+		// Camera: orthographic, straight down on the board's centre, row 0 at the top, column 0 at the
+		// left, so that a tap on a tile's centre meets that tile or the piece on it first.
+		// Camera_AspectRatio sets its size at Start (4.8 on a 16:9 landscape screen: all 9 x 9 tiles show).
+		camera.tag = "MainCamera";
+		var cam = camera.AddComponent<Camera>();
+		camera.AddComponent<GlitchEffect>();
+		camera.AddComponent<MK.Glow.MKGlowFree>();
+		camera.AddComponent<Kirnu.MarvelousBloom>();
+		camera.transform.localRotation = Quaternion.Euler(90, 0, 0);
+		camera.transform.localPosition = boardCentre + new Vector3(0, 30, 0);
+		gms.mainCamera = cam;
+
+		// The board's holders: tiles, pieces (with TweenAnimations as a direct child), highlights,
+		// the selection frame, the tap marker and the floating boxes, whose grid maps as the board's.
+		gms.gameHolder = world.transform;
+		gms.tileHolder = Node("Tiles", world.transform);
+		gms.playerHolder = Node("Players", world.transform);
+		var tween = Node("TweenAnimations", gms.playerHolder).gameObject.AddComponent<TweenAnimations>();
+		tween.playerBounceCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.7f, 1.05f), new Keyframe(1, 1));
+		tween.yCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
+		tween.MovementCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
+		gms.highlightObjectHolder = Node("Highlights", world.transform);
+		gms.tileSelected = Node("TileSelected", world.transform);
+		Node("Fill", gms.tileSelected, typeof(MeshRenderer));
+		var bars = Node("Bars", gms.tileSelected);
+		for (int i = 0; i < 8; i++) Node(i.ToString(), bars, typeof(MeshRenderer));
+		gms.tileSelected.gameObject.SetActive(false);
+		gms.tapAnimationObject = Node("TapAnimation", world.transform);
+		Node("Inner", gms.tapAnimationObject, typeof(SpriteRenderer));
+		Node("Outer", gms.tapAnimationObject, typeof(SpriteRenderer));
+		gms.tapAnimationObject.gameObject.SetActive(false);
+		boxes.boxHolder = Node("Boxes", world.transform);
+		boxes.boxHolder.localPosition = new Vector3(0, -3, 0);
+		boxes.boxHolder.localRotation = Quaternion.Euler(0, 90, 0);
+
+		// Empty space: a wide box under the board tagged "DeSelect"; its object sits left of column 0,
+		// where a tap or a hold on it meets no tile or piece.
+		background.tag = "DeSelect";
+		background.AddComponent<MeshRenderer>();
+		background.transform.localPosition = new Vector3(-1.3f, -1, -4.6f);
+		var floor = background.AddComponent<BoxCollider>();
+		floor.size = new Vector3(60, 0.1f, 60);
+		floor.center = new Vector3(5.9f, 0, 0);
+		gms.backgroundPlane = background.transform;
+		GamePrefabs.Materials(gradient.AddComponent<MeshRenderer>(), 1);
+		gradient.transform.localPosition = new Vector3(4.6f, -2, -4.6f);
+		gms.gradientPlane = gradient.transform;
+		camera.AddComponent<Camera_AspectRatio>().gredient_panel = gradient;
+		particle.AddComponent<ParticleSystem>();
+		gms.particle = particle;
+		gms.mkGlow = new Material(Shader.Find(DataManager.shaderName));
+
+		GamePrefabs.Build(prefabs.transform, gms, boxes);
+		BuildUi(canvas.transform, gms, hints, undo);
+		gms.tapAction = tap.AddComponent<TapAction>();
+		navigation.AddComponent<AndroidPageNavigation>();
+		fps.AddComponent<Fps_Show>();
+
+		// Start-up order (scenes.md §6): the camera before GameManagerScript's Awake, every Awake
+		// before the first Start. The prefabs' holder and the tutorial's TapAction stay inactive.
+		foreach (var go in new[] { camera, world, background, gradient, particle, canvas, managers, navigation, fps })
+			go.SetActive(true);
+	}
+
+	/// <summary>The canvas: the main panel with the game's buttons, the pause panel, the hint purchase panel and the toast.</summary>
+	static void BuildUi(Transform canvas, GameManagerScript gms, HintManager hints, UndoManager undo)
+	{
+		var screen = new Vector2(Screen.width, Screen.height);
+		canvas.GetComponent<RectTransform>().sizeDelta = screen;
+
+		// Main panel: 0 title, 1 level, 2 the in-game title {chapter, {level}}, 3 the Go screen's button,
+		// then the buttons of the game, which the panel's CanvasGroup blocks during holds and transitions.
+		var main = Ui("mainPanel", canvas, screen, typeof(Image), typeof(CanvasGroup));
+		gms.mainPanel = main;
+		Ui("title", main, new Vector2(1600, 300), typeof(Text)).localPosition = new Vector3(0, 160, 0);
+		Ui("level", main, new Vector2(1600, 200), typeof(Text)).localPosition = new Vector3(0, -160, 0);
+		var inGame = Ui("gameTitle", main, new Vector2(600, 200), typeof(CanvasGroup));
+		inGame.GetComponent<CanvasGroup>().alpha = 0;
+		Ui("chapter", inGame, new Vector2(600, 100), typeof(Text));
+		Ui("levelNumber", Ui("levelBox", inGame, new Vector2(200, 100)), new Vector2(200, 100), typeof(Text));
+		var go = Btn("goButton", main, gms.goButtonAciion);
+		var goGroup = go.gameObject.AddComponent<CanvasGroup>();
+		goGroup.alpha = 0;
+		goGroup.blocksRaycasts = false;
+		Btn("goHomeButton", go, gms.levelStartScreentoHome);
+		Ui("Image", Ui("loading", go, new Vector2(100, 100)), new Vector2(100, 100), typeof(Image));
+		go.gameObject.SetActive(false);
+		gms.moreButton = Btn("moreButton", main, gms.moreAction, typeof(CanvasGroup));
+		gms.undoButton = Btn("undoButton", main, undo.startUndo, typeof(CanvasGroup));
+		gms.hintButton = Btn("hintButton", main, gms.hintAction, typeof(CanvasGroup));
+		Ui("Image", Ui("icon", gms.hintButton, new Vector2(100, 100)), new Vector2(100, 100), typeof(Image));
+		hints.hintLable = Ui("hintLable", Ui("badge", gms.hintButton, new Vector2(50, 50), typeof(Image)), new Vector2(50, 50), typeof(Text)).GetComponent<Text>();
+
+		// Pause panel: 0 shade, 1 the content that slides in.
+		var more = Ui("morePanel", canvas, screen, typeof(Image), typeof(CanvasGroup));
+		gms.morePanel = more;
+		Ui("shade", more, screen, typeof(Image));
+		var content = Ui("moreContent", more, screen, typeof(CanvasGroup));
+		gms.reloadButton = Btn("reloadButton", content, gms.reload);
+		gms.homeButton = Btn("homeButton", content, gms.home);
+		gms.levelSelectionButton = Btn("levelSelectionButton", content, gms.levelSelection);
+		gms.moreCloseButton = Btn("moreCloseButton", content, gms.moreClose);
+		gms.moreCloseButton.localScale = new Vector3(1, 0, 1);
+		more.gameObject.SetActive(false);
+
+		// Hint purchase panel: 0 the content; each pack is {0 title, 1 its button with its price}.
+		var buy = Ui("buyHintPanel", canvas, screen, typeof(Image));
+		gms.buyHintPanel = buy;
+		var offers = Ui("buyHintContent", buy, screen, typeof(CanvasGroup));
+		offers.GetComponent<CanvasGroup>().alpha = 0;
+		offers.GetComponent<CanvasGroup>().blocksRaycasts = false;
+		gms.packOneButton = Pack("packOne", offers, gms.packOneButtonClicked);
+		gms.packTwoButton = Pack("packTwo", offers, gms.packTwoButtonClicked);
+		gms.packThreeButton = Pack("packThree", offers, gms.packThreeButtonClicked);
+		gms.rewardVidoeButton = Btn("rewardVidoeButton", offers, gms.rewardVideoButtonClicked);
+		Ui("label", gms.rewardVidoeButton, new Vector2(300, 100), typeof(Text));
+		gms.hintBuyButton = Btn("hintBuyButton", offers, gms.buyHintAction);
+		gms.hintBuyPageCloseButton = Btn("hintBuyPageCloseButton", offers, gms.buyHintCloseAction);
+		buy.gameObject.SetActive(false);
+
+		Ui("Text", Ui("Toast", canvas, new Vector2(800, 150), typeof(CanvasGroup), typeof(ShowToast)), new Vector2(800, 150), typeof(Text));
+	}
+
+	static RectTransform Pack(string name, Transform parent, Action clicked)
+	{
+		var card = Ui(name, parent, new Vector2(400, 400));
+		Ui("title", card, new Vector2(400, 100), typeof(Text));
+		var button = Btn(name + "Button", card, clicked);
+		Ui("price", button, new Vector2(300, 100), typeof(Text));
+		return button;
+	}
+
+	/// <summary>A button named after the game's field, whose click calls the handler, as the scene's listener would.</summary>
+	static RectTransform Btn(string name, Transform parent, Action clicked, params Type[] more)
+	{
+		var rect = Ui(name, parent, new Vector2(160, 160), more.Prepend(typeof(Image)).ToArray());
+		rect.gameObject.AddComponent<Button>().onClick.AddListener(() => clicked());
+		return rect;
+	}
+
+	static RectTransform Ui(string name, Transform parent, Vector2 size, params Type[] components)
+	{
+		var rect = (RectTransform)Node(name, parent, components);
+		rect.sizeDelta = size;
+		return rect;
+	}
+
+	static Transform Node(string name, Transform parent, params Type[] components) => GamePrefabs.Node(name, parent, components);
+
+	/// <summary>A scene root, inactive until the scene is wired.</summary>
+	static GameObject Root(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>
+	/// The object a board name stands for: "tile:X,Y" the tile at row X, column Y (named "Tile (X,Y)"
+	/// by LevelManager), "piece:TYPE" the piece of that PlayerType (named after its type); null otherwise.
+	/// </summary>
+	public static GameObject FindBoardObject(string name)
+	{
+		var level = LevelManager.instance;
+		if (level == null || level.mapData.Count == 0) return null;
+		var parts = name.Split(':');
+		if (parts.Length != 2) return null;
+		if (parts[0] == "piece")
+			return Enum.TryParse(parts[1], true, out PlayerType type) && level.playersDict.TryGetValue(type, out var p) ? p.gameObject : null;
+		var xy = parts[1].Split(',');
+		if (parts[0] != "tile" || xy.Length != 2 || !int.TryParse(xy[0], out int x) || !int.TryParse(xy[1], out int y)) return null;
+		var tile = TileUtility.getTileForGridPosition(new Vector2(x, y));
+		return tile == null ? null : tile.gameObject;
+	}
+
+	/// <summary>
+	/// The board in short lines: the level, each tile with an element (holes on one line), each
+	/// piece standing or finished with its stack, and the selected piece's path.
+	/// </summary>
+	public static void PrintBoard(TextWriter output)
+	{
+		var level = LevelManager.instance;
+		if (level == null || level.mapData.Count == 0) return;
+		output.WriteLine("board " + GameManagerScript.instance.levelIdToLoad);
+		var holes = new List<string>();
+		foreach (var tile in level.mapData.Take(level.mapSizeX).SelectMany(row => row))
+		{
+			if (tile.tileElementType == ElementType.Empty) holes.Add(Cell(tile.gridPosition));
+			else if (tile.tileElementType != ElementType.None)
+				output.WriteLine("tile " + Cell(tile.gridPosition) + " " + tile.tileElementType + Detail(tile) + (tile.elementState ? "" : " off"));
+		}
+		if (holes.Count > 0) output.WriteLine("holes " + string.Join(" ", holes));
+		foreach (var p in level.playersDict.Values)
+		{
+			bool done = level.finishedPlayer.Contains(p);
+			if (!done && (!p.gameObject.activeSelf || PlayerUtility.instance.isStacked(p))) continue;
+			output.WriteLine("piece " + p.type + (done ? " done" : " at " + Cell(p.currentGridPosition))
+				+ (p.stackedPlayers.Count > 0 ? " stack [" + string.Join(", ", p.stackedPlayers) + "]" : ""));
+			if (!done && p.traversePath != null && p.traversePath.Count > 1)
+				output.WriteLine("path " + p.type + ": " + string.Join(" ", p.traversePath.Skip(1).Select(t => Cell(t.gridPosition))));
+		}
+	}
+
+	static string Detail(Tile t)
+	{
+		switch (t.tileElementType)
+		{
+			case ElementType.Trigger: return " " + t.triggerPlayer + " switches " + Cell(t.triggerTargetGridPosition);
+			case ElementType.JumpingTile: return " to " + Cell(t.jumpDestinationGridPosition);
+			case ElementType.SwapTile: return " with " + Cell(t.swapPairGridPosition);
+			case ElementType.InterchangeTile: return " " + t.interchangePortalType1 + "/" + t.interchangePortalType2;
+			case ElementType.DirectionTile: return " " + t.directionTileType;
+			default: return "";
+		}
+	}
+
+	static string Cell(Vector2 v) => (int)v.x + "," + (int)v.y;
+}
