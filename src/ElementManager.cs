@@ -457,7 +457,7 @@ public class ElementManager : MonoBehaviour {
 
                 foreach (PlayerType type in player.stackedPlayers) {
                     PlayerUtility.instance.getPlayer(type).gameObject.SetActive(false);
-                    TileUtility.checkInterchange(player.type, false);
+                    TileUtility.checkInterchange(type, false);
                 }
 
                 //Check is player alreadyfinished.
@@ -492,8 +492,7 @@ public class ElementManager : MonoBehaviour {
             tile.standingPlayerType = PlayerType.None;
             TileUtility.checkInterchange(player.type, false);
             foreach (PlayerType type in player.stackedPlayers) {
-                // Each pass checks the base pawn's type again, not the type from the loop.
-                TileUtility.checkInterchange(player.type, false);
+                TileUtility.checkInterchange(type, false);
             }
             //Check is player alreadyfinished.
             if (!LevelManager.instance.finishedPlayer.Contains(player)) {

@@ -886,6 +886,7 @@ public class GameManagerScript : MonoBehaviour
     public void buyHintAction()
     {
         DataManager.buttonClickAnimation(hintBuyButton);
+        IAPManager.instance.BuyHintItem();
 
     }
 

@@ -439,8 +439,8 @@ public class UndoManager : MonoBehaviour
 		Vector3 tempPos1 = player1.transform.localPosition;
 		Vector3 tempPos2 = player2.transform.localPosition;
 
-		// The glow planes are swapped only in power save mode.
-		if (GameManagerScript.instance.powerSaveModeOn)
+		// The glow planes exist, and are swapped, only out of power save mode.
+		if (!GameManagerScript.instance.powerSaveModeOn)
 		{
 			Vector3 tempSpecialPlanePos1 = player1.buttomGlowPlane.localPosition;
 			Vector3 tempSpecialPlanePos2 = player2.buttomGlowPlane.localPosition;

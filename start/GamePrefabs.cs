@@ -136,7 +136,7 @@ public static class GamePrefabs
 	}
 
 	/// <summary>count children named by their index, each with the given components.</summary>
-	static void Kids(Transform parent, int count, params Type[] components)
+	internal static void Kids(Transform parent, int count, params Type[] components)
 	{
 		for (int i = 0; i < count; i++) Node(i.ToString(), parent, components);
 	}

@@ -42,7 +42,9 @@ public static class GameScene
 
 		// Camera: orthographic, straight down on the board's centre, row 0 at the top, column 0 at the
 		// left, so that a tap on a tile's centre meets that tile or the piece on it first.
-		// Camera_AspectRatio sets its size at Start (4.8 on a 16:9 landscape screen: all 9 x 9 tiles show).
+		// Camera_AspectRatio sets its size at Start: 4.8 on a 16:9 landscape screen, where all 9 x 9
+		// tiles show; 5 on a 9:16 portrait one, 5.6 units across, where columns 0, 1, 7 and 8 fall
+		// outside the screen (a touch aimed there still meets them).
 		camera.tag = "MainCamera";
 		var cam = camera.AddComponent<Camera>();
 		camera.AddComponent<GlitchEffect>();
@@ -59,13 +61,11 @@ public static class GameScene
 		gms.playerHolder = Node("Players", world.transform);
 		var tween = Node("TweenAnimations", gms.playerHolder).gameObject.AddComponent<TweenAnimations>();
 		tween.playerBounceCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.7f, 1.05f), new Keyframe(1, 1));
-		tween.yCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
 		tween.MovementCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
 		gms.highlightObjectHolder = Node("Highlights", world.transform);
 		gms.tileSelected = Node("TileSelected", world.transform);
 		Node("Fill", gms.tileSelected, typeof(MeshRenderer));
-		var bars = Node("Bars", gms.tileSelected);
-		for (int i = 0; i < 8; i++) Node(i.ToString(), bars, typeof(MeshRenderer));
+		GamePrefabs.Kids(Node("Bars", gms.tileSelected), 8, typeof(MeshRenderer));
 		gms.tileSelected.gameObject.SetActive(false);
 		gms.tapAnimationObject = Node("TapAnimation", world.transform);
 		Node("Inner", gms.tapAnimationObject, typeof(SpriteRenderer));
@@ -216,22 +216,29 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// The board in short lines: the level, each tile with an element (holes on one line), each
-	/// piece standing or finished with its stack, and the selected piece's path.
+	/// The board in short lines: the level, its cells, each tile with an element, each piece
+	/// standing or finished with its stack, and the selected piece's path.
 	/// </summary>
 	public static void PrintBoard(TextWriter output)
 	{
 		var level = LevelManager.instance;
 		if (level == null || level.mapData.Count == 0) return;
 		output.WriteLine("board " + GameManagerScript.instance.levelIdToLoad);
-		var holes = new List<string>();
+		// The board's cells as runs per row ("3:1-8" is row 3, columns 1 to 8); the rest are holes.
+		var cells = new List<string>();
+		for (int i = 0; i < level.mapSizeX; i++)
+			for (int j = 0; j < level.mapSizeY; j++)
+			{
+				if (level.mapData[i][j].tileElementType == ElementType.Empty) continue;
+				int end = j;
+				while (end + 1 < level.mapSizeY && level.mapData[i][end + 1].tileElementType != ElementType.Empty) end++;
+				cells.Add(i + ":" + j + (end > j ? "-" + end : ""));
+				j = end;
+			}
+		output.WriteLine("cells " + string.Join(" ", cells));
 		foreach (var tile in level.mapData.Take(level.mapSizeX).SelectMany(row => row))
-		{
-			if (tile.tileElementType == ElementType.Empty) holes.Add(Cell(tile.gridPosition));
-			else if (tile.tileElementType != ElementType.None)
+			if (tile.tileElementType != ElementType.None && tile.tileElementType != ElementType.Empty)
 				output.WriteLine("tile " + Cell(tile.gridPosition) + " " + tile.tileElementType + Detail(tile) + (tile.elementState ? "" : " off"));
-		}
-		if (holes.Count > 0) output.WriteLine("holes " + string.Join(" ", holes));
 		foreach (var p in level.playersDict.Values)
 		{
 			bool done = level.finishedPlayer.Contains(p);
@@ -252,6 +259,7 @@ public static class GameScene
 			case ElementType.SwapTile: return " with " + Cell(t.swapPairGridPosition);
 			case ElementType.InterchangeTile: return " " + t.interchangePortalType1 + "/" + t.interchangePortalType2;
 			case ElementType.DirectionTile: return " " + t.directionTileType;
+			case ElementType.BrokenTile: return t.tileStatus.isPlayerCanStay ? "" : " broken";
 			default: return "";
 		}
 	}

@@ -10,7 +10,7 @@ using B = Build;
 /// </summary>
 public static class HomeScene
 {
-	const float Width = 1080, Height = 1920;
+	const float Width = 1920, Height = 1080;
 
 	public static void Build()
 	{
@@ -75,7 +75,7 @@ public static class HomeScene
 		hm.particleOne = B.Make("particleOne", null).transform;
 		roots.AddRange(new[] { hm.mainTitle.gameObject, hm.particle.gameObject, hm.particleOne.gameObject });
 
-		roots.Add(BuildBookCarousel());
+		roots.Add(BuildBookCarousel(hm));
 		roots.Add(B.Make("AndroidPageNavigation", null, typeof(AndroidPageNavigation)));
 
 		// Prefabs: templates under a root that is never activated; their copies are.
@@ -198,10 +198,14 @@ public static class HomeScene
 	/// its levels (LevelSelectionConnector, LineRenderer) whose child 0 is the tapped box. Its own
 	/// Start lays it out and then deactivates this root.
 	/// </summary>
-	static GameObject BuildBookCarousel()
+	static GameObject BuildBookCarousel(HomeManager hm)
 	{
 		GameObject root = B.Make("LevelSelection3D", null);
 		LevelSelectionController lsc = B.Make("books", root.transform, typeof(LevelSelectionController)).GetComponent<LevelSelectionController>();
+		// Opened from the level-selection panel and closed from its own button, whose listeners
+		// show the root and call enableGroup and disableGroup as the scene's buttons would.
+		B.Button("booksButton", hm.levelSelectionPanel, () => { root.SetActive(true); lsc.enableGroup(hm.currentBookInt); });
+		B.Button("booksCloseButton", B.UI("booksCanvas", root.transform, Width, Height), () => { lsc.disableGroup(-1); root.SetActive(false); });
 		lsc.pageNavigation = B.Make("pageNavigation", root.transform).transform;
 		lsc.animatingLines = B.Make("animatingLines", root.transform).transform;
 		lsc.currentLevelBorder = Resources.Load<Material>("currentLevelBorder");

@@ -54,7 +54,7 @@ public static class Launcher
 		DataManager.transitionToHomeType = 0;
 		CloudServices.StorePath = Path.Combine(dataDir, "cloud.txt");
 		NPBinding.Reset();
-		Engine.SetScreen(1080, 1920);
+		Engine.SetScreen(1920, 1080);
 		Engine.SetDataPath(streamingAssets ?? FindStreamingAssets());
 		NPSettings.Billing.Products = new[]
 		{
@@ -91,9 +91,9 @@ public static class Launcher
 			{
 				case "wait" when w.Length == 2: Engine.Run(Number(w[1])); return;
 				case "click" when w.Length == 2: Click(w[1], output); break;
-				case "tap" when w.Length == 2: Touch(w[1], 0, Vector2.zero, output); break;
-				case "hold" when w.Length == 3: Touch(w[1], Number(w[2]), Vector2.zero, output); break;
-				case "drag" when w.Length == 4: Drag(w[1], new Vector2(Number(w[2]), Number(w[3])), output); break;
+				case "tap" when w.Length == 2: Touch(Find(w[1], output), 0, Vector2.zero); break;
+				case "hold" when w.Length == 3: Touch(Find(w[1], output), Number(w[2]), Vector2.zero); break;
+				case "drag" when w.Length == 4: Drag(Find(w[1], output), new Vector2(Number(w[2]), Number(w[3]))); break;
 				case "back" when w.Length == 1: Engine.PressKey(KeyCode.Escape); Engine.Step(); break;
 				case "show" when w.Length == 1: Show(output); return;
 				case "quit" when w.Length == 1: Engine.Quit(); return;
@@ -121,8 +121,19 @@ public static class Launcher
 		}
 	}
 
-	/// <summary>An active object by name, or by a path of names such as book2/3 where the name alone is not unique.</summary>
-	public static GameObject FindByPath(string name) => FindAll(name).FirstOrDefault();
+	/// <summary>
+	/// An active object by name, or by a path of names such as book2/3 where the name alone is not
+	/// unique; in the Game scene also a board name ("tile:X,Y", "piece:TYPE").
+	/// </summary>
+	public static GameObject FindByPath(string name) =>
+		FindAll(name).FirstOrDefault() ?? (Engine.ActiveScene == "Game" ? GameScene.FindBoardObject(name) : null);
+
+	static GameObject Find(string name, TextWriter output)
+	{
+		GameObject go = FindByPath(name);
+		if (go == null) output.WriteLine("not found: " + name);
+		return go;
+	}
 
 	/// <summary>Why a click on the object would not reach its button, or null when it would (as Unity's raycast and Selectable decide).</summary>
 	static string Blocked(GameObject go)
@@ -149,17 +160,16 @@ public static class Launcher
 			EventSystem.current.SetSelectedGameObject(go);
 			Build.Find<Button>(go).onClick.Invoke();
 		}
-		else if (why == "no button" && Build.Find<Collider>(go) != null) Touch(name, 0, Vector2.zero, output);
+		else if (why == "no button" && Build.Find<Collider>(go) != null) Touch(go, 0, Vector2.zero);
 		else output.WriteLine(why + ": " + name);
 	}
 
 	static Vector2 ScreenPoint(GameObject go) => Camera.main.WorldToScreenPoint(go.transform.position);
 
 	/// <summary>A touch on the object's screen point: Began, Stationary for the seconds held, Moved by the drag, Ended.</summary>
-	static void Touch(string name, float seconds, Vector2 drag, TextWriter output)
+	static void Touch(GameObject go, float seconds, Vector2 drag)
 	{
-		GameObject go = FindByPath(name);
-		if (go == null) { output.WriteLine("not found: " + name); return; }
+		if (go == null) return;
 		Vector2 p = ScreenPoint(go);
 		Engine.SetTouch(p, TouchPhase.Began);
 		Engine.Step();
@@ -175,16 +185,15 @@ public static class Launcher
 	}
 
 	/// <summary>A drag as Unity's event system sends it to the object's drag handlers, in five steps; a touch drag otherwise.</summary>
-	static void Drag(string name, Vector2 delta, TextWriter output)
+	static void Drag(GameObject go, Vector2 delta)
 	{
-		GameObject go = FindByPath(name);
-		if (go == null) { output.WriteLine("not found: " + name); return; }
+		if (go == null) return;
 		Action<PointerEventData> begin, drag, end;
 		if (Build.Find<LevelSelectionController>(go) is LevelSelectionController lsc)
 			(begin, drag, end) = (lsc.OnBeginDrag, lsc.OnDrag, lsc.OnEndDrag);
 		else if (go.TryGetComponent(out IDragHandler h))
 			(begin, drag, end) = (((IBeginDragHandler)h).OnBeginDrag, h.OnDrag, ((IEndDragHandler)h).OnEndDrag);
-		else { Touch(name, 0, delta, output); return; }
+		else { Touch(go, 0, delta); return; }
 		var e = new PointerEventData(EventSystem.current) { position = ScreenPoint(go) };
 		begin(e);
 		for (int i = 0; i < 5; i++)

@@ -46,7 +46,7 @@ namespace DG.Tweening
                 Entry e = entries[i];
                 if (e.at > at) break;
                 if (e.tween != null) e.tween.AdvanceTo(at - e.at);
-                else if (!e.fired) { e.fired = true; e.callback?.Invoke(); }
+                else if (!e.fired) { e.fired = true; Call(e.callback); }
             }
         }
 

@@ -94,8 +94,15 @@ namespace DG.Tweening
         void Finish()
         {
             complete = true;
-            onComplete?.Invoke();
+            Call(onComplete);
             if (parent == null) Stop();
+        }
+
+        /// <summary>Runs a callback as DOTween's safe mode does: an exception is logged and the tweens go on.</summary>
+        internal static void Call(TweenCallback callback)
+        {
+            try { callback?.Invoke(); }
+            catch (System.Exception e) { UnityEngine.Debug.LogWarning("DOTween callback error: " + e); }
         }
 
         internal virtual void Stop() { active = false; playing = false; }

@@ -60,7 +60,7 @@ namespace UnityEngine
 
 		internal static void QueueScene(string name, AsyncOperation op) { pendingScene = name; pendingOp = op; }
 
-		/// <summary>One frame: Start for new behaviours, triggers, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys, scene load.</summary>
+		/// <summary>One frame: Start for new behaviours, triggers, Update, coroutines, LateUpdate, OnGUI, destroys, end-of-frame coroutines, scene load.</summary>
 		public static void Step()
 		{
 			frame++;
@@ -75,13 +75,14 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (var b in live) if (b.started && Runs(b)) Send(b, "LateUpdate");
 			foreach (var b in live) if (b.started && Runs(b)) Send(b, "OnGUI");
-			RunCoroutines(true);
+			// Destroyed objects are gone before rendering, so before the end-of-frame coroutines resume.
 			while (destroyQueue.Count > 0)
 			{
 				var batch = destroyQueue.ToArray();
 				destroyQueue.Clear();
 				foreach (var o in batch) DestroyNow(o);
 			}
+			RunCoroutines(true);
 			Compact();
 			if (pendingScene != null)
 			{

@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+
+/// <summary>
+/// Runs the game as the start does: a fresh session, then typed commands, with everything the
+/// game and the start print captured.
+/// </summary>
+public static class Harness
+{
+    /// <summary>Boots a fresh session on a new data folder (or the one given) and returns the folder.</summary>
+    public static string Boot(string streamingAssets = null, string data = null)
+    {
+        data ??= Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName());
+        Run(() => Launcher.Boot(data, streamingAssets));
+        return data;
+    }
+
+    /// <summary>Runs the commands one after another and returns all that was printed meanwhile.</summary>
+    public static string Run(params string[] commands)
+    {
+        return Run(() =>
+        {
+            foreach (string command in commands)
+            {
+                Launcher.Execute(command, Console.Out);
+            }
+        });
+    }
+
+    static string Run(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+}
