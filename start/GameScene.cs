@@ -160,7 +160,7 @@ public static class GameScene
 		gms.hintBuyPageCloseButton = Btn("hintBuyPageCloseButton", offers, gms.buyHintCloseAction);
 		buy.gameObject.SetActive(false);
 
-		Ui("Text", Ui("Toast", canvas, new Vector2(800, 150), typeof(CanvasGroup), typeof(ShowToast)), new Vector2(800, 150), typeof(Text));
+		Ui("Text", Ui("Toast", canvas, new Vector2(800, 150), typeof(CanvasGroup), typeof(ShowToast), typeof(ToastPrinter)), new Vector2(800, 150), typeof(Text));
 	}
 
 	static RectTransform Pack(string name, Transform parent, Action clicked)

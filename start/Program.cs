@@ -50,8 +50,13 @@ public static class Launcher
 		Directory.CreateDirectory(dataDir);
 		Engine.PlayerPrefsPath = Path.Combine(dataDir, "prefs.txt");
 		Engine.Reset();
+		// The game's session state starts again, as in a new process.
 		DataManager.splaseScreenShowned = false;
 		DataManager.transitionToHomeType = 0;
+		DataManager.playedLelelCountThisSession = 0;
+		DataManager.adTimer = new DateTime();
+		DataManager.currentTheme = null;
+		InputManager._clickAllow = true;
 		CloudServices.StorePath = Path.Combine(dataDir, "cloud.txt");
 		NPBinding.Reset();
 		Engine.SetScreen(1920, 1080);

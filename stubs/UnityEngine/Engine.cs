@@ -26,6 +26,8 @@ namespace UnityEngine
 		/// <summary>Fresh state: every object gone, no scene, time 0, input and selection cleared, PlayerPrefs reloaded.</summary>
 		public static void Reset()
 		{
+			foreach (var g in objects.ToArray())
+				if (g.transform.parentT == null) DestroyNow(g);
 			foreach (var c in components) c.destroyed = true;
 			foreach (var g in objects) g.destroyed = true;
 			objects.Clear(); components.Clear(); destroyQueue.Clear(); coroutines.Clear();
