@@ -16,49 +16,14 @@ public static class PlayerPrefManager
     const string languageKey = "Language";
 
     #region Position
-    public static int getCurrentBookInt()
-    {
-        return PlayerPrefs.GetInt(currentBookKey, 0);
-    }
-
-    public static int getCurrentLevelInt()
-    {
-        return PlayerPrefs.GetInt(currentLevelKey, 1);
-    }
-
-    public static void setCurrentBookIndex(int index)
-    {
-        PlayerPrefs.SetInt(currentBookKey, index);
-        PlayerPrefs.Save();
-    }
-
-    public static void setCurrentLevelIndex(int index)
-    {
-        PlayerPrefs.SetInt(currentLevelKey, index);
-        PlayerPrefs.Save();
-    }
-
-    public static int getUnlockedBookInt()
-    {
-        return PlayerPrefs.GetInt(unlockedBookKey, 0);
-    }
-
-    public static int getUnlockedLevelInt()
-    {
-        return PlayerPrefs.GetInt(unlockedLevelKey, 1);
-    }
-
-    public static void setUnlockedBookIndex(int index)
-    {
-        PlayerPrefs.SetInt(unlockedBookKey, index);
-        PlayerPrefs.Save();
-    }
-
-    public static void setUnlockedLevelIndex(int index)
-    {
-        PlayerPrefs.SetInt(unlockedLevelKey, index);
-        PlayerPrefs.Save();
-    }
+    public static int getCurrentBookInt() { return PlayerPrefs.GetInt(currentBookKey, 0); }
+    public static int getCurrentLevelInt() { return PlayerPrefs.GetInt(currentLevelKey, 1); }
+    public static void setCurrentBookIndex(int index) { saveInt(currentBookKey, index); }
+    public static void setCurrentLevelIndex(int index) { saveInt(currentLevelKey, index); }
+    public static int getUnlockedBookInt() { return PlayerPrefs.GetInt(unlockedBookKey, 0); }
+    public static int getUnlockedLevelInt() { return PlayerPrefs.GetInt(unlockedLevelKey, 1); }
+    public static void setUnlockedBookIndex(int index) { saveInt(unlockedBookKey, index); }
+    public static void setUnlockedLevelIndex(int index) { saveInt(unlockedLevelKey, index); }
 
     /// <summary>
     /// The id of the current level's file, unique across books.
@@ -164,14 +129,12 @@ public static class PlayerPrefManager
 
     public static void setUsedHintCount(int count)
     {
-        PlayerPrefs.SetInt(usedHintKey, count);
-        PlayerPrefs.Save();
+        saveInt(usedHintKey, count);
     }
 
     public static void addHintsOnPurchase(int count)
     {
-        PlayerPrefs.SetInt(boughtHintKey, PlayerPrefs.GetInt(boughtHintKey, 0) + count);
-        PlayerPrefs.Save();
+        saveInt(boughtHintKey, PlayerPrefs.GetInt(boughtHintKey, 0) + count);
     }
 
     /// <summary>
@@ -179,8 +142,7 @@ public static class PlayerPrefManager
     /// </summary>
     public static void HintPurchaseUpdate()
     {
-        PlayerPrefs.SetInt(hintPurchaseKey, 1);
-        PlayerPrefs.Save();
+        saveInt(hintPurchaseKey, 1);
     }
 
     static string hintLevelKey()
@@ -219,7 +181,12 @@ public static class PlayerPrefManager
 
     static void setSetting(string key, bool value)
     {
-        PlayerPrefs.SetInt(key, value ? 1 : 0);
+        saveInt(key, value ? 1 : 0);
+    }
+
+    static void saveInt(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
         PlayerPrefs.Save();
     }
     #endregion
