@@ -81,6 +81,25 @@ public class HomeTests
     }
 
     [Fact]
+    public void BookCarouselPagesByDragAndLoadsATappedUnlockedLevel()
+    {
+        Harness.Boot(data: SavedPrefs(() =>
+        {
+            PlayerPrefManager.setUnlockedBookIndex(1);
+            PlayerPrefManager.setUnlockedLevelIndex(3);
+            PlayerPrefs.SetInt("isFirstTime", 0);
+        }));
+        Harness.Run("wait 8", "click levelSelectionButton", "wait 3", "click booksButton", "wait 2");
+        Harness.Run("drag bookScroll -600 0", "wait 3");
+        Assert.Equal("Flip It", HomeManager.instance.chapterTitle.GetComponent<Text>().text);
+        Harness.Run("tap carouselBook2/4", "wait 1");
+        Assert.Equal("Home", Engine.ActiveScene);
+        Harness.Run("tap carouselBook2/3", "wait 5");
+        Assert.Equal("Game", Engine.ActiveScene);
+        Assert.Equal("1_3", PlayerPrefManager.getCurrentLevelId());
+    }
+
+    [Fact]
     public void SettingsTogglesAreSavedAndToasted()
     {
         Harness.Boot();
