@@ -223,6 +223,7 @@ public static class Launcher
 			if (string.IsNullOrWhiteSpace(text) || Hidden(go)) continue;
 			output.WriteLine(text);
 		}
+		foreach (string label in GUI.labels) output.WriteLine(label);
 		if (Engine.ActiveScene == "Game") GameScene.PrintBoard(output);
 	}
 

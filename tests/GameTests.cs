@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Kirnu;
 using UnityEngine;
 using UnityEngine.UI;
@@ -223,8 +222,6 @@ public class GameTests
     public void FrameTimeReadoutSettlesOnTheFrameTime()
     {
         Levels.Play(0, 2);
-        float smoothed = (float)typeof(Fps_Show).GetField("deltaTime", BindingFlags.NonPublic | BindingFlags.Instance)
-            .GetValue(Launcher.FindByPath("Fps").GetComponent<Fps_Show>());
-        Assert.Equal("16.7 ms (60 fps)", string.Format("{0:0.0} ms ({1:0.} fps)", smoothed * 1000, 1 / smoothed));
+        Assert.Contains("16.7 ms (60 fps)", Harness.Run("show"));
     }
 }

@@ -32,6 +32,7 @@ namespace UnityEngine
 			foreach (var g in objects) g.destroyed = true;
 			objects.Clear(); components.Clear(); destroyQueue.Clear(); coroutines.Clear();
 			Physics.overlaps.Clear();
+			GUI.Clear();
 			frame = 0; time = 0;
 			Time.deltaTime = 0;
 			pendingScene = null; pendingOp = null; ActiveScene = null;
@@ -77,6 +78,7 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (var b in live) if (b.started && Runs(b)) Send(b, "LateUpdate");
 			foreach (var b in live) if (b.started && Runs(b)) Send(b, "OnGUI");
+			GUI.EndFrame();
 			// Destroyed objects are gone before rendering, so before the end-of-frame coroutines resume.
 			while (destroyQueue.Count > 0)
 			{
