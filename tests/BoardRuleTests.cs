@@ -138,5 +138,10 @@ public class BoardRuleTests
         Assert.Contains("piece Horizontal at 2,1", undone);
         Assert.Contains("piece Vertical at 7,7", undone);
         Assert.Contains("tile 2,4 InterchangeTile Horizontal/Vertical\n", undone.Replace("\r", ""));
+
+        // In power save mode the pieces have no glow planes to swap back.
+        Levels.Play(6, 1, null, "SavePower=1");
+        Levels.Moves("21-24");
+        Assert.Contains("piece Horizontal at 2,1", Undo());
     }
 }

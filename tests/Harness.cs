@@ -27,7 +27,8 @@ public static class Harness
         });
     }
 
-    static string Run(Action action)
+    /// <summary>Runs the action and returns all that was printed meanwhile.</summary>
+    public static string Run(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();

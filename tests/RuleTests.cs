@@ -145,17 +145,17 @@ public class RuleTests
         Assert.Equal(0, PlayerPrefManager.GetHintCount());
         Assert.False(PlayerPrefs.HasKey("HintPurchase"));
 
-        // Paid (recorded on the store): the pack's hints, the solutions and the ad removal are kept.
-        NPBinding.Billing.RecordPurchaseForTest("com.talmera.stackandcrack.15hints");
+        // Paid (recorded on the store): the solutions bought from the panel, then a pack and the ad removal.
         NPBinding.Billing.RecordPurchaseForTest("com.talmera.stackandcrack.solutions");
+        NPBinding.Billing.RecordPurchaseForTest("com.talmera.stackandcrack.15hints");
         NPBinding.Billing.RecordPurchaseForTest("com.talmera.stackandcrack.removeads");
-        string printed = Harness.Run("click packTwoButton", "wait 1");
-        Assert.Equal(15, PlayerPrefManager.GetHintCount());
-        Assert.Contains("GameAnalytics business: USD 1 com.talmera.stackandcrack.15hints Hints Hints", printed);
-        Assert.False(GameManagerScript.instance.buyHintPanel.gameObject.activeSelf);
-        IAPManager.instance.BuyHintItem();
+        Harness.Run("click hintBuyButton", "wait 1");
         Assert.Equal(2, PlayerPrefManager.isHintAvailable());
         Assert.False(HintManager.instance.hintLable.transform.parent.gameObject.activeSelf);
+        Assert.False(GameManagerScript.instance.buyHintPanel.gameObject.activeSelf);
+        string printed = Harness.Run(() => IAPManager.instance.BuyPack(3));
+        Assert.Equal(15, PlayerPrefManager.GetHintCount());
+        Assert.Contains("GameAnalytics business: USD 1 com.talmera.stackandcrack.15hints Hints Hints", printed);
         IAPManager.instance.BuyRemoveAds();
         Assert.True(PlayerPrefs.HasKey("AdRemoved"));
     }
