@@ -42,9 +42,8 @@ public static class GameScene
 
 		// Camera: orthographic, straight down on the board's centre, row 0 at the top, column 0 at the
 		// left, so that a tap on a tile's centre meets that tile or the piece on it first.
-		// Camera_AspectRatio sets its size at Start: 4.8 on a 16:9 landscape screen, where all 9 x 9
-		// tiles show; 5 on a 9:16 portrait one, 5.6 units across, where columns 0, 1, 7 and 8 fall
-		// outside the screen (a touch aimed there still meets them).
+		// Camera_AspectRatio sets its size at Start: 4.8 on the start's 16:9 landscape screen, where
+		// all 9 x 9 tiles show.
 		camera.tag = "MainCamera";
 		var cam = camera.AddComponent<Camera>();
 		camera.AddComponent<GlitchEffect>();

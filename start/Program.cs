@@ -194,9 +194,7 @@ public static class Launcher
 	{
 		if (go == null) return;
 		Action<PointerEventData> begin, drag, end;
-		if (Build.Find<LevelSelectionController>(go) is LevelSelectionController lsc)
-			(begin, drag, end) = (lsc.OnBeginDrag, lsc.OnDrag, lsc.OnEndDrag);
-		else if (go.TryGetComponent(out IDragHandler h))
+		if (go.TryGetComponent(out IDragHandler h))
 			(begin, drag, end) = (((IBeginDragHandler)h).OnBeginDrag, h.OnDrag, ((IEndDragHandler)h).OnEndDrag);
 		else { Touch(go, 0, delta); return; }
 		var e = new PointerEventData(EventSystem.current) { position = ScreenPoint(go) };

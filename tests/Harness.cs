@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 /// <summary>
 /// Runs the game as the start does: a fresh session, then typed commands, with everything the
@@ -10,8 +11,19 @@ public static class Harness
     /// <summary>Boots a fresh session on a new data folder (or the one given) and returns the folder.</summary>
     public static string Boot(string streamingAssets = null, string data = null)
     {
-        data ??= Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName());
+        data ??= SavedPrefs(() => { });
         Run(() => Launcher.Boot(data, streamingAssets));
+        return data;
+    }
+
+    /// <summary>A new data folder whose prefs.txt holds what set writes, for a session to boot on.</summary>
+    public static string SavedPrefs(Action set)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName());
+        Directory.CreateDirectory(data);
+        Engine.PlayerPrefsPath = Path.Combine(data, "prefs.txt");
+        set();
+        PlayerPrefs.Save();
         return data;
     }
 

@@ -7,23 +7,12 @@ using Xunit;
 /// <summary>The Home scene's jobs (1-9), cloud sync (21) and analytics (23), each run from the start as a user runs it.</summary>
 public class HomeTests
 {
-    /// <summary>A new data folder whose prefs.txt holds what set writes, for a session to boot on.</summary>
-    internal static string SavedPrefs(Action set)
-    {
-        string data = Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(data);
-        Engine.PlayerPrefsPath = Path.Combine(data, "prefs.txt");
-        set();
-        PlayerPrefs.Save();
-        return data;
-    }
-
     static bool Active(string path) => Launcher.FindByPath(path) != null;
 
     [Fact]
     public void LaunchShowsSplashOnceThenHomeWithSavedMusicOff()
     {
-        Harness.Boot(data: SavedPrefs(() => PlayerPrefManager.updateMusic(false)));
+        Harness.Boot(data: Harness.SavedPrefs(() => PlayerPrefManager.updateMusic(false)));
         Assert.True(Active("splash"));
         Harness.Run("wait 8");
         Assert.False(Active("splash"));
@@ -58,7 +47,7 @@ public class HomeTests
     [Fact]
     public void LevelSelectionPagesBooksLocksLevelsAndLoadsClickedLevel()
     {
-        Harness.Boot(data: SavedPrefs(() =>
+        Harness.Boot(data: Harness.SavedPrefs(() =>
         {
             PlayerPrefManager.setCurrentBookIndex(1);
             PlayerPrefManager.setCurrentLevelIndex(2);
@@ -83,7 +72,7 @@ public class HomeTests
     [Fact]
     public void BookCarouselPagesByDragAndLoadsATappedUnlockedLevel()
     {
-        Harness.Boot(data: SavedPrefs(() =>
+        Harness.Boot(data: Harness.SavedPrefs(() =>
         {
             PlayerPrefManager.setUnlockedBookIndex(1);
             PlayerPrefManager.setUnlockedLevelIndex(3);
@@ -159,7 +148,7 @@ public class HomeTests
     [Fact]
     public void AchievementButtonSignsInFirstThenShowsAchievements()
     {
-        Harness.Boot(data: SavedPrefs(() => PlayerPrefManager.updateiCloud(false)));
+        Harness.Boot(data: Harness.SavedPrefs(() => PlayerPrefManager.updateiCloud(false)));
         Harness.Run("wait 8", "click moreButton", "wait 2");
         Assert.False(NPBinding.GameServices.LocalUser.IsAuthenticated);
         string printed = Harness.Run("click achievementButton");
@@ -171,7 +160,7 @@ public class HomeTests
     [Fact]
     public void BackKeyClosesTheScreenShownInHomeAndGame()
     {
-        Harness.Boot(data: SavedPrefs(() => PlayerPrefs.SetInt("isFirstTime", 0)));
+        Harness.Boot(data: Harness.SavedPrefs(() => PlayerPrefs.SetInt("isFirstTime", 0)));
         Harness.Run("wait 8", "click moreButton", "wait 2", "back", "wait 2");
         Assert.False(Active("morePanel"));
         Harness.Run("click levelSelectionButton", "wait 3", "back", "wait 2");
@@ -189,7 +178,7 @@ public class HomeTests
     [Fact]
     public void ProgressAndUsedHintsComeBackFromTheCloudToFreshPrefs()
     {
-        string data = Harness.Boot(data: SavedPrefs(() =>
+        string data = Harness.Boot(data: Harness.SavedPrefs(() =>
         {
             PlayerPrefManager.setUnlockedBookIndex(2);
             PlayerPrefManager.setUnlockedLevelIndex(4);
@@ -201,7 +190,7 @@ public class HomeTests
         Assert.Contains("Book_Key=2", cloud);
         Assert.Contains("Hint_Key=1", cloud);
 
-        string fresh = SavedPrefs(() => { });
+        string fresh = Harness.SavedPrefs(() => { });
         File.Copy(Path.Combine(data, "cloud.txt"), Path.Combine(fresh, "cloud.txt"));
         Harness.Boot(data: fresh);
         Harness.Run("wait 8", "quit");
@@ -214,7 +203,7 @@ public class HomeTests
     [Fact]
     public void FinishingABookSendsItsProgressionEvents()
     {
-        Harness.Boot(data: SavedPrefs(() =>
+        Harness.Boot(data: Harness.SavedPrefs(() =>
         {
             PlayerPrefManager.setCurrentLevelIndex(10);
             PlayerPrefManager.setUnlockedLevelIndex(10);

@@ -16,17 +16,16 @@ public static class Levels
     /// </summary>
     public static string Boot(int book, int level, string streamingAssets = null, params string[] prefs)
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(data);
-        Engine.PlayerPrefsPath = Path.Combine(data, "prefs.txt");
-        PlayerPrefManager.setCurrentBookIndex(book);
-        PlayerPrefManager.setCurrentLevelIndex(level);
-        PlayerPrefManager.setUnlockedBookIndex(book);
-        PlayerPrefManager.setUnlockedLevelIndex(level);
-        PlayerPrefs.SetInt("isFirstTime", 0);
-        foreach (string[] kv in prefs.Select(p => p.Split('=')))
-            PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
-        PlayerPrefs.Save();
+        string data = Harness.SavedPrefs(() =>
+        {
+            PlayerPrefManager.setCurrentBookIndex(book);
+            PlayerPrefManager.setCurrentLevelIndex(level);
+            PlayerPrefManager.setUnlockedBookIndex(book);
+            PlayerPrefManager.setUnlockedLevelIndex(level);
+            PlayerPrefs.SetInt("isFirstTime", 0);
+            foreach (string[] kv in prefs.Select(p => p.Split('=')))
+                PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
+        });
         Harness.Boot(streamingAssets, data);
         Harness.Run("wait 6");
         return data;

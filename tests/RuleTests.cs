@@ -132,7 +132,7 @@ public class RuleTests
     [Fact]
     public void PurchaseHandlersGrantOnlyPaidTransactions()
     {
-        Harness.Boot(data: HomeTests.SavedPrefs(() =>
+        Harness.Boot(data: Harness.SavedPrefs(() =>
         {
             At(0, 2);
             PlayerPrefManager.setUsedHintCount(DataManager.hintCount);

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 
-		public int length => keys.Length;
 
 		public float Evaluate(float t)
 		{

@@ -6,7 +6,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera looking along its transform's forward.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 

@@ -48,6 +48,5 @@ namespace UnityEngine
 		public Vector3 origin;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
 		public Vector3 direction { get => dir; set => dir = value.normalized; }
-		public Vector3 GetPoint(float distance) => origin + dir * distance;
 	}
 }

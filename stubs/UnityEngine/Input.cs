@@ -27,9 +27,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 
 		public static Touch GetTouch(int index) => index == 0 && touch.HasValue ? touch.Value : throw new System.ArgumentException("Index out of bounds.");
-		public static bool GetMouseButtonDown(int button) => button == 0 && touch?.phase == TouchPhase.Began;
 		public static bool GetMouseButtonUp(int button) => button == 0 && touch.HasValue && (touch.Value.phase == TouchPhase.Ended || touch.Value.phase == TouchPhase.Canceled);
-		public static bool GetMouseButton(int button) => button == 0 && touch.HasValue && !GetMouseButtonUp(0);
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
 		internal static void SetTouch(Vector2? position, TouchPhase phase)

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public abstract class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		internal bool Live => !destroyed && enabled && go.activeInHierarchy;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
@@ -25,8 +24,6 @@ namespace UnityEngine
 	/// <summary>What a raycast hit.</summary>
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
 		public Collider collider;
 		public Transform transform => collider?.transform;
 	}
@@ -59,7 +56,7 @@ namespace UnityEngine
 				}
 				if (miss || (near == 0 && Inside(o, lo, hi))) continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = box, distance = near, point = ray.GetPoint(near) };
+				hitInfo = new RaycastHit { collider = box };
 			}
 			return hitInfo.collider != null;
 		}

@@ -28,8 +28,6 @@ namespace UnityEngine
 			set => mats = (Material[])value.Clone();
 		}
 
-		public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set => material = value; }
-		public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
 
 		/// <summary>World box of a unit cube through the object's transform.</summary>
 		public Bounds bounds => Bounds.World(transform, Vector3.zero, Vector3.one);
@@ -52,7 +50,6 @@ namespace UnityEngine
 			set { while (points.Count < value) points.Add(Vector3.zero); points.RemoveRange(value, points.Count - value); }
 		}
 		public void SetPosition(int index, Vector3 position) { if (index >= points.Count) positionCount = index + 1; points[index] = position; }
-		public Vector3 GetPosition(int index) => points[index];
 	}
 
 	public class TrailRenderer : Renderer { }
@@ -90,7 +87,6 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) => textures[name] = value;
 		public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
 		/// <summary>Every property is taken to exist (the shaders are not here).</summary>
-		public bool HasProperty(string name) => true;
 
 		internal override Object CloneAsset() => new Material(this) { objectName = name + "(Clone)" };
 	}

@@ -55,7 +55,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	/// <summary>Android's Java classes: calls are printed, nothing runs.</summary>

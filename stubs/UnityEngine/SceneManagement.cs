@@ -20,6 +20,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.SocialPlatforms
 {
-	/// <summary>Period of a leaderboard; present so the namespace exists (the game imports it, uses nothing).</summary>
-	public enum TimeScope { Today, Week, AllTime }
+	/// <summary>Present so the namespace exists: the game imports it and uses nothing of it.</summary>
+	public enum NamespaceMarker { }
 }

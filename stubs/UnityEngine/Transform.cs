@@ -117,13 +117,6 @@ namespace UnityEngine
 
 		public int GetSiblingIndex() => parentT == null ? Engine.RootIndex(go) : parentT.children.IndexOf(this);
 
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Math.Clamp(index, 0, parentT.children.Count), this);
-		}
-
 		/// <summary>Walks the children by index, live, as Unity's enumerator does.</summary>
 		public IEnumerator GetEnumerator()
 		{
@@ -138,7 +131,6 @@ namespace UnityEngine
 
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get => localPos; set => localPos = new Vector3(value.x, value.y, localPos.z); }
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }
