@@ -131,11 +131,12 @@ public Transform titleAnimation;
 
 		setThemeColor ();
 
-		// transitionToHomeType selects how the scene opens. Values 2 and 3 differ only in the
-		// review request, 4 shows infoPanel, 5 goes straight to level selection, and any other
-		// value hides the home buttons to wait for the title animation.
+		// transitionToHomeType selects how the scene opens. Value 2 (a new book unlocked) shows
+		// "New Book Unlocked" and asks for a review, 3 (a finished book replayed) does neither,
+		// 4 shows infoPanel, 5 goes straight to level selection, and any other value hides the
+		// home buttons to wait for the title animation.
 		if (DataManager.transitionToHomeType == 2) { // init from book completion
-			ScreenTransition.instance.gameToLevelSelectionForNextBook (false).AppendCallback (delegate {
+			ScreenTransition.instance.gameToLevelSelectionForNextBook (true).AppendCallback (delegate {
 				Debug.Log ("new book");
 				levelSelectionBack.GetComponent<CanvasGroup> ().DOFade (1, 0.2f).OnComplete (delegate {
 					AndroidPageNavigation.instance.screenType = 1;
