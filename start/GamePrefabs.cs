@@ -127,13 +127,7 @@ public static class GamePrefabs
 	}
 
 	/// <summary>A new child with the given components.</summary>
-	internal static Transform Node(string name, Transform parent, params Type[] components)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent, false);
-		foreach (var c in components) go.AddComponent(c);
-		return go.transform;
-	}
+	internal static Transform Node(string name, Transform parent, params Type[] components) => global::Build.Make(name, parent, components).transform;
 
 	/// <summary>count children named by their index, each with the given components.</summary>
 	internal static void Kids(Transform parent, int count, params Type[] components)

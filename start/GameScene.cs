@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
+using static GamePrefabs;
+using B = Build;
 
 /// <summary>
 /// Builds the Game scene in code: the objects that Game's code reads, with the names, tags, child
@@ -18,17 +21,17 @@ public static class GameScene
 
 	public static void Build()
 	{
-		var camera = Root("Main Camera");
-		var world = Root("Game");
-		var background = Root("Background");
-		var gradient = Root("Gradient");
-		var particle = Root("Particle");
-		var prefabs = Root("Prefabs");
-		var canvas = Root("Canvas");
-		var managers = Root("GameManager");
-		var tap = Root("TapAction");
-		var navigation = Root("PageNavigation");
-		var fps = Root("Fps");
+		var camera = B.Make("Main Camera", null);
+		var world = B.Make("Game", null);
+		var background = B.Make("Background", null);
+		var gradient = B.Make("Gradient", null);
+		var particle = B.Make("Particle", null);
+		var prefabs = B.Make("Prefabs", null);
+		var canvas = B.Make("Canvas", null);
+		var managers = B.Make("GameManager", null);
+		var tap = B.Make("TapAction", null);
+		var navigation = B.Make("PageNavigation", null);
+		var fps = B.Make("Fps", null);
 
 		// Managers first, so that the other parts can be pointed at them; GameManagerScript comes last,
 		// after HintManager, whose instance its Awake reads through InputManager.clickAllow.
@@ -64,7 +67,7 @@ public static class GameScene
 		gms.highlightObjectHolder = Node("Highlights", world.transform);
 		gms.tileSelected = Node("TileSelected", world.transform);
 		Node("Fill", gms.tileSelected, typeof(MeshRenderer));
-		GamePrefabs.Kids(Node("Bars", gms.tileSelected), 8, typeof(MeshRenderer));
+		Kids(Node("Bars", gms.tileSelected), 8, typeof(MeshRenderer));
 		gms.tileSelected.gameObject.SetActive(false);
 		gms.tapAnimationObject = Node("TapAnimation", world.transform);
 		Node("Inner", gms.tapAnimationObject, typeof(SpriteRenderer));
@@ -83,7 +86,7 @@ public static class GameScene
 		floor.size = new Vector3(60, 0.1f, 60);
 		floor.center = new Vector3(5.9f, 0, 0);
 		gms.backgroundPlane = background.transform;
-		GamePrefabs.Materials(gradient.AddComponent<MeshRenderer>(), 1);
+		Materials(gradient.AddComponent<MeshRenderer>(), 1);
 		gradient.transform.localPosition = new Vector3(4.6f, -2, -4.6f);
 		gms.gradientPlane = gradient.transform;
 		camera.AddComponent<Camera_AspectRatio>().gredient_panel = gradient;
@@ -106,94 +109,69 @@ public static class GameScene
 	/// <summary>The canvas: the main panel with the game's buttons, the pause panel, the hint purchase panel and the toast.</summary>
 	static void BuildUi(Transform canvas, GameManagerScript gms, HintManager hints, UndoManager undo)
 	{
-		var screen = new Vector2(Screen.width, Screen.height);
-		canvas.GetComponent<RectTransform>().sizeDelta = screen;
+		float width = Screen.width, height = Screen.height;
+		canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
 
 		// Main panel: 0 title, 1 level, 2 the in-game title {chapter, {level}}, 3 the Go screen's button,
 		// then the buttons of the game, which the panel's CanvasGroup blocks during holds and transitions.
-		var main = Ui("mainPanel", canvas, screen, typeof(Image), typeof(CanvasGroup));
+		var main = B.UI("mainPanel", canvas, width, height, typeof(Image), typeof(CanvasGroup));
 		gms.mainPanel = main;
-		Ui("title", main, new Vector2(1600, 300), typeof(Text)).localPosition = new Vector3(0, 160, 0);
-		Ui("level", main, new Vector2(1600, 200), typeof(Text)).localPosition = new Vector3(0, -160, 0);
-		var inGame = Ui("gameTitle", main, new Vector2(600, 200), typeof(CanvasGroup));
+		B.UI("title", main, 1600, 300, typeof(Text)).localPosition = new Vector3(0, 160, 0);
+		B.UI("level", main, 1600, 200, typeof(Text)).localPosition = new Vector3(0, -160, 0);
+		var inGame = B.UI("gameTitle", main, 600, 200, typeof(CanvasGroup));
 		inGame.GetComponent<CanvasGroup>().alpha = 0;
-		Ui("chapter", inGame, new Vector2(600, 100), typeof(Text));
-		Ui("levelNumber", Ui("levelBox", inGame, new Vector2(200, 100)), new Vector2(200, 100), typeof(Text));
-		var go = Btn("goButton", main, gms.goButtonAciion);
+		B.UI("chapter", inGame, 600, 100, typeof(Text));
+		B.UI("levelNumber", B.UI("levelBox", inGame, 200, 100), 200, 100, typeof(Text));
+		var go = B.Button("goButton", main, gms.goButtonAciion);
 		var goGroup = go.gameObject.AddComponent<CanvasGroup>();
 		goGroup.alpha = 0;
 		goGroup.blocksRaycasts = false;
-		Btn("goHomeButton", go, gms.levelStartScreentoHome);
-		Ui("Image", Ui("loading", go, new Vector2(100, 100)), new Vector2(100, 100), typeof(Image));
+		B.Button("goHomeButton", go, gms.levelStartScreentoHome);
+		B.UI("Image", B.UI("loading", go, 100, 100), 100, 100, typeof(Image));
 		go.gameObject.SetActive(false);
-		gms.moreButton = Btn("moreButton", main, gms.moreAction, typeof(CanvasGroup));
-		gms.undoButton = Btn("undoButton", main, undo.startUndo, typeof(CanvasGroup));
-		gms.hintButton = Btn("hintButton", main, gms.hintAction, typeof(CanvasGroup));
-		Ui("Image", Ui("icon", gms.hintButton, new Vector2(100, 100)), new Vector2(100, 100), typeof(Image));
-		hints.hintLable = Ui("hintLable", Ui("badge", gms.hintButton, new Vector2(50, 50), typeof(Image)), new Vector2(50, 50), typeof(Text)).GetComponent<Text>();
+		gms.moreButton = B.Button("moreButton", main, gms.moreAction, typeof(CanvasGroup));
+		gms.undoButton = B.Button("undoButton", main, undo.startUndo, typeof(CanvasGroup));
+		gms.hintButton = B.Button("hintButton", main, gms.hintAction, typeof(CanvasGroup));
+		B.UI("Image", B.UI("icon", gms.hintButton, 100, 100), 100, 100, typeof(Image));
+		hints.hintLable = B.UI("hintLable", B.UI("badge", gms.hintButton, 50, 50, typeof(Image)), 50, 50, typeof(Text)).GetComponent<Text>();
 
 		// Pause panel: 0 shade, 1 the content that slides in.
-		var more = Ui("morePanel", canvas, screen, typeof(Image), typeof(CanvasGroup));
+		var more = B.UI("morePanel", canvas, width, height, typeof(Image), typeof(CanvasGroup));
 		gms.morePanel = more;
-		Ui("shade", more, screen, typeof(Image));
-		var content = Ui("moreContent", more, screen, typeof(CanvasGroup));
-		gms.reloadButton = Btn("reloadButton", content, gms.reload);
-		gms.homeButton = Btn("homeButton", content, gms.home);
-		gms.levelSelectionButton = Btn("levelSelectionButton", content, gms.levelSelection);
-		gms.moreCloseButton = Btn("moreCloseButton", content, gms.moreClose);
+		B.UI("shade", more, width, height, typeof(Image));
+		var content = B.UI("moreContent", more, width, height, typeof(CanvasGroup));
+		gms.reloadButton = B.Button("reloadButton", content, gms.reload);
+		gms.homeButton = B.Button("homeButton", content, gms.home);
+		gms.levelSelectionButton = B.Button("levelSelectionButton", content, gms.levelSelection);
+		gms.moreCloseButton = B.Button("moreCloseButton", content, gms.moreClose);
 		gms.moreCloseButton.localScale = new Vector3(1, 0, 1);
 		more.gameObject.SetActive(false);
 
 		// Hint purchase panel: 0 the content; each pack is {0 title, 1 its button with its price}.
-		var buy = Ui("buyHintPanel", canvas, screen, typeof(Image));
+		var buy = B.UI("buyHintPanel", canvas, width, height, typeof(Image));
 		gms.buyHintPanel = buy;
-		var offers = Ui("buyHintContent", buy, screen, typeof(CanvasGroup));
+		var offers = B.UI("buyHintContent", buy, width, height, typeof(CanvasGroup));
 		offers.GetComponent<CanvasGroup>().alpha = 0;
 		offers.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		gms.packOneButton = Pack("packOne", offers, gms.packOneButtonClicked);
 		gms.packTwoButton = Pack("packTwo", offers, gms.packTwoButtonClicked);
 		gms.packThreeButton = Pack("packThree", offers, gms.packThreeButtonClicked);
-		gms.rewardVidoeButton = Btn("rewardVidoeButton", offers, gms.rewardVideoButtonClicked);
-		Ui("label", gms.rewardVidoeButton, new Vector2(300, 100), typeof(Text));
-		gms.hintBuyButton = Btn("hintBuyButton", offers, gms.buyHintAction);
-		gms.hintBuyPageCloseButton = Btn("hintBuyPageCloseButton", offers, gms.buyHintCloseAction);
+		gms.rewardVidoeButton = B.Button("rewardVidoeButton", offers, gms.rewardVideoButtonClicked);
+		B.UI("label", gms.rewardVidoeButton, 300, 100, typeof(Text));
+		gms.hintBuyButton = B.Button("hintBuyButton", offers, gms.buyHintAction);
+		gms.hintBuyPageCloseButton = B.Button("hintBuyPageCloseButton", offers, gms.buyHintCloseAction);
 		buy.gameObject.SetActive(false);
 
-		Ui("Text", Ui("Toast", canvas, new Vector2(800, 150), typeof(CanvasGroup), typeof(ShowToast), typeof(ToastPrinter)), new Vector2(800, 150), typeof(Text));
+		B.UI("Text", B.UI("Toast", canvas, 800, 150, typeof(CanvasGroup), typeof(ShowToast), typeof(ToastPrinter)), 800, 150, typeof(Text));
 	}
 
-	static RectTransform Pack(string name, Transform parent, Action clicked)
+	static RectTransform Pack(string name, Transform parent, UnityAction clicked)
 	{
-		var card = Ui(name, parent, new Vector2(400, 400));
-		Ui("title", card, new Vector2(400, 100), typeof(Text));
-		var button = Btn(name + "Button", card, clicked);
-		Ui("price", button, new Vector2(300, 100), typeof(Text));
+		var card = B.UI(name, parent, 400, 400);
+		B.UI("title", card, 400, 100, typeof(Text));
+		var button = B.Button(name + "Button", card, clicked);
+		B.UI("price", button, 300, 100, typeof(Text));
 		return button;
-	}
-
-	/// <summary>A button named after the game's field, whose click calls the handler, as the scene's listener would.</summary>
-	static RectTransform Btn(string name, Transform parent, Action clicked, params Type[] more)
-	{
-		var rect = Ui(name, parent, new Vector2(160, 160), more.Prepend(typeof(Image)).ToArray());
-		rect.gameObject.AddComponent<Button>().onClick.AddListener(() => clicked());
-		return rect;
-	}
-
-	static RectTransform Ui(string name, Transform parent, Vector2 size, params Type[] components)
-	{
-		var rect = (RectTransform)Node(name, parent, components);
-		rect.sizeDelta = size;
-		return rect;
-	}
-
-	static Transform Node(string name, Transform parent, params Type[] components) => GamePrefabs.Node(name, parent, components);
-
-	/// <summary>A scene root, inactive until the scene is wired.</summary>
-	static GameObject Root(string name)
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		return go;
 	}
 
 	/// <summary>

@@ -193,20 +193,17 @@ public static class Launcher
 	static void Drag(GameObject go, Vector2 delta)
 	{
 		if (go == null) return;
-		Action<PointerEventData> begin, drag, end;
-		if (go.TryGetComponent(out IDragHandler h))
-			(begin, drag, end) = (((IBeginDragHandler)h).OnBeginDrag, h.OnDrag, ((IEndDragHandler)h).OnEndDrag);
-		else { Touch(go, 0, delta); return; }
+		if (!go.TryGetComponent(out IDragHandler h)) { Touch(go, 0, delta); return; }
 		var e = new PointerEventData(EventSystem.current) { position = ScreenPoint(go) };
-		begin(e);
+		((IBeginDragHandler)h).OnBeginDrag(e);
 		for (int i = 0; i < 5; i++)
 		{
 			e.delta = delta / 5f;
 			e.position += e.delta;
-			drag(e);
+			h.OnDrag(e);
 			Engine.Step();
 		}
-		end(e);
+		((IEndDragHandler)h).OnEndDrag(e);
 	}
 
 	/// <summary>The visible texts of active objects in hierarchy order, then, in the Game scene, the board.</summary>

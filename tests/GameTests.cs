@@ -80,19 +80,16 @@ public class GameTests
         Assert.Contains("board 0_2", Harness.Run("click goButton", "wait 4", "show"));
 
         // The last level of a book: the next book unlocked, told so, its achievement, level selection.
-        Levels.Play(0, 10);
-        string done = Levels.Moves("71-44 40-44 04-44 22-44 44-17") + Harness.Run("wait 4");
-        Assert.Contains("Achievement Learn to Stack: 100%", done);
+        string Told() => HomeManager.instance.transitionPanel.GetChild(0).GetComponent<Text>().text;
+        Assert.Contains("Achievement Learn to Stack: 100%", Levels.FinishFirstBook());
         Assert.Equal("Home", Engine.ActiveScene);
         Assert.True(Active("levelSelectionPanel"));
-        Assert.Equal("New Book Unlocked", HomeManager.instance.transitionPanel.GetChild(0).GetComponent<Text>().text);
+        Assert.Equal("New Book Unlocked", Told());
         Assert.Equal((1, 1, 1, 1), (PlayerPrefManager.getCurrentBookInt(), PlayerPrefManager.getCurrentLevelInt(), PlayerPrefManager.getUnlockedBookInt(), PlayerPrefManager.getUnlockedLevelInt()));
 
         // A finished book replayed: no new book to tell of.
-        Levels.Play(0, 10, null, "UnlockedBook=2");
-        Levels.Moves("71-44 40-44 04-44 22-44 44-17");
-        Harness.Run("wait 4");
-        Assert.Equal("'Learn to Stack' Completed.", HomeManager.instance.transitionPanel.GetChild(0).GetComponent<Text>().text);
+        Levels.FinishFirstBook("UnlockedBook=2");
+        Assert.Equal("'Learn to Stack' Completed.", Told());
 
         // The last book: the GameEnd level, then Home.
         Levels.Play(7, 13);

@@ -203,16 +203,7 @@ public class HomeTests
     [Fact]
     public void FinishingABookSendsItsProgressionEvents()
     {
-        Harness.Boot(data: Harness.SavedPrefs(() =>
-        {
-            PlayerPrefManager.setCurrentLevelIndex(10);
-            PlayerPrefManager.setUnlockedLevelIndex(10);
-        }));
-        Harness.Run("wait 8", "click levelSelectionButton", "wait 3", "click book1/10", "wait 4");
-        string printed = "";
-        foreach (string piece in new[] { "RightDiagonal", "Horizontal", "Vertical", "LeftDiagonal" })
-            printed += Harness.Run("tap piece:" + piece, "tap tile:4,4", "wait 1");
-        printed += Harness.Run("tap tile:4,4", "tap tile:1,7", "wait 6");
+        string printed = Levels.FinishFirstBook();
         Assert.Contains("GameAnalytics progression: Complete Book0", printed);
         Assert.Contains("GameAnalytics progression: Start Book1", printed);
     }

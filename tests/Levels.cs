@@ -39,6 +39,13 @@ public static class Levels
         return data;
     }
 
+    /// <summary>Play of book 1's last level (0_10) to its end portal, then the way to Home; returns what was printed.</summary>
+    public static string FinishFirstBook(params string[] prefs)
+    {
+        Play(0, 10, null, prefs);
+        return Moves("71-44 40-44 04-44 22-44 44-17") + Harness.Run("wait 4");
+    }
+
     /// <summary>Moves written "rc-rc" (row, column of the piece, then of its target): a tap on each tile, then the move's time.</summary>
     public static string Moves(string moves) =>
         Harness.Run(moves.Split(' ').SelectMany(m => new[] { "tap tile:" + m[0] + "," + m[1], "tap tile:" + m[3] + "," + m[4], "wait 2" }).ToArray());

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 
-
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0;
@@ -33,12 +32,6 @@ namespace UnityEngine
 				return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
 			}
 			return keys[keys.Length - 1].value;
-		}
-
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-		{
-			float k = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0;
-			return new AnimationCurve(new Keyframe(t0, v0, 0, k), new Keyframe(t1, v1, k, 0));
 		}
 
 		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -41,18 +40,11 @@ namespace UnityEngine
 		/// <summary>Moves to the next frame: the touch set by the host, else the last one carried on (Began/Moved become Stationary, Ended/Canceled end).</summary>
 		internal static void NextFrame()
 		{
-			var last = touch;
 			if (nextSet) touch = next;
 			else if (touch.HasValue)
 			{
 				var p = touch.Value.phase;
 				touch = p == TouchPhase.Ended || p == TouchPhase.Canceled ? (Touch?)null : new Touch { position = touch.Value.position, phase = TouchPhase.Stationary };
-			}
-			if (nextSet && touch.HasValue)
-			{
-				var t = touch.Value;
-				t.deltaPosition = last.HasValue && t.phase != TouchPhase.Began ? t.position - last.Value.position : Vector2.zero;
-				touch = t;
 			}
 			if (touch.HasValue) mousePosition = touch.Value.position;
 			nextSet = false;

@@ -28,7 +28,6 @@ namespace UnityEngine
 			set => mats = (Material[])value.Clone();
 		}
 
-
 		/// <summary>World box of a unit cube through the object's transform.</summary>
 		public Bounds bounds => Bounds.World(transform, Vector3.zero, Vector3.one);
 	}
@@ -86,7 +85,6 @@ namespace UnityEngine
 		public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0;
 		public void SetTexture(string name, Texture value) => textures[name] = value;
 		public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
-		/// <summary>Every property is taken to exist (the shaders are not here).</summary>
 
 		internal override Object CloneAsset() => new Material(this) { objectName = name + "(Clone)" };
 	}
