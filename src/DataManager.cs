@@ -1131,11 +1131,12 @@ public class DataManager : MonoBehaviour
 		if (SoundManager.instance) {
 			SoundManager.instance.playTapSound ();
 		}
-		Sequence mySequence = DOTween.Sequence ();
+		// An earlier press still running is completed first, so its rest scale is the one read.
+		rect.DOComplete ();
+		Sequence mySequence = DOTween.Sequence ().SetTarget (rect);
 		// localScale is read while the sequence is being built, so the rest scale is fixed before
 		// any tween runs. For a scale of (2,2,2), the button shrinks to (1.9,1.9,1.9) and returns
-		// to (2,2,2) over 0.2 s in total. If this is called again while an earlier press is still
-		// shrinking the button, the reduced scale is taken as the rest value.
+		// to (2,2,2) over 0.2 s in total.
 		mySequence.Append (rect.DOScale (rect.localScale - new Vector3 (0.1f, 0.1f, 0.1f), 0.1f));
 		mySequence.Append (rect.DOScale (rect.localScale, 0.1f));
 		return mySequence;

@@ -72,8 +72,8 @@ public class TriggerController : MonoBehaviour
 
 
     public void startLeftAnimation() {
-        // The sequence is built once and reused, so later calls only resume it from where it was
-        // paused.
+        // The sequence is built once and reused, so later calls only play it again from its start,
+        // where stopping rewound it.
         if (triggerLeftSeq == null) {
             Vector3 toDestination = new Vector3(-toPosition, 0, -toPosition);
             Vector3 FromPostion = new Vector3(-fromPosition, 0, -fromPosition);
@@ -107,7 +107,7 @@ public class TriggerController : MonoBehaviour
                 leftArrow.DOLocalMove(FromPostion, 0);
             });
             
-            // Loops forever; stopping only pauses it, so it is never killed here.
+            // Loops forever; stopping rewinds and pauses it, so it is never killed here.
             triggerLeftSeq.SetLoops(-1);
         } else {
             triggerLeftSeq.Play();
@@ -156,12 +156,12 @@ public class TriggerController : MonoBehaviour
 
     public void stopLeftArrowAnimation() {
         if (triggerLeftSeq != null)
-            triggerLeftSeq.Pause();
+            triggerLeftSeq.Rewind();
     }
     
     public void stopRightArrowAnimation() {
         if (triggerRightSeq != null)
-            triggerRightSeq.Pause();
+            triggerRightSeq.Rewind();
     }
     
     public void changeStateTriggered(bool animation) {
@@ -172,8 +172,8 @@ public class TriggerController : MonoBehaviour
                 startRightAnimation();
             }
 
-            // With animation the old arrow keeps playing for 0.5 s before pausing; without it, it
-            // pauses at once.
+            // With animation the old arrow keeps playing for 0.5 s before it is stopped; without
+            // it, it stops at once.
             float time = animation ? 0.5f : 0;
             
             Sequence move = DOTween.Sequence();

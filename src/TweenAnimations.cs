@@ -1311,9 +1311,8 @@ public class TweenAnimations : MonoBehaviour
         }
 
         mySequence.Join(player.transform.DOScale(new Vector3(0, 0, 0), 0.5f).From());
-        // Quaternion x, y and z are not Euler angles; the start rotation is those components used
-        // as if they were angles, plus the random twist on Z.
-        mySequence.Join(player.transform.DOLocalRotate(new Vector3(player.transform.localRotation.x, player.transform.localRotation.y, player.transform.localRotation.z - ((UnityEngine.Random.Range(0, 2) == 0 ? -1 : 1) * UnityEngine.Random.Range(20, 35))), 0.5f, RotateMode.FastBeyond360).From());
+        // The start rotation is the piece's own rotation turned by the random twist on Z.
+        mySequence.Join(player.transform.DOLocalRotate(new Vector3(player.transform.localEulerAngles.x, player.transform.localEulerAngles.y, player.transform.localEulerAngles.z - ((UnityEngine.Random.Range(0, 2) == 0 ? -1 : 1) * UnityEngine.Random.Range(20, 35))), 0.5f, RotateMode.FastBeyond360).From());
 
         mySequence.AppendCallback(() =>
         {

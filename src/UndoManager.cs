@@ -631,9 +631,7 @@ public class UndoManager : MonoBehaviour
 			Vector3 calculatedPosition = new Vector3(player.transform.position.x + adjustFactor, player.transform.position.y + PlayerUtility.instance.playerHeight * playerCount, player.transform.position.z + adjustFactor);
 
 			Player tempPlayer = PlayerUtility.instance.getPlayer(type);
-			// Every piece in the stack is recorded at the move's start position, no matter which
-			// tile is given.
-			tempPlayer.currentGridPosition = currentMove.startGridPosition;
+			tempPlayer.currentGridPosition = tile.gridPosition;
 			tempPlayer.transform.position = calculatedPosition;
 			tempPlayer.transform.localScale = PlayerUtility.instance.GetPlayerScale(playerCount);
 

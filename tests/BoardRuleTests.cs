@@ -1,3 +1,4 @@
+using DG.Tweening;
 using System.Linq;
 using Xunit;
 
@@ -46,6 +47,9 @@ public class BoardRuleTests
         Levels.Play(1, 7); // H40 carrying V, an H trigger at 41 switching the flip at 43
         Levels.Moves("40-42");
         Assert.Contains("tile 4,3 Flip off", Levels.Show());
+        // The switch's other arrow now plays; the one it stopped is hidden.
+        TriggerController trigger = Levels.Tile(4, 1).GetComponentInChildren<TriggerController>();
+        Assert.Equal(0f, trigger.transform.GetChild(3).GetChild(0).GetChild(trigger.triggerLeftSeq.IsPlaying() ? 1 : 2).GetComponent<UnityEngine.SpriteRenderer>().color.a);
         Levels.Moves("42-40");
         string back = Levels.Show();
         Assert.DoesNotContain("tile 4,3 Flip off", back);
@@ -113,6 +117,13 @@ public class BoardRuleTests
         string undone = Undo();
         Assert.Contains("piece Horizontal at 4,1", undone);
         Assert.Contains("piece Vertical at 7,7", undone);
+
+        // A stack on the pair: undo puts the piece it carries back on the pair too.
+        Levels.Play(0, 2, Levels.Write("H41 S44=77 V77R E74"));
+        Levels.Moves("41-44");
+        Harness.Run("wait 2");
+        Assert.Contains("piece Vertical at 7,7 stack [RightDiagonal]", Undo());
+        Assert.Equal(new UnityEngine.Vector2(7, 7), Levels.Piece(PlayerType.RightDiagonal).currentGridPosition);
     }
 
     [Fact]
@@ -138,6 +149,13 @@ public class BoardRuleTests
         Assert.Contains("piece Horizontal at 2,1", undone);
         Assert.Contains("piece Vertical at 7,7", undone);
         Assert.Contains("tile 2,4 InterchangeTile Horizontal/Vertical\n", undone.Replace("\r", ""));
+
+        // A stack leaving by the end portal turns off the interchange of the piece it carries.
+        Levels.Play(0, 2, Levels.Write("H41V E47 I22:VR R80"));
+        Assert.Contains("tile 2,2 InterchangeTile Vertical/RightDiagonal off", Levels.Moves("41-47") + Levels.Show());
+        Levels.Play(0, 2, Levels.Write("H41V E47 I22:VR R80|41-47 80-17")); // and so it does when walked in hint mode
+        Harness.Run("click hintButton", "wait 1");
+        Assert.Contains("tile 2,2 InterchangeTile Vertical/RightDiagonal off", Levels.Moves("41-47") + Harness.Run("wait 2", "show"));
 
         // In power save mode the pieces have no glow planes to swap back.
         Levels.Play(6, 1, null, "SavePower=1");

@@ -20,7 +20,13 @@ public class GameTests
     public void LevelStartLoadsTheChosenLevelInItsBooksThemeWithItsTitle()
     {
         Levels.Boot(0, 5, null, "UnlockedBook=2");
-        Harness.Run("click levelSelectionButton", "wait 2", "drag container -900 0", "wait 1", "drag container -900 0", "wait 1", "click book3/1", "wait 4");
+        Harness.Run("click levelSelectionButton", "wait 2", "drag container -900 0", "wait 1", "drag container -900 0", "wait 1", "click book3/1");
+        // The piece enters turned by no more than its 20-34 degree twist from where it rests.
+        float most = 0;
+        for (int i = 0; i < 240; i++, Engine.Step())
+            if (LevelManager.instance != null && LevelManager.instance.playersDict.TryGetValue(PlayerType.Horizontal, out Player piece))
+                most = System.MathF.Max(most, 360 / System.MathF.PI * System.MathF.Acos(System.MathF.Min(1, System.MathF.Abs(Quaternion.Dot(piece.transform.localRotation, Quaternion.Euler(-90, 90, 0))))));
+        Assert.InRange(most, 19, 35);
 
         string shown = Levels.Show();
         Assert.Equal((2, 1), (PlayerPrefManager.getCurrentBookInt(), PlayerPrefManager.getCurrentLevelInt()));
@@ -159,6 +165,9 @@ public class GameTests
 
         Harness.Run("click hintButton", "wait 1"); // none left: the purchase panel
         Assert.True(Active("buyHintPanel"));
+        Vector3 rest = GameManagerScript.instance.hintBuyButton.localScale;
+        Harness.Run("click hintBuyButton", "click hintBuyButton", "wait 1"); // pressed again while it shrinks
+        Assert.Equal(rest, GameManagerScript.instance.hintBuyButton.localScale);
         Assert.Contains("Payment not completed", Harness.Run("click packOneButton", "wait 1"));
         Assert.Equal((0, false), (PlayerPrefManager.GetHintCount(), PlayerPrefs.HasKey("BoughtHints")));
 

@@ -60,8 +60,9 @@ public static class Levels
     /// <summary>
     /// Writes a board as level 0_2 of a new StreamingAssets folder and returns the folder. Tokens:
     /// "A" + two corners (the board's area, the rest empty), a piece H, V, R or L + row + column +
-    /// the types stacked on it, or an element E (end portal), F (flip), P (pillar), B (broken),
-    /// X (empty) + row + column.
+    /// the types stacked on it, an element E (end portal), F (flip), P (pillar), B (broken),
+    /// X (empty) + row + column, a swap pair "S" + rc=rc, or an interchange "I" + rc:TT of two types;
+    /// then "|" and the hints as Moves writes them.
     /// </summary>
     public static string Write(string tokens)
     {
@@ -71,13 +72,22 @@ public static class Levels
         level.mapSizeX = level.mapSizeY = 9;
         level.elementDetail = new Dictionary<Vector2, Dictionary<string, object>>();
         level.playerDetails = new List<List<object>>();
-        level.hintList = new List<Vector2[]>();
+        level.hintList = tokens.Split('|').Skip(1).SelectMany(h => h.Split(' ')).Select(m => new[] { new Vector2(m[0] - '0', m[1] - '0'), new Vector2(m[3] - '0', m[4] - '0') }).ToList();
         string area = "A0088";
-        foreach (string t in tokens.Split(' '))
+        foreach (string t in tokens.Split('|')[0].Split(' '))
         {
             Vector2 at = new Vector2(t[1] - '0', t[2] - '0');
             int piece = "?HVRL".IndexOf(t[0]);
             if (t[0] == 'A') area = t;
+            else if (t[0] == 'S')
+                foreach ((Vector2 a, Vector2 b) in new[] { (at, new Vector2(t[4] - '0', t[5] - '0')), (new Vector2(t[4] - '0', t[5] - '0'), at) })
+                    (level.elementDetail[a] = Element(ElementType.SwapTile))["swapPairGridPosition"] = b;
+            else if (t[0] == 'I')
+            {
+                Dictionary<string, object> e = level.elementDetail[at] = Element(ElementType.InterchangeTile);
+                e["interchangePortalType1"] = (PlayerType)"?HVRL".IndexOf(t[4]);
+                e["interchangePortalType2"] = (PlayerType)"?HVRL".IndexOf(t[5]);
+            }
             else if (piece > 0) level.playerDetails.Add(new List<object> { at, (PlayerType)piece, t.Skip(3).Select(c => (PlayerType)"?HVRL".IndexOf(c)).ToList() });
             else level.elementDetail[at] = Element(new[] { ElementType.EndPortal, ElementType.Flip, ElementType.PillarTile, ElementType.BrokenTile, ElementType.Empty }["EFPBX".IndexOf(t[0])]);
         }

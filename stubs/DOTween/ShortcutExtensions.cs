@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcut extensions: the DO… tweens of transforms, cameras, materials, sounds and UI, and Component.DOPlay.
+// Stand-in for DOTween's shortcut extensions: the DO… tweens of transforms, cameras, materials, sounds and UI, and Component.DOComplete and DOPlay.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -90,6 +90,15 @@ namespace DG.Tweening
         public static Tweener DOColor(this Graphic g, Color end, float duration) => Tweener.Colour(g, () => g.color, v => g.color = v, end, duration);
         /// <summary>Alpha of an Image or Text.</summary>
         public static Tweener DOFade(this Graphic g, float end, float duration) => Tweener.Float(g, () => g.color.a, v => { Color c = g.color; c.a = v; g.color = c; }, end, duration);
+
+        /// <summary>Completes the running tweens whose target is this component: values to their end, OnComplete run; returns how many.</summary>
+        public static int DOComplete(this Component c)
+        {
+            int n = 0;
+            foreach (Tween t in new System.Collections.Generic.List<Tween>(DOTween.Running))
+                if (t.active && t.parent == null && (object)t.target == c) { t.Kill(true); n++; }
+            return n;
+        }
 
         /// <summary>Plays the paused tweens whose target is this component, its transform or its object; returns how many.</summary>
         public static int DOPlay(this Component c)

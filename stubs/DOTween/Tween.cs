@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Tween: timing, delay, loops, easing, OnComplete and the control calls shared by tweeners and sequences.
+// Stand-in for DOTween's Tween: timing, delay, loops, easing, OnComplete and the control calls (Kill, Pause, Play, Rewind ...) shared by tweeners and sequences.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -124,6 +124,9 @@ namespace DG.Tweening
         /// <summary>Pauses a running tween.</summary>
         internal void Pause() { if (active && parent == null) playing = false; }
 
+        /// <summary>Sends a running tween back to its start, values included, and pauses it.</summary>
+        internal void RewindAndPause() { if (active && parent == null) { Rewind(); playing = false; } }
+
         /// <summary>Plays a paused tween.</summary>
         internal void Play() { if (active && parent == null) playing = true; }
 
@@ -143,6 +146,7 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
         public static void Pause(this Tween t) => t?.Pause();
         public static void Play(this Tween t) => t?.Play();
+        public static void Rewind(this Tween t) => t?.RewindAndPause();
         public static bool IsActive(this Tween t) => t != null && t.IsActive();
         public static bool IsPlaying(this Tween t) => t != null && t.IsPlaying();
         public static bool IsComplete(this Tween t) => t != null && t.IsComplete();

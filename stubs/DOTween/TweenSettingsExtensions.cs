@@ -1,4 +1,4 @@
-// Stand-in for DOTween's TweenSettingsExtensions: SetEase, SetDelay, SetLoops and OnComplete, each returning the tween's own type.
+// Stand-in for DOTween's TweenSettingsExtensions: SetEase, SetDelay, SetLoops, SetTarget and OnComplete, each returning the tween's own type.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -22,6 +22,8 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween => t.SetLoops(loops);
 
         /// <summary>Runs the callback once, when the last loop ends.</summary>
+        public static T SetTarget<T>(this T t, Object target) where T : Tween { t.target = target; return t; }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 }
