@@ -28,14 +28,14 @@ public class Box : MonoBehaviour
     /// </summary>
     IEnumerator startAnimate()
     {
+        // Shadow width is read once here; every later width is derived from it.
+        constantWidth = shadow.localScale.x;
         float startY = UnityEngine.Random.Range(0.5f, 2f);
         float wid = getWidth(startY);
         goingUp = UnityEngine.Random.Range(0, 2) == 0;
         float delay = UnityEngine.Random.Range(1f, 4f);
         float fadeTime = UnityEngine.Random.Range(3f, 4f);
         MeshRenderer m = GetComponent<MeshRenderer>();
-        // Shadow width is read once here; every later width is derived from it.
-        constantWidth = shadow.localScale.x;
 
         m.materials[0].SetColor("_LightTint", DataManager.getCurrentThemeColorWithName("boxParticleBg"));
         m.materials[1].SetColor("_Color", DataManager.getCurrentThemeColorWithName("boxParticleLine"));

@@ -46,7 +46,7 @@ public class FileManager : MonoBehaviour
     }
     public static byte[] ReadAllBytes(string _filePath)
     {
-        WWW reader = new WWW(_filePath);
+        using WWW reader = new WWW(_filePath);
         // Busy-waits on the main thread until the read finishes, blocking the frame.
         while (!reader.isDone) { }
         return reader.bytes;

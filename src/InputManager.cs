@@ -87,7 +87,7 @@ public class InputManager : MonoBehaviour {
 			else if(myTouch.phase == TouchPhase.Stationary || (myTouch.phase == TouchPhase.Moved && !HintManager.instance.hintMode)) {
 				// Holds longer than 0.1 seconds act on press; playerSelect makes the release skip
 				// click so the same touch is not handled twice.
-				if(newTouch && panPlayer && !playerSelect && Time.time - touchTime > 0.1f) {
+				if(newTouch && (panPlayer || PanTile) && !playerSelect && Time.time - touchTime > 0.1f) {
 					if(panPlayer) {
 						playerSelect = true;
 						if(selectedPlayerType == PlayerType.None) {
@@ -148,6 +148,7 @@ public class InputManager : MonoBehaviour {
 						}
 					}
 					else if(PanTile){
+						playerSelect = true;
 						Player player = LevelManager.instance.playersDict [selectedPlayerType];
 						TileUtility.selectTile(PanTile);
 

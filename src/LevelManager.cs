@@ -167,10 +167,11 @@ public class LevelManager : MonoBehaviour
                 }
                 tiles.Add(tile);
             }
-            // mapData gets one list per row on every call and is never cleared here, so each call
-            // after the first adds another mapSizeX rows.
+            // mapData gets one list per row on every call; the rows of the level before, still read
+            // above while its tiles are reused, are dropped once the new ones are in.
             mapData.Add(tiles); // add new collumn
         }
+        mapData.RemoveRange(0, mapData.Count - mapSizeX);
 
 
 

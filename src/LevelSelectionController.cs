@@ -225,7 +225,7 @@ public class LevelSelectionController : MonoBehaviour
                     rightDot = null;
                     leftDot = null;
                     init = false;
-                    if (currentIndex + 1 == HomeManager.instance.currentBookInt)
+                    if (currentIndex == HomeManager.instance.currentBookInt)
                     {
                         if (!animatingLines.gameObject.activeSelf)
                         {

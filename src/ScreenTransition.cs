@@ -53,7 +53,7 @@ public class ScreenTransition : MonoBehaviour
 		// out. Joining b runs it alongside the outer sequence.
 		Sequence b= DOTween.Sequence();
 		b.AppendInterval(0.2f);
-		b.Join(HomeManager.instance.homeScreenPanel.DOLocalMoveX(0f,0.6f));
+		b.Append(HomeManager.instance.homeScreenPanel.DOLocalMoveX(0f,0.6f));
 		b.Join(HomeManager.instance.mainTitle.DOLocalMoveX(0f,0.6f));
 		b.AppendCallback(()=> {
 		});

@@ -535,8 +535,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        // The swipe moves at most one page. A zero delta (no horizontal movement) counts as moving
-        // right and advances a page.
+        // The swipe moves at most one page. A zero delta (no horizontal movement) stays on the page.
         float dir = delta.normalized.x;
         delta = Vector2.zero;
         int target = currentIndex;
@@ -546,7 +545,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
             if (target < 0)
                 target = 0;
         }
-        else
+        else if (dir < 0)
         {
             target++;
             if (target >= children.Length)

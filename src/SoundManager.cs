@@ -139,7 +139,7 @@ public class SoundManager : MonoBehaviour
             {
                 HomeManager.instance.enableButton(soundButton.transform);
                 ShowToast.instance.ShowToastWithString("Sound On");
-                GameAnalytics.NewDesignEvent("Sound No");
+                GameAnalytics.NewDesignEvent("Sound On");
             }
             else
             {

@@ -107,7 +107,8 @@ public class TriggerController : MonoBehaviour
                 leftArrow.DOLocalMove(FromPostion, 0);
             });
             
-            // Loops forever; stopping rewinds and pauses it, so it is never killed here.
+            // Loops forever; stopping rewinds and pauses it, and it is killed when the switch is
+            // destroyed.
             triggerLeftSeq.SetLoops(-1);
         } else {
             triggerLeftSeq.Play();
@@ -153,6 +154,11 @@ public class TriggerController : MonoBehaviour
             triggerRightSeq.Play();
         }
     }   
+
+    private void OnDestroy() {
+        triggerLeftSeq.Kill();
+        triggerRightSeq.Kill();
+    }
 
     public void stopLeftArrowAnimation() {
         if (triggerLeftSeq != null)

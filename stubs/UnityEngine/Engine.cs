@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static string ActiveScene { get; private set; }
 		internal static bool HasScene(string name) => scenes.ContainsKey(name);
 
-		/// <summary>Loads a scene now: every object not kept by DontDestroyOnLoad is destroyed (OnDisable), the selection cleared, then the builder runs.</summary>
+		/// <summary>Loads a scene now: every object not kept by DontDestroyOnLoad is destroyed (OnDisable, OnDestroy), the selection cleared, then the builder runs.</summary>
 		public static void LoadScene(string name)
 		{
 			if (!scenes.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' is not registered");
@@ -217,7 +217,7 @@ namespace UnityEngine
 					break;
 				case Transform _: break;
 				case Component c:
-					if (c is MonoBehaviour b) SleepBehaviour(b);
+					if (c is MonoBehaviour b) { SleepBehaviour(b); if (b.awoken) Send(b, "OnDestroy"); }
 					c.destroyed = true;
 					c.go.components.Remove(c);
 					break;
@@ -228,7 +228,11 @@ namespace UnityEngine
 		static void MarkDestroyed(GameObject g)
 		{
 			g.destroyed = true;
-			foreach (var c in g.components) c.destroyed = true;
+			foreach (var c in g.components.ToArray())
+			{
+				if (c is MonoBehaviour b && b.awoken) Send(b, "OnDestroy");
+				c.destroyed = true;
+			}
 			foreach (var t in g.transform.children) MarkDestroyed(t.go);
 		}
 

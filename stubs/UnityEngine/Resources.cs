@@ -30,10 +30,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads a URL at once: jar:file://X!/assets/P reads X/P; file:// and plain paths read the file; missing files give no bytes.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public byte[] bytes { get; }
 		public bool isDone => true;
+
+		/// <summary>The file is read whole in the constructor, so there is nothing left to release.</summary>
+		public void Dispose() { }
 		public string text => Encoding.UTF8.GetString(bytes);
 
 		public WWW(string url)
