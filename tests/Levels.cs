@@ -72,23 +72,23 @@ public static class Levels
         level.mapSizeX = level.mapSizeY = 9;
         level.elementDetail = new Dictionary<Vector2, Dictionary<string, object>>();
         level.playerDetails = new List<List<object>>();
-        level.hintList = tokens.Split('|').Skip(1).SelectMany(h => h.Split(' ')).Select(m => new[] { new Vector2(m[0] - '0', m[1] - '0'), new Vector2(m[3] - '0', m[4] - '0') }).ToList();
+        level.hintList = tokens.Split('|').Skip(1).SelectMany(h => h.Split(' ')).Select(m => new[] { Cell(m, 0), Cell(m, 3) }).ToList();
         string area = "A0088";
         foreach (string t in tokens.Split('|')[0].Split(' '))
         {
-            Vector2 at = new Vector2(t[1] - '0', t[2] - '0');
+            Vector2 at = Cell(t, 1);
             int piece = "?HVRL".IndexOf(t[0]);
             if (t[0] == 'A') area = t;
             else if (t[0] == 'S')
-                foreach ((Vector2 a, Vector2 b) in new[] { (at, new Vector2(t[4] - '0', t[5] - '0')), (new Vector2(t[4] - '0', t[5] - '0'), at) })
+                foreach ((Vector2 a, Vector2 b) in new[] { (at, Cell(t, 4)), (Cell(t, 4), at) })
                     (level.elementDetail[a] = Element(ElementType.SwapTile))["swapPairGridPosition"] = b;
             else if (t[0] == 'I')
             {
                 Dictionary<string, object> e = level.elementDetail[at] = Element(ElementType.InterchangeTile);
-                e["interchangePortalType1"] = (PlayerType)"?HVRL".IndexOf(t[4]);
-                e["interchangePortalType2"] = (PlayerType)"?HVRL".IndexOf(t[5]);
+                e["interchangePortalType1"] = Type(t[4]);
+                e["interchangePortalType2"] = Type(t[5]);
             }
-            else if (piece > 0) level.playerDetails.Add(new List<object> { at, (PlayerType)piece, t.Skip(3).Select(c => (PlayerType)"?HVRL".IndexOf(c)).ToList() });
+            else if (piece > 0) level.playerDetails.Add(new List<object> { at, (PlayerType)piece, t.Skip(3).Select(Type).ToList() });
             else level.elementDetail[at] = Element(new[] { ElementType.EndPortal, ElementType.Flip, ElementType.PillarTile, ElementType.BrokenTile, ElementType.Empty }["EFPBX".IndexOf(t[0])]);
         }
         for (int x = 0; x < 9; x++)
@@ -98,6 +98,11 @@ public static class Levels
         FileManager.saveFile(new GameObject("FileGenerator").AddComponent<FileGenerator>().itreateLevelData(level), Path.Combine(dir, "0", "0_2.txt"));
         return dir;
     }
+
+    /// <summary>The cell written as two digits (row, column) at s[i].</summary>
+    static Vector2 Cell(string s, int i) => new Vector2(s[i] - '0', s[i + 1] - '0');
+
+    static PlayerType Type(char c) => (PlayerType)"?HVRL".IndexOf(c);
 
     static Dictionary<string, object> Element(ElementType type) =>
         new Dictionary<string, object> { { "ElementType", type }, { "ElementState", true }, { "colorIndex", 0 } };

@@ -21,9 +21,10 @@ namespace DG.Tweening
         /// <summary>Runs that many loops of the given type (Restart); -1 for ever.</summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween => t.SetLoops(loops);
 
-        /// <summary>Runs the callback once, when the last loop ends.</summary>
+        /// <summary>The object the tween is found by (DOComplete).</summary>
         public static T SetTarget<T>(this T t, Object target) where T : Tween { t.target = target; return t; }
 
+        /// <summary>Runs the callback once, when the last loop ends.</summary>
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 }

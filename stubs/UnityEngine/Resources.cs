@@ -34,10 +34,10 @@ namespace UnityEngine
 	{
 		public byte[] bytes { get; }
 		public bool isDone => true;
+		public string text => Encoding.UTF8.GetString(bytes);
 
 		/// <summary>The file is read whole in the constructor, so there is nothing left to release.</summary>
 		public void Dispose() { }
-		public string text => Encoding.UTF8.GetString(bytes);
 
 		public WWW(string url)
 		{
