@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Plain data holder for one recorded move; nothing in these files reads or writes it.
+/// Plain data holder for one recorded move.
 /// </summary>
 public class Move
 {

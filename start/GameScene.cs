@@ -100,7 +100,7 @@ public static class GameScene
 		navigation.AddComponent<AndroidPageNavigation>();
 		fps.AddComponent<Fps_Show>();
 
-		// Start-up order (scenes.md §6): the camera before GameManagerScript's Awake, every Awake
+		// Start-up order: the camera before GameManagerScript's Awake, every Awake
 		// before the first Start. The prefabs' holder and the tutorial's TapAction stay inactive.
 		foreach (var go in new[] { camera, world, background, gradient, particle, canvas, managers, navigation, fps })
 			go.SetActive(true);

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the Game scene (jobs.md 10-20, 22, 25), run as a user plays: a level opened
+/// One test a feature of the Game scene, run as a user plays: a level opened
 /// from Home, taps on the board, clicks on the buttons; shipped levels, whose designs and
 /// solutions are in StreamingAssets/LevelMaker/Program.cs.
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Home scene's jobs (1-9), cloud sync (21) and analytics (23), each run from the start as a user runs it.</summary>
+/// <summary>The Home scene's features, cloud sync and analytics, each run from the start as a user runs it.</summary>
 public class HomeTests
 {
     static bool Active(string path) => Launcher.FindByPath(path) != null;

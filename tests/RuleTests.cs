@@ -3,7 +3,7 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: progress and hints in PlayerPrefs, the cloud merge and the purchase handlers.</summary>
+/// <summary>The rules the features rest on: progress and hints in PlayerPrefs, the cloud merge and the purchase handlers.</summary>
 public class RuleTests
 {
     static void At(int book, int level)
