@@ -65,13 +65,13 @@ public class AdManagerScript : MonoBehaviour
 
         print("Ad removed  : "+ PlayerPrefs.HasKey("AdRemoved"));
         if (!PlayerPrefs.HasKey("AdRemoved")) {
-            DataManager.playedLelelCountThisSession++;
+            DataManager.playedLevelCountThisSession++;
             TimeSpan adTimerPassedTime = DateTime.Now - DataManager.adTimer;
             print(adTimerPassedTime.TotalSeconds);
-            if (DataManager.playedLelelCountThisSession == 3 || adTimerPassedTime.TotalSeconds >= 3 * 60)
+            if (DataManager.playedLevelCountThisSession == 3 || adTimerPassedTime.TotalSeconds >= 3 * 60)
             {
                 DataManager.adTimer = DateTime.Now;
-                DataManager.playedLelelCountThisSession = 0;
+                DataManager.playedLevelCountThisSession = 0;
                 yield return new WaitForSeconds(0.5f);
                 showInterstitial();
             }

@@ -16,7 +16,7 @@ public class AnimatingLines : MonoBehaviour
         // Sibling order sets each line's starting corner, so children need indices below the
         // corner table length.
         turnIndex = transform.GetSiblingIndex();
-        Vector2 pos = DataManager.titlelineTurnVextors[turnIndex] * boxSize;
+        Vector2 pos = DataManager.titlelineTurnVectors[turnIndex] * boxSize;
         transform.localPosition = new Vector3(pos.x, 0, pos.y);
         go();
     }
@@ -43,7 +43,7 @@ public class AnimatingLines : MonoBehaviour
         // direction.
         if (forwardDirection)
         {
-            if (turnIndex == DataManager.titlelineTurnVextors.Length - 1)
+            if (turnIndex == DataManager.titlelineTurnVectors.Length - 1)
             {
                 turnIndex = 0;
             }
@@ -56,14 +56,14 @@ public class AnimatingLines : MonoBehaviour
         {
             if (turnIndex == 0)
             {
-                turnIndex = DataManager.titlelineTurnVextors.Length - 1;
+                turnIndex = DataManager.titlelineTurnVectors.Length - 1;
             }
             else
             {
                 turnIndex--;
             }
         }
-        Vector2 pos = DataManager.titlelineTurnVextors[turnIndex] * boxSize;
+        Vector2 pos = DataManager.titlelineTurnVectors[turnIndex] * boxSize;
         return new Vector3(pos.x, 0, pos.y);
     }
 }

@@ -49,7 +49,7 @@ public class BoxPariticle : MonoBehaviour {
     }
 
     // Generate and create box.
-    public void gentreate() {
+    public void generate() {
         position.Clear();
         // Two boxes per direction other than None, so the pool size is twice the number of real
         // directions.

@@ -17,13 +17,13 @@ public class DataManager : MonoBehaviour
 	/// These static fields live only for the running process and start again from their initial
 	/// values on each launch. None of them is saved here.
 	/// </summary>
-	public static int playedLelelCountThisSession = 0;
+	public static int playedLevelCountThisSession = 0;
 	public static DateTime adTimer = new DateTime();
 	public static float textWidth = 400;
 	public static string shaderName = "Kirnu/Marvelous/Transparent";
 
 	public static int transitionToHomeType = 0;
-	public static bool splaseScreenShowned = false;
+	public static bool splashScreenShown = false;
 
 	/// <summary>
 	/// Static and writable, so any change lasts for the rest of the session.
@@ -71,7 +71,7 @@ public class DataManager : MonoBehaviour
 	/// These are the four diagonal directions in a fixed cycle: (1,1), (1,-1), (-1,-1), (-1,1).
 	/// Code that steps through them by index depends on this order.
 	/// </summary>
-	public static Vector2[] titlelineTurnVextors = new Vector2 [4] {
+	public static Vector2[] titlelineTurnVectors = new Vector2 [4] {
 		new Vector2(1,1),
 		new Vector2(1,-1),
 		new Vector2(-1,-1),

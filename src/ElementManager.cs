@@ -171,7 +171,7 @@ public class ElementManager : MonoBehaviour {
 
         //Player character is alone
         if (stackPlayers.Count == 0) {
-            SoundManager.instance.playOneplayerInPilalrSound();
+            SoundManager.instance.playOnePlayerInPillarSound();
             TweenAnimations.instance.CreateSplitterAnimation(player, PlayerUtility.instance.GetPlayerTransformPosition(previousTile.gridPosition), PlayerUtility.instance.GetPlayerTransformPosition(previousTile.gridPosition), 1).AppendCallback(() => {
                 PlayerUtility.instance.updatePlayerGridPosition(player, previousTile);
                 UndoManager.instance.currentMove.action = false;

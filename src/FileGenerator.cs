@@ -22,7 +22,7 @@ public class FileGenerator : MonoBehaviour
     /// own dictionaries and playerDetails in place, so calling it twice on one level fails the
     /// Vector2 casts.
     /// </summary>
-    public LevelData itreateLevelData(Level level)
+    public LevelData iterateLevelData(Level level)
     {
         Dictionary<string, Dictionary<string, System.Object>> lData = new Dictionary<string, Dictionary<string, System.Object>>();
         foreach (var pair in level.elementDetail)

@@ -100,7 +100,7 @@ public class HintManager : MonoBehaviour {
 
 		PathManager.clearBoxColliderTrigger(player, player.currentGridPosition);
 
-		TileUtility.desselectTail();
+		TileUtility.deselectTile();
 	}
 	public void UpdateHintCountText()
 	{

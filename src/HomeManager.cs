@@ -197,10 +197,10 @@ public Transform titleAnimation;
 	{
 		// Runs once. Setting animationStart stops it from repeating, and case 4 in Start sets it
 		// early so the title animation is skipped.
-		if (!animationStart && DataManager.splaseScreenShowned) {
+		if (!animationStart && DataManager.splashScreenShown) {
 			animationStart = true;
 			homeScreenPanel.GetComponent<CanvasGroup> ().blocksRaycasts = false;
-			HomeTweenAnimations.instance.titileAnimaiton ();
+			HomeTweenAnimations.instance.titleAnimation ();
 		}
 	}
 

@@ -21,7 +21,7 @@ public class HomeTweenAnimations : MonoBehaviour
 	/// Only the returned sequence ends after the whole title reveal; the other two sequences run on
 	/// their own and are not returned.
 	/// </summary>
-	public Sequence titileAnimaiton()
+	public Sequence titleAnimation()
 	{
 		var ch = HomeManager.instance.mainTitle.GetChild(0);
 		var first = ch.GetChild(0);
@@ -64,7 +64,7 @@ public class HomeTweenAnimations : MonoBehaviour
 		sssss.AppendCallback(()=>{
 			HomeManager.instance.resetGlitchTimer();
 			HomeManager.instance.homeScreenShown = true;		
-			ch.GetComponent<RandomMovement>().startRandomMoment();
+			ch.GetComponent<RandomMovement>().startRandomMovement();
 			AndroidPageNavigation.instance.screenType = 0;
 		});
 

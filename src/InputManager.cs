@@ -108,7 +108,7 @@ public class InputManager : MonoBehaviour {
 								PathManager.clearBoxColliderTrigger(player, player.currentGridPosition);
 
 								selectedPlayerType = PlayerType.None;
-								TileUtility.desselectTail ();
+								TileUtility.deselectTile ();
 							}
 							else {
 								Player player = LevelManager.instance.playersDict [selectedPlayerType];
@@ -175,7 +175,7 @@ public class InputManager : MonoBehaviour {
 						PathManager.clearBoxColliderTrigger(player, player.currentGridPosition);
 
 						selectedPlayerType = PlayerType.None;
-						TileUtility.desselectTail ();
+						TileUtility.deselectTile ();
 					}
 					playerSeq = TweenAnimations.instance.hidePlayers();
 					// Blocks the main panel while players are hidden so the UI does not take taps
@@ -315,7 +315,7 @@ public class InputManager : MonoBehaviour {
 							PathManager.clearBoxColliderTrigger(player, player.currentGridPosition);
 
 							selectedPlayerType = PlayerType.None;
-							TileUtility.desselectTail ();
+							TileUtility.deselectTile ();
 						}
 					}
 				}
@@ -338,7 +338,7 @@ public class InputManager : MonoBehaviour {
 							PathManager.clearBoxColliderTrigger(player, player.currentGridPosition);
 
 							selectedPlayerType = PlayerType.None;
-							TileUtility.desselectTail ();
+							TileUtility.deselectTile ();
 						}
 						else {
 							Player playerTemp = LevelManager.instance.playersDict [selectedPlayerType];
@@ -366,7 +366,7 @@ public class InputManager : MonoBehaviour {
 								selectedPlayerType = player.type;
 								PathManager.FindTraversePath (player);
 								TweenAnimations.instance.selectedAnimation(player);
-								TileUtility.desselectTail ();
+								TileUtility.deselectTile ();
 							}
 						}
 					}
@@ -393,7 +393,7 @@ public class InputManager : MonoBehaviour {
 
 			PathManager.clearBoxColliderTrigger(player, player.currentGridPosition);
 
-			TileUtility.desselectTail ();
+			TileUtility.deselectTile ();
 		}
 	}
 }

@@ -55,7 +55,7 @@ public class LevelManager : MonoBehaviour
         {
             if (!PlayerPrefManager.savePowerIsOn())
             {
-                GameManagerScript.instance.GetComponent<BoxPariticle>().gentreate();
+                GameManagerScript.instance.GetComponent<BoxPariticle>().generate();
             }
             // The undo button is disabled here and nothing in this method enables it again, so a
             // new level always starts with undo off until a move enables it.
@@ -161,7 +161,7 @@ public class LevelManager : MonoBehaviour
                 else
                 {
                     tile.tileElementType = ElementType.None;
-                    TileUtility.setElementMatireals(tile, "");
+                    TileUtility.setElementMaterials(tile, "");
                     tile.tileStatus = new TileStatus(true, true);
                     tile.color = DataManager.getCurrentThemeColorWithName("game_tile");
                 }
@@ -285,7 +285,7 @@ public class LevelManager : MonoBehaviour
         // Child 0's material gets the flip colour with zero alpha, so it starts transparent.
         tile.transform.GetChild(0).GetComponent<MeshRenderer>().material.color = tileColor;
 
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
 
         // Flip, pillar, jumping, god and swap tiles set their letter first, because the code that
         // follows looks up the "Text(Clone)" child that setTextToTile creates; if that child is
@@ -312,7 +312,7 @@ public class LevelManager : MonoBehaviour
     #region PILLAR
     void setPillarTile(Tile tile, Dictionary<string, System.Object> tileData)
     {
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
 
         tile.color = TileUtility.getTileColor(1, 1);
 
@@ -344,7 +344,7 @@ public class LevelManager : MonoBehaviour
 
     void setTriggerTile(Tile tile, Dictionary<string, System.Object> tileData)
     {
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
         tile.tileStatus = new TileStatus(true, true);
         tile.color = DataManager.getCurrentThemeColorWithName("game_tile");
         tile.triggerTargetType = (ElementType)tileData["triggerTargetType"];
@@ -523,7 +523,7 @@ public class LevelManager : MonoBehaviour
 
         // The base material and the tile colour are both made clear, so only the remaining shards
         // are visible.
-        TileUtility.setElementMatireals(tile, "");// we set bottom to clear so that nothing comes from bottom in broken
+        TileUtility.setElementMaterials(tile, "");// we set bottom to clear so that nothing comes from bottom in broken
         tile.color = Color.clear;   // again to keep it clear
         tile.GetComponent<MeshRenderer>().materials[0].color = tile.color;
 
@@ -539,7 +539,7 @@ public class LevelManager : MonoBehaviour
         Color borderColor = DataManager.getCurrentThemeColorWithName("EndTriggerBorder");
         Color bgColor = DataManager.getCurrentThemeColorWithName("EndTriggerPattan");
 
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
         DirectionTileType type = (DirectionTileType)tileData["directionTileType"];
         tile.directionTileType = type;
         GameObject directionPreFabRef = Instantiate(GameManagerScript.instance.directionTile.gameObject, Vector3.zero, Quaternion.Euler(Vector3.zero));
@@ -663,7 +663,7 @@ public class LevelManager : MonoBehaviour
         {
             colorIndex = 2;
         }
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
 
         tile.color = TileUtility.getTileColor(colorIndex, 1);
 
@@ -698,7 +698,7 @@ public class LevelManager : MonoBehaviour
         jumpDestination.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
         jumpDestination.transform.localPosition = new Vector3(0, 0.001f, 0);
 
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
 
         tile.color = TileUtility.getTileColor(colorIndex, 1);
 
@@ -733,7 +733,7 @@ public class LevelManager : MonoBehaviour
         {
             tile.godPoweredTiles.Add(DataManager.intArrayToVector2(tileLocation));
         }
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
         tile.color = bgColor;
         TileUtility.setTextToTile(tile, "G", 50, 0.6f);
         TileUtility.setTileTextureColor(tile, 0, tile.color);
@@ -759,7 +759,7 @@ public class LevelManager : MonoBehaviour
         {
             colorIndex = 3;
         }
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
         tile.color = TileUtility.getTileColor(colorIndex, 1);
 
         TileUtility.setTileTextureColor(tile, 0, tile.color);
@@ -781,7 +781,7 @@ public class LevelManager : MonoBehaviour
     #region  InterChangeTiles
     void setInterchangeTile(Tile tile, Dictionary<string, System.Object> tileData)
     {
-        TileUtility.setElementMatireals(tile, "");
+        TileUtility.setElementMaterials(tile, "");
         tile.tileStatus = new TileStatus(true, false);
         tile.interchangePortalType1 = (PlayerType)tileData["interchangePortalType1"];
         tile.interchangePortalType2 = (PlayerType)tileData["interchangePortalType2"];
@@ -801,7 +801,7 @@ public class LevelManager : MonoBehaviour
     #region End Portal
     void setEndPortal(Tile tile)
     {
-        TileUtility.setElementMatireals(tile, "E");
+        TileUtility.setElementMaterials(tile, "E");
         tile.color = DataManager.getCurrentThemeColorWithName("endPortalBg");
         TileUtility.setTileTextureColor(tile, 0, tile.color);
         // Only the second material is made clear; the "E" element material is set on the tile
@@ -865,7 +865,7 @@ public class LevelManager : MonoBehaviour
         // This is the ground height of a player, kept so other code can use it later.
         PlayerUtility.instance.playerY = position.y;// default player position so that we can access fro some where for negated cases etc
 
-        Player player = PlayerUtility.instance.getPlayerFromPraent(GameManagerScript.instance.playerHolder, type);
+        Player player = PlayerUtility.instance.getPlayerFromParent(GameManagerScript.instance.playerHolder, type);
         player.transform.position = position;
         player.transform.localScale = PlayerUtility.instance.GetPlayerScale(0);
         player.currentGridPosition = gridPosition;
@@ -897,7 +897,7 @@ public class LevelManager : MonoBehaviour
             int k = i + 1;
             float adjustFactor = PlayerUtility.instance.getAdjustFactor(k);
             Vector3 pos = new Vector3(player.transform.position.x + adjustFactor, player.transform.position.y + (PlayerUtility.instance.playerHeight * k), player.transform.position.z + adjustFactor);
-            Player stackedPlayer = PlayerUtility.instance.getPlayerFromPraent(GameManagerScript.instance.playerHolder, stackedPlayers[i]);
+            Player stackedPlayer = PlayerUtility.instance.getPlayerFromParent(GameManagerScript.instance.playerHolder, stackedPlayers[i]);
             stackedPlayer.currentGridPosition = gridPosition;
             stackedPlayer.transform.position = pos;
             stackedPlayer.transform.localScale = PlayerUtility.instance.GetPlayerScale(k);
@@ -949,7 +949,7 @@ public class LevelManager : MonoBehaviour
 				}
 				player.type = type;
                 SetupPlayer(player); // set player rotation and other core things
-                // Pooled players start hidden until getPlayerFromPraent brings them into a level.
+                // Pooled players start hidden until getPlayerFromParent brings them into a level.
                 playerPreFabRef.SetActive(false);
             }
         }

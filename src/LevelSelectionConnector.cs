@@ -35,7 +35,7 @@ public class LevelSelectionConnector : MonoBehaviour
 		}
 	}
 
-	public void startRandomMoment()
+	public void startRandomMovement()
 	{
 		go();
 	}
@@ -50,7 +50,7 @@ public class LevelSelectionConnector : MonoBehaviour
        randomMovementSeq = DOTween.Sequence();
        randomMovementSeq.AppendInterval(Random.Range(0,1.0f));
        // Moves to a new point every 2 to 4 seconds after a start delay of up to 1 second;
-       // OnComplete chains the next move with no end, until stopMoment.
+       // OnComplete chains the next move with no end, until stopMovement.
        randomMovementSeq.Append(transform.DOLocalMove(getRandomPosition(),Random.Range(2f,4f)));
        randomMovementSeq.SetEase(Ease.Linear);
        
@@ -62,7 +62,7 @@ public class LevelSelectionConnector : MonoBehaviour
 
     }
 
-	public void stopMoment()
+	public void stopMovement()
 	{
 		if( randomMovementSeq!=null)
 		{

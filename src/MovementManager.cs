@@ -320,7 +320,7 @@ public class MovementManager : MonoBehaviour
 				InputManager.clickAllow = true;
 			}
 
-			TileUtility.desselectTail();
+			TileUtility.deselectTile();
 			
 
 			//check if swap tile is highlighted and unhighlight

@@ -132,7 +132,7 @@ public class PlayerUtility : MonoBehaviour
 	/// <summary>
 	/// Returns the player of the given type from parent transform.
 	/// </summary>
-	public Player getPlayerFromPraent(Transform parent, PlayerType type)
+	public Player getPlayerFromParent(Transform parent, PlayerType type)
 	{
 		string playerName = "";
 		switch (type)

@@ -9,7 +9,7 @@ public class RandomMovement : MonoBehaviour
 {
     Vector3 staticPosition;
 
-    public void startRandomMoment()
+    public void startRandomMovement()
     {
         staticPosition = transform.localPosition;
         randomMove();

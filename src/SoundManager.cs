@@ -173,7 +173,7 @@ public class SoundManager : MonoBehaviour
         if (PlayerPrefManager.soundIsOn())
             AudioSource.PlayClipAtPoint(undoSound, Camera.main.transform.position, 0.7f);
     }
-    public void playEndPortelSound()
+    public void playEndPortalSound()
     {
         Sequence seq = DOTween.Sequence();
 
@@ -227,7 +227,7 @@ public class SoundManager : MonoBehaviour
             AudioSource.PlayClipAtPoint(pillarSound, Camera.main.transform.position, 0.5f);
     }
 
-    public void playPlayerMomentSound()
+    public void playPlayerMovementSound()
     {
         if (PlayerPrefManager.soundIsOn())
             AudioSource.PlayClipAtPoint(playerMovementSound, Camera.main.transform.position,0.4f);
@@ -268,7 +268,7 @@ public class SoundManager : MonoBehaviour
             AudioSource.PlayClipAtPoint(triggerOnSound, Camera.main.transform.position, 0.3f);
     }
 
-    public void playOneplayerInPilalrSound()
+    public void playOnePlayerInPillarSound()
     {
         if (PlayerPrefManager.soundIsOn())
             AudioSource.PlayClipAtPoint(onePlayerInPillar, Camera.main.transform.position, 0.5f);
@@ -279,7 +279,7 @@ public class SoundManager : MonoBehaviour
         if (PlayerPrefManager.soundIsOn())
             AudioSource.PlayClipAtPoint(brokenTileSound, Camera.main.transform.position, 0.5f);
     }
-    public void playSplaceGlitch()
+    public void playSplashGlitch()
     {
         if (PlayerPrefManager.soundIsOn())
             AudioSource.PlayClipAtPoint(splaceAudioGlitch, Camera.main.transform.position, 0.2f);

@@ -10,7 +10,7 @@ public class SplaseScreenController : MonoBehaviour
     {
         // The splash plays only once per session. Later loads hide it straight away and only apply
         // the saved music setting to the button.
-        if (!DataManager.splaseScreenShowned)
+        if (!DataManager.splashScreenShown)
         {
             transform.parent.gameObject.SetActive(true);
             // From() tweens from black back to the current colour, giving a fade in.
@@ -39,7 +39,7 @@ public class SplaseScreenController : MonoBehaviour
     /// </summary>
     public void beforeEnd()
     {
-        DataManager.splaseScreenShowned = true;
+        DataManager.splashScreenShown = true;
 
         if (!PlayerPrefManager.musicIsOn())
         {
@@ -59,7 +59,7 @@ public class SplaseScreenController : MonoBehaviour
     }
     public void startGlitchAudio()
     {
-        SoundManager.instance.playSplaceGlitch();
+        SoundManager.instance.playSplashGlitch();
     }
 
     public void glitchEnd()

@@ -231,7 +231,7 @@ public class TileUtility : MonoBehaviour
         getTileForGridPosition(gridPosition).standingPlayerType = type;
     }
 
-    public static void setElementMatireals(Tile tile, string textureName)
+    public static void setElementMaterials(Tile tile, string textureName)
     {
 
         Material top = new Material(Shader.Find(DataManager.shaderName));
@@ -288,7 +288,7 @@ public class TileUtility : MonoBehaviour
 
     public static void setTileTextureColor(Tile tile, int index, Color color)
     {
-        // As in setElementMatireals, the materials array is a copy, so assigning a color to one
+        // As in setElementMaterials, the materials array is a copy, so assigning a color to one
         // element may not change the renderer.
         tile.gameObject.GetComponent<MeshRenderer>().materials[index].color = color;
 
@@ -625,7 +625,7 @@ public class TileUtility : MonoBehaviour
         TweenAnimations.instance.tileSelect(tile.transform.position);
     }
 
-    public static void desselectTail()
+    public static void deselectTile()
     {
         if (!HintManager.instance.hintMode)
         {

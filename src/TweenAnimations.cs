@@ -41,7 +41,7 @@ public class TweenAnimations : MonoBehaviour
     // Create Movement animation from source to destination
     public Sequence CreateMovementTween(Player playerToMove, Tile destination, bool itsStack)
     {
-        SoundManager.instance.playPlayerMomentSound();
+        SoundManager.instance.playPlayerMovementSound();
 
         // The collider is offset while the piece is under the holder; UpdatePlayerColliderSize in
         // the first callback runs once the move has finished.
@@ -95,7 +95,7 @@ public class TweenAnimations : MonoBehaviour
         {
             // The tail selection is cleared only outside hint mode, and only for plain moves.
             if (!HintManager.instance.hintMode && !itsStack)
-                TileUtility.desselectTail();
+                TileUtility.deselectTile();
         });
 
         if (itsStack)
@@ -109,7 +109,7 @@ public class TweenAnimations : MonoBehaviour
     // Create Animation for end portal.
     public Sequence CreateBookAnimation(Player player, bool levelFinished)
     {
-        SoundManager.instance.playEndPortelSound();
+        SoundManager.instance.playEndPortalSound();
 
         Sequence mySequence = DOTween.Sequence();
 
@@ -131,7 +131,7 @@ public class TweenAnimations : MonoBehaviour
     /// "Arrow&gt;", apart while they fade in and then out. Horizontal and Vertical pieces slide
     /// along local Y; other types slide diagonally in X and Y.
     /// </summary>
-    public Sequence arrowAanimaiton(Player player)
+    public Sequence arrowAnimation(Player player)
     {
         Sequence mySequence = DOTween.Sequence();
         Transform arrow = player.transform.Find("Arrow<");
@@ -1318,7 +1318,7 @@ public class TweenAnimations : MonoBehaviour
         {
             // The arrow loop is created once per player and reused; lone players resume it,
             // stacked ones keep it paused.
-            if (player.arrowSeq == null) player.arrowSeq = instance.arrowAanimaiton(player);
+            if (player.arrowSeq == null) player.arrowSeq = instance.arrowAnimation(player);
             if (player.stackedPlayers.Count == 0)
                 StartCoroutine(PlayerUtility.instance.playArrowSeq(player));
             else
@@ -1332,7 +1332,7 @@ public class TweenAnimations : MonoBehaviour
             foreach (PlayerType type in player.stackedPlayers)
             {
                 Player _player = PlayerUtility.instance.getPlayer(type);
-                if (_player.arrowSeq == null) _player.arrowSeq = instance.arrowAanimaiton(_player);
+                if (_player.arrowSeq == null) _player.arrowSeq = instance.arrowAnimation(_player);
                 StartCoroutine(PlayerUtility.instance.pauseArrowSeq(_player));
                 _player.GetComponent<MeshRenderer>().material = _player.GetComponent<MeshRenderer>().materials[0];
                 _player.GetComponent<MeshRenderer>().material.SetFloat("_Alpha", 0);

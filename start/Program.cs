@@ -51,9 +51,9 @@ public static class Launcher
 		Engine.PlayerPrefsPath = Path.Combine(dataDir, "prefs.txt");
 		Engine.Reset();
 		// The game's session state starts again, as in a new process.
-		DataManager.splaseScreenShowned = false;
+		DataManager.splashScreenShown = false;
 		DataManager.transitionToHomeType = 0;
-		DataManager.playedLelelCountThisSession = 0;
+		DataManager.playedLevelCountThisSession = 0;
 		DataManager.adTimer = new DateTime();
 		DataManager.currentTheme = null;
 		InputManager._clickAllow = true;

@@ -21,7 +21,7 @@ public class LevelFileTests
         };
         level.playerDetails = new List<List<object>> { new List<object> { new Vector2(4, 2), PlayerType.Horizontal, new List<PlayerType> { PlayerType.Vertical } } };
         level.hintList = new List<Vector2[]> { new[] { new Vector2(4, 2), new Vector2(4, 7) } };
-        LevelData data = new GameObject("generator").AddComponent<FileGenerator>().itreateLevelData(level);
+        LevelData data = new GameObject("generator").AddComponent<FileGenerator>().iterateLevelData(level);
         FileManager.saveFile(data, Path.Combine(dataPath, "0", "T.txt"));
 
         LevelData read = FileManager.getLevelDetail("T");

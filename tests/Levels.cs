@@ -95,7 +95,7 @@ public static class Levels
             for (int y = 0; y < 9; y++)
                 if ((x < area[1] - '0' || x > area[3] - '0' || y < area[2] - '0' || y > area[4] - '0') && !level.elementDetail.ContainsKey(new Vector2(x, y)))
                     level.elementDetail[new Vector2(x, y)] = Element(ElementType.Empty);
-        FileManager.saveFile(new GameObject("FileGenerator").AddComponent<FileGenerator>().itreateLevelData(level), Path.Combine(dir, "0", "0_2.txt"));
+        FileManager.saveFile(new GameObject("FileGenerator").AddComponent<FileGenerator>().iterateLevelData(level), Path.Combine(dir, "0", "0_2.txt"));
         return dir;
     }
 

@@ -200,7 +200,7 @@ static class Program
         level.elementDetail = tiles;
         level.playerDetails = players;
         level.hintList = hints;
-        FileManager.saveFile(new GameObject("FileGenerator").AddComponent<FileGenerator>().itreateLevelData(level), path);
+        FileManager.saveFile(new GameObject("FileGenerator").AddComponent<FileGenerator>().iterateLevelData(level), path);
     }
 
     /// <summary>
