@@ -28,12 +28,12 @@ public class AnimatingLineController : MonoBehaviour
         float time = UnityEngine.Random.Range(0.8f, 1f);
         foreach (Transform line in lines)
         {
-            AnimatingLines l = line.GetComponent<AnimatingLines>();
-            l.boxSize = size;
-            l.time = time;
-            l.forwardDirection = direction;
-            l.GetComponent<TrailRenderer>().material.SetColor("_Color", color);
-            l.startLine();
+            AnimatingLines animatingLine = line.GetComponent<AnimatingLines>();
+            animatingLine.boxSize = size;
+            animatingLine.time = time;
+            animatingLine.forwardDirection = direction;
+            animatingLine.GetComponent<TrailRenderer>().material.SetColor("_Color", color);
+            animatingLine.startLine();
         }
         // When animationStop is set the lines are configured but left in their current active
         // state and not registered.

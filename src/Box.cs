@@ -35,14 +35,14 @@ public class Box : MonoBehaviour
         goingUp = UnityEngine.Random.Range(0, 2) == 0;
         float delay = UnityEngine.Random.Range(1f, 4f);
         float fadeTime = UnityEngine.Random.Range(3f, 4f);
-        MeshRenderer m = GetComponent<MeshRenderer>();
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
 
-        m.materials[0].SetColor("_LightTint", DataManager.getCurrentThemeColorWithName("boxParticleBg"));
-        m.materials[1].SetColor("_Color", DataManager.getCurrentThemeColorWithName("boxParticleLine"));
+        meshRenderer.materials[0].SetColor("_LightTint", DataManager.getCurrentThemeColorWithName("boxParticleBg"));
+        meshRenderer.materials[1].SetColor("_Color", DataManager.getCurrentThemeColorWithName("boxParticleLine"));
 
         // From() makes these tweens run from 0 alpha to the current value, so the box fades in.
-        m.materials[0].DOFloat(0, "_Alpha", fadeTime).SetDelay(delay).From();
-        m.materials[1].DOFade(0, "_Color", fadeTime).SetDelay(delay).From();
+        meshRenderer.materials[0].DOFloat(0, "_Alpha", fadeTime).SetDelay(delay).From();
+        meshRenderer.materials[1].DOFade(0, "_Color", fadeTime).SetDelay(delay).From();
         shadow.GetComponent<MeshRenderer>().material.DOFade(0, "_Color", fadeTime).SetDelay(delay).From();
 
         transform.localPosition = new Vector3(transform.localPosition.x, startY, transform.localPosition.z);
@@ -90,7 +90,7 @@ public class Box : MonoBehaviour
     /// </summary>
     float getWidth(float y)
     {
-        return constantWidth - ((y) / 60);
+        return constantWidth - (y / 60);
     }
 
     public void clear()

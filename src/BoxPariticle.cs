@@ -27,7 +27,7 @@ public class BoxPariticle : MonoBehaviour {
     /// The centre cell plus its eight neighbours; boxCheck rejects a box if any of these cells
     /// holds a tile with an element.
     /// </summary>
-    Vector2[] adjacentVextors = {
+    Vector2[] adjacentVectors = {
         new Vector2(0,0),
         new Vector2(1,1),
         new Vector2(1,-1),
@@ -56,14 +56,14 @@ public class BoxPariticle : MonoBehaviour {
         foreach (Direction directionValue in Enum.GetValues(typeof(Direction))) {
             if (directionValue != Direction.None) {
                 for (int i = 0; i < 2; i++) {
-                    bool whileRuning = true;
+                    bool searching = true;
                     // Retries until a free cell turns up; with no free cell left next to the board
                     // this loop never ends.
-                    while (whileRuning) {
+                    while (searching) {
                         Vector2 p = getPosition(directionValue);
                         if (boxCheck(p)) {
                             position.Add(p);
-                            whileRuning = false;
+                            searching = false;
                         }
                     }
                 }
@@ -89,11 +89,11 @@ public class BoxPariticle : MonoBehaviour {
             float rndOffSet = (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * UnityEngine.Random.Range(0f, 0.25f);
             float rndOffSet2 = (UnityEngine.Random.Range(0, 2) == 0 ? 1 : -1) * UnityEngine.Random.Range(0f, 0.25f);
 
-            float sizeRnd = 0.084f;
-            rndOffSet += sizeRnd;
+            float fixedOffset = 0.084f;
+            rndOffSet += fixedOffset;
             // The fixed 0.084 shift, plus 0.01 more on the second axis, moves every box off the
             // cell centre the same way before jitter.
-            rndOffSet2 += sizeRnd + 0.01f;
+            rndOffSet2 += fixedOffset + 0.01f;
 
             box.transform.localPosition = new Vector3(p.x * squareSize + rndOffSet, 0, p.y * squareSize + rndOffSet2);
             // The shadow shares the box's x and z but sits 0.4 below it.
@@ -171,10 +171,10 @@ public class BoxPariticle : MonoBehaviour {
     // Return true if value is unique else false.
     public bool boxCheck(Vector2 point) {
         int posCount = position.Count;
-        foreach (Vector2 vector in adjacentVextors) {
+        foreach (Vector2 vector in adjacentVectors) {
             Tile currentTile = TileUtility.getTileForGridPosition(point + vector);
             if (currentTile && currentTile.tileElementType != ElementType.None) {
-                return false; ;
+                return false;
             }
         }
 

@@ -12,7 +12,7 @@ public class EndPortelBox : MonoBehaviour
 {
     public Vector3 targetPosition;
     public float delayTime;
-    Sequence randomMomentSeq;
+    Sequence randomMovementSeq;
     Vector3 staticPosition;
     void Start()
     {
@@ -29,10 +29,10 @@ public class EndPortelBox : MonoBehaviour
         float xMove = UnityEngine.Random.Range(-0.05f, 0.05f);
         float zMove = UnityEngine.Random.Range(-0.05f, 0.05f);
         Vector3 posTarget = staticPosition + new Vector3(xMove, 0, zMove);
-        randomMomentSeq = DOTween.Sequence();
-        randomMomentSeq.AppendInterval(UnityEngine.Random.Range(0, 0.2f));
-        randomMomentSeq.Append(transform.DOMove(posTarget, UnityEngine.Random.Range(0.2f, 0.4f)));
-        randomMomentSeq.AppendCallback(() =>
+        randomMovementSeq = DOTween.Sequence();
+        randomMovementSeq.AppendInterval(UnityEngine.Random.Range(0, 0.2f));
+        randomMovementSeq.Append(transform.DOMove(posTarget, UnityEngine.Random.Range(0.2f, 0.4f)));
+        randomMovementSeq.AppendCallback(() =>
         {
             randomXZMovement();
         });
@@ -43,9 +43,9 @@ public class EndPortelBox : MonoBehaviour
         yield return new WaitForSeconds(delayTime);
         // The jitter loop reschedules itself forever, so it must be killed before the fly-off
         // tween or both would fight over position.
-        if (randomMomentSeq.IsActive())
+        if (randomMovementSeq.IsActive())
         {
-            randomMomentSeq.Kill();
+            randomMovementSeq.Kill();
         }
         float height = UnityEngine.Random.Range(0.01f, 0.04f);
         float size = UnityEngine.Random.Range(0.01f, 0.04f);

@@ -302,33 +302,33 @@ public class TweenAnimations : MonoBehaviour
         Sequence mySequence = DOTween.Sequence();
 
         // Stack count for stack animation
-        int stackCound = destinationPlayer.stackedPlayers.Count;
+        int stackCount = destinationPlayer.stackedPlayers.Count;
 
         foreach(var item in sourcePlayers)
         {
-            var obj =  PlayerUtility.instance.getPlayer(item);
+            var player =  PlayerUtility.instance.getPlayer(item);
 
             // Transforms here are scaled to half this value; the DOScaleX and DOScaleY calls below
             // divide by two.
-            float newScale = 0.82f - (stackCound * 0.08f);
+            float newScale = 0.82f - (stackCount * 0.08f);
             // x, framelere gore kayma miktarı
             float x = (0.9f - newScale) / 2; 
 
             //y, stack kumesinin ne kadar ziplayacağını belirler.
-            float y = 0.4f + (stackCound * 0.1f);
+            float y = 0.4f + (stackCount * 0.1f);
 
             // The height is the destination's renderer height times (k + 1), so each added piece
             // lands one piece-height above the last.
-            var to = new Vector3(destinationPlayer.transform.position.x + x, destinationPlayer.transform.position.y + destinationPlayer.GetComponent<Renderer>().bounds.size.y * (stackCound + 1), destinationPlayer.transform.position.z + x);
+            var to = new Vector3(destinationPlayer.transform.position.x + x, destinationPlayer.transform.position.y + destinationPlayer.GetComponent<Renderer>().bounds.size.y * (stackCount + 1), destinationPlayer.transform.position.z + x);
 
             print(to);
-            mySequence.Join(obj.transform.DOJump(to, y, 1, 0.3f));
-            mySequence.Join(obj.transform.DOScaleX(newScale / 2, 0.3f));
-            mySequence.Join(obj.transform.DOScaleY(newScale / 2, 0.3f));
+            mySequence.Join(player.transform.DOJump(to, y, 1, 0.3f));
+            mySequence.Join(player.transform.DOScaleX(newScale / 2, 0.3f));
+            mySequence.Join(player.transform.DOScaleY(newScale / 2, 0.3f));
             if (!GameManagerScript.instance.powerSaveModeOn)
-                mySequence.Join(obj.shadow.DOFade(0, 0.3f));
+                mySequence.Join(player.shadow.DOFade(0, 0.3f));
             // Incremented per source so several players stacked at once land on successive levels.
-            stackCound++;
+            stackCount++;
            
         }
 
@@ -437,7 +437,7 @@ public class TweenAnimations : MonoBehaviour
 
         foreach (PlayerType type in source.stackedPlayers)
         {
-            var obj = PlayerUtility.instance.getPlayer(type).gameObject;
+            var playerObject = PlayerUtility.instance.getPlayer(type).gameObject;
 
             float newScale = (0.9f - (stack * 0.08f));
 
@@ -445,12 +445,12 @@ public class TweenAnimations : MonoBehaviour
 
             // The height is read from the source's current Y and renderer height, not from
             // childDest.y.
-            var to = new Vector3(childDest.x + overLap, source.transform.position.y + (source.GetComponent<Renderer>().bounds.size.y) * (stack + 0), childDest.z + overLap);
+            var to = new Vector3(childDest.x + overLap, source.transform.position.y + (source.GetComponent<Renderer>().bounds.size.y) * stack, childDest.z + overLap);
 
 
-            splitterSeq.Join(obj.transform.DOJump(to, 1, 1, 0.25f));
-            splitterSeq.Join(obj.transform.DOScaleX(newScale / 2, 0.25f));
-            splitterSeq.Join(obj.transform.DOScaleY(newScale / 2, 0.25f));
+            splitterSeq.Join(playerObject.transform.DOJump(to, 1, 1, 0.25f));
+            splitterSeq.Join(playerObject.transform.DOScaleX(newScale / 2, 0.25f));
+            splitterSeq.Join(playerObject.transform.DOScaleY(newScale / 2, 0.25f));
 
 
             stack++;
@@ -481,14 +481,14 @@ public class TweenAnimations : MonoBehaviour
         {
             Sequence jumpSeq = DOTween.Sequence();
 
-            var obj = PlayerUtility.instance.getPlayer(type);
+            var player = PlayerUtility.instance.getPlayer(type);
 
-            jumpSeq.Append(obj.transform.DOMoveY(obj.transform.position.y + 2, 0.3f));
-            jumpSeq.Join(obj.GetComponent<MeshRenderer>().materials[0].DOFloat(1, "_Alpha", 0.3f));
+            jumpSeq.Append(player.transform.DOMoveY(player.transform.position.y + 2, 0.3f));
+            jumpSeq.Join(player.GetComponent<MeshRenderer>().materials[0].DOFloat(1, "_Alpha", 0.3f));
             if (!GameManagerScript.instance.powerSaveModeOn)
             {
-                jumpSeq.Join(obj.topGlowPlane.DOFade(0, 0.3f));
-                jumpSeq.Join(obj.shadow.DOFade(0, 0.3f));
+                jumpSeq.Join(player.topGlowPlane.DOFade(0, 0.3f));
+                jumpSeq.Join(player.shadow.DOFade(0, 0.3f));
             }
             mySequence.Join(jumpSeq);
         }
@@ -501,7 +501,7 @@ public class TweenAnimations : MonoBehaviour
         {
             Sequence jumpSeq = DOTween.Sequence();
 
-            var obj = PlayerUtility.instance.getPlayer(type);
+            var player = PlayerUtility.instance.getPlayer(type);
 
             float newScale = (0.9f - (stack * 0.08f));
 
@@ -509,18 +509,18 @@ public class TweenAnimations : MonoBehaviour
             x = (0.9f - newScale) / 2; // x, framelere gore kayma miktarı
             // Each level adds one renderer height to the landing height, plus 2 for the drop that
             // follows; the offset centres the smaller scale as in CreateStackTween.
-            Vector3 to = new Vector3(destination.x + x, destination.y + (obj.GetComponent<Renderer>().bounds.size.y ) *  stack + 2, destination.z + x);
+            Vector3 to = new Vector3(destination.x + x, destination.y + (player.GetComponent<Renderer>().bounds.size.y ) *  stack + 2, destination.z + x);
 
-            jumpSeq.Append(obj.transform.DOMove(to, 0.1f));
+            jumpSeq.Append(player.transform.DOMove(to, 0.1f));
             // A zero-length scale step makes the size change happen in a single frame while the
             // piece is hidden.
-            jumpSeq.Append(obj.transform.DOScale(new Vector3(newScale / 2, newScale / 2, obj.transform.localScale.z), 0f));
-            jumpSeq.Append(obj.transform.DOMove(new Vector3(to.x, to.y - 2, to.z), 0.3f));
-            jumpSeq.Join(obj.GetComponent<MeshRenderer>().materials[0].DOFloat(0, "_Alpha", 0.3f));
+            jumpSeq.Append(player.transform.DOScale(new Vector3(newScale / 2, newScale / 2, player.transform.localScale.z), 0f));
+            jumpSeq.Append(player.transform.DOMove(new Vector3(to.x, to.y - 2, to.z), 0.3f));
+            jumpSeq.Join(player.GetComponent<MeshRenderer>().materials[0].DOFloat(0, "_Alpha", 0.3f));
             if (!GameManagerScript.instance.powerSaveModeOn)
             {
-                jumpSeq.Join(obj.topGlowPlane.DOFade(0, 0.3f));
-                jumpSeq.Join(obj.shadow.DOFade(0, 0.3f));
+                jumpSeq.Join(player.topGlowPlane.DOFade(0, 0.3f));
+                jumpSeq.Join(player.shadow.DOFade(0, 0.3f));
             }
             mySequence.Join(jumpSeq);
 
@@ -622,18 +622,18 @@ public class TweenAnimations : MonoBehaviour
             // childCount - 1 is the number of pieces above the base; every piece in the pile gets
             // that scale.
             int stackCount = parent.transform.childCount - 1;
-            foreach (Transform obj in parent.transform)
+            foreach (Transform child in parent.transform)
             {
-                mySeq.Join(obj.transform.DOScale(PlayerUtility.instance.GetPlayerScale(stackCount), 0.2f));
+                mySeq.Join(child.transform.DOScale(PlayerUtility.instance.GetPlayerScale(stackCount), 0.2f));
             }
 
             // Sink depth = base Y - renderer height * pile size - 0.05, so a three-piece pile with
             // height 1 ends 3.05 units below its base.
             mySeq.Append(parent.transform.DOMoveY(bottom.transform.position.y - (bottom.GetComponent<Renderer>().bounds.size.y) * (parent.transform.childCount) - 0.05f, 0.3f));
 
-            foreach (Transform obj in parent.transform)
+            foreach (Transform child in parent.transform)
             {
-                mySeq.Join(obj.GetComponent<MeshRenderer>().materials[0].DOFloat(1, "_Alpha", 0.3f));
+                mySeq.Join(child.GetComponent<MeshRenderer>().materials[0].DOFloat(1, "_Alpha", 0.3f));
             }
 
         }
@@ -646,18 +646,18 @@ public class TweenAnimations : MonoBehaviour
             mySeq.Append(parent.transform.DOMoveY(bottom.transform.position.y - (bottom.GetComponent<Renderer>().bounds.size.y) * (parent.transform.childCount) - 0.05f, 0.2f)
             .From());
 
-            foreach (Transform obj in parent.transform)
+            foreach (Transform child in parent.transform)
             {
-                mySeq.Join(obj.GetComponent<MeshRenderer>().materials[0].DOFloat(0, "_Alpha", 0.2f));
+                mySeq.Join(child.GetComponent<MeshRenderer>().materials[0].DOFloat(0, "_Alpha", 0.2f));
             }
 
             mySeq.AppendInterval(0.1f);
 
-            foreach (Transform obj in parent.transform)
+            foreach (Transform child in parent.transform)
             {
                 // The order of iteration is the child order, so the first child takes level 0
                 // scale, the next level 1, and so on.
-                mySeq.Join(obj.transform.DOScale(PlayerUtility.instance.GetPlayerScale(stackCount), 0.2f));
+                mySeq.Join(child.transform.DOScale(PlayerUtility.instance.GetPlayerScale(stackCount), 0.2f));
                 stackCount++;
             }
 
@@ -681,10 +681,10 @@ public class TweenAnimations : MonoBehaviour
 
         if (!GameManagerScript.instance.powerSaveModeOn)
         {
-            Vector3 temp = player1.buttomGlowPlane.localPosition;
-            Vector3 temp2 = player2.buttomGlowPlane.localPosition;
-            player1.buttomGlowPlane.localPosition = temp2;
-            player2.buttomGlowPlane.localPosition = temp;
+            Vector3 player1GlowPos = player1.buttomGlowPlane.localPosition;
+            Vector3 player2GlowPos = player2.buttomGlowPlane.localPosition;
+            player1.buttomGlowPlane.localPosition = player2GlowPos;
+            player2.buttomGlowPlane.localPosition = player1GlowPos;
         }
 
         Vector3 player1Pos = player1.transform.localPosition;
@@ -742,10 +742,10 @@ public class TweenAnimations : MonoBehaviour
             sequence.Join(fadingSeq);
         }
 
-        Tile goldTile = TileUtility.getTileForGridPosition(player.currentGridPosition);
+        Tile currentTile = TileUtility.getTileForGridPosition(player.currentGridPosition);
         // Also pulses god-powered tiles that a player can stand on, that are not pillars and are
         // not already in the path, so none pulses twice.
-        foreach (Vector2 godPowered in goldTile.godPoweredTiles)
+        foreach (Vector2 godPowered in currentTile.godPoweredTiles)
         {
             Tile tile = TileUtility.getTileForGridPosition(godPowered);
             if (tile.tileStatus.isPlayerCanStay
@@ -768,8 +768,8 @@ public class TweenAnimations : MonoBehaviour
     public Sequence createPathTween(Player player)
     {
         Sequence mySequence = DOTween.Sequence();
-        Sequence arrivalTile = DOTween.Sequence();
-        Sequence destinationTile = DOTween.Sequence();
+        Sequence arrivalTileSeq = DOTween.Sequence();
+        Sequence destinationTileSeq = DOTween.Sequence();
         bool arrivalTween = false;
         bool destinationTween = false;
         // Alpha starts at 0 so each tile can fade in from fully transparent.
@@ -837,7 +837,7 @@ public class TweenAnimations : MonoBehaviour
                         tileFadeSeq.AppendCallback(() => { SoundManager.instance.playShowPathSound(); });
                         tileFadeSeq.Append(t.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0].DOFade(1, 0.3f));
 
-                        arrivalTile.Join(tileFadeSeq);
+                        arrivalTileSeq.Join(tileFadeSeq);
                         // A 0.02-second stagger per tile: the 5th tile in a group starts its fade
                         // 0.08 seconds after the first.
                         arrivalDuration += 0.02f;
@@ -849,7 +849,7 @@ public class TweenAnimations : MonoBehaviour
                         tileFadeSeq.AppendInterval(destinationDuration);
                         tileFadeSeq.AppendCallback(() => { SoundManager.instance.playShowPathSound(); });
                         tileFadeSeq.Append(t.transform.GetChild(0).GetComponent<MeshRenderer>().materials[0].DOFade(1, 0.3f));
-                        destinationTile.Join(tileFadeSeq);
+                        destinationTileSeq.Join(tileFadeSeq);
                         destinationDuration += 0.02f;
                     }
 
@@ -863,38 +863,38 @@ public class TweenAnimations : MonoBehaviour
                             farDest = true;
                     }
                 }
-                var go = t.transform.GetChild(1);
-                go.GetComponent<BoxCollider>().enabled = true;
+                var colliderTransform = t.transform.GetChild(1);
+                colliderTransform.GetComponent<BoxCollider>().enabled = true;
 
                 // Colliders on empty tiles are resized to the moving piece's shape; diagonal
                 // pieces also get a -45 degree turn so the collider lines up with their direction.
                 if (t.standingPlayerType == PlayerType.None)
                 {
-                    Vector3 random;
+                    Vector3 colliderScale;
                     if (player.type == PlayerType.Horizontal)
                     {
-                        random = new Vector3(1.15f, 1, 2f);
+                        colliderScale = new Vector3(1.15f, 1, 2f);
                     }
                     else if (player.type == PlayerType.Vertical)
                     {
-                        random = new Vector3(2, 1, 1.15f);
+                        colliderScale = new Vector3(2, 1, 1.15f);
                     }
                     else
                     {
-                        go.localRotation = Quaternion.Euler(0, -45, 0);
-                        random = new Vector3(1.64f, 1, 1.64f);
+                        colliderTransform.localRotation = Quaternion.Euler(0, -45, 0);
+                        colliderScale = new Vector3(1.64f, 1, 1.64f);
                     }
-                    go.localScale = random;
+                    colliderTransform.localScale = colliderScale;
                 }
             }
         }
         if (destinationTween)
         {
-            mySequence.Join(destinationTile);
+            mySequence.Join(destinationTileSeq);
         }
         if (arrivalTween)
         {
-            mySequence.Join(arrivalTile);
+            mySequence.Join(arrivalTileSeq);
         }
 
         // When the player stands on a god tile, its powered neighbours are tinted; those that are
@@ -999,15 +999,15 @@ public class TweenAnimations : MonoBehaviour
     }
 
 
-    private Sequence CheckAndCreateSeq(GameObject obj, int rand, float delay, bool entry, bool isTile, float alpha = 0.14f)
+    private Sequence CheckAndCreateSeq(GameObject target, int rand, float delay, bool entry, bool isTile, float alpha = 0.14f)
     {
         if (entry)
-            return CreateEntrySeq(obj, rand, delay, isTile);
+            return CreateEntrySeq(target, rand, delay, isTile);
         else
-            return CreateExitSeq(obj, rand, delay, isTile);
+            return CreateExitSeq(target, rand, delay, isTile);
     }
 
-    private Sequence CreateEntrySeq(GameObject obj, int rand, float delay, bool isTile)
+    private Sequence CreateEntrySeq(GameObject target, int rand, float delay, bool isTile)
     {
         Sequence mySequence = DOTween.Sequence();
 
@@ -1015,48 +1015,48 @@ public class TweenAnimations : MonoBehaviour
         {
             // From() makes the tile fly in from 40 units off along the chosen axis to its current
             // place; it starts there as soon as the tween is created.
-            mySequence.Append(obj.transform.DOMoveX(-40, 1f).From());
+            mySequence.Append(target.transform.DOMoveX(-40, 1f).From());
         }
         else if (rand == 1)
         {
-            mySequence.Append(obj.transform.DOMoveZ(-40, 1f).From());
+            mySequence.Append(target.transform.DOMoveZ(-40, 1f).From());
         }
         else if (rand == 2)
         {
-            mySequence.Append(obj.transform.DOMoveX(40, 1f).From());
+            mySequence.Append(target.transform.DOMoveX(40, 1f).From());
         }
         else if (rand == 3)
         {
-            mySequence.Append(obj.transform.DOMoveZ(40, 1f).From());
+            mySequence.Append(target.transform.DOMoveZ(40, 1f).From());
         }
 
         // The fade also uses From, so the tile goes from invisible to its current alpha.
-        mySequence.Join(obj.GetComponent<MeshRenderer>().material.DOFade(0, 1f).From());
+        mySequence.Join(target.GetComponent<MeshRenderer>().material.DOFade(0, 1f).From());
 
         mySequence.SetDelay(delay);
 
         return mySequence;
     }
 
-    private Sequence CreateExitSeq(GameObject obj, int rand, float delay, bool isTile)
+    private Sequence CreateExitSeq(GameObject target, int rand, float delay, bool isTile)
     {
         Sequence mySequence = DOTween.Sequence();
 
         if (rand == 0)
         {
-            mySequence.Append(obj.transform.DOMoveX(-40, 1f));
+            mySequence.Append(target.transform.DOMoveX(-40, 1f));
         }
         else if (rand == 1)
         {
-            mySequence.Append(obj.transform.DOMoveZ(-40, 1f));
+            mySequence.Append(target.transform.DOMoveZ(-40, 1f));
         }
         else if (rand == 2)
         {
-            mySequence.Append(obj.transform.DOMoveX(40, 1f));
+            mySequence.Append(target.transform.DOMoveX(40, 1f));
         }
         else if (rand == 3)
         {
-            mySequence.Append(obj.transform.DOMoveZ(40, 1f));
+            mySequence.Append(target.transform.DOMoveZ(40, 1f));
         }
 
         mySequence.SetDelay(delay);
@@ -1295,9 +1295,9 @@ public class TweenAnimations : MonoBehaviour
 
         foreach (PlayerType type in player.stackedPlayers)
         {
-            Player _player = PlayerUtility.instance.getPlayer(type);
-            _player.transform.parent = player.transform;
-            MeshRenderer playerRenderer = _player.GetComponent<MeshRenderer>();
+            Player stackedPlayer = PlayerUtility.instance.getPlayer(type);
+            stackedPlayer.transform.parent = player.transform;
+            MeshRenderer playerRenderer = stackedPlayer.GetComponent<MeshRenderer>();
             // The same array is reused for every stacked player; this is allowed because assigning
             // renderer.materials copies the array.
             playerMaterials[0] = playerRenderer.materials[0];
@@ -1305,9 +1305,9 @@ public class TweenAnimations : MonoBehaviour
             playerRenderer.materials = playerMaterials;
             if (!GameManagerScript.instance.powerSaveModeOn)
             {
-                mySequence.Join(_player.topGlowPlane.DOFade(0.4f, 0.5f));
+                mySequence.Join(stackedPlayer.topGlowPlane.DOFade(0.4f, 0.5f));
             }
-            mySequence.Join(_player.GetComponent<MeshRenderer>().materials[1].DOFade(0, 0.5f));
+            mySequence.Join(stackedPlayer.GetComponent<MeshRenderer>().materials[1].DOFade(0, 0.5f));
         }
 
         mySequence.Join(player.transform.DOScale(new Vector3(0, 0, 0), 0.5f).From());
@@ -1331,12 +1331,12 @@ public class TweenAnimations : MonoBehaviour
             playerMesh.material = playerMesh.materials[0];
             foreach (PlayerType type in player.stackedPlayers)
             {
-                Player _player = PlayerUtility.instance.getPlayer(type);
-                if (_player.arrowSeq == null) _player.arrowSeq = instance.arrowAnimation(_player);
-                StartCoroutine(PlayerUtility.instance.pauseArrowSeq(_player));
-                _player.GetComponent<MeshRenderer>().material = _player.GetComponent<MeshRenderer>().materials[0];
-                _player.GetComponent<MeshRenderer>().material.SetFloat("_Alpha", 0);
-                _player.transform.parent = player.transform.parent;
+                Player stackedPlayer = PlayerUtility.instance.getPlayer(type);
+                if (stackedPlayer.arrowSeq == null) stackedPlayer.arrowSeq = instance.arrowAnimation(stackedPlayer);
+                StartCoroutine(PlayerUtility.instance.pauseArrowSeq(stackedPlayer));
+                stackedPlayer.GetComponent<MeshRenderer>().material = stackedPlayer.GetComponent<MeshRenderer>().materials[0];
+                stackedPlayer.GetComponent<MeshRenderer>().material.SetFloat("_Alpha", 0);
+                stackedPlayer.transform.parent = player.transform.parent;
             }
         });
 
@@ -1387,7 +1387,7 @@ public class TweenAnimations : MonoBehaviour
         color.a = 0;
         mat.color = color;
 
-        float delay = 0;
+        float duration = 0;
 
         float pos = 0.49f;
         float scal = 0.07f;
@@ -1433,34 +1433,34 @@ public class TweenAnimations : MonoBehaviour
 
         Sequence myAnim = DOTween.Sequence();
 
-        delay = 0.3f;
+        duration = 0.3f;
         pos = 0.4f;
         scal = 0.25f; 
 
         myAnim.Append(GameManagerScript.instance.tileSelected.DOScale(1, 0.02f));
-        myAnim.Append(topMove.DOLocalMoveX(-pos, delay));
-        myAnim.Join(topMove.DOScaleX(scal, delay));
+        myAnim.Append(topMove.DOLocalMoveX(-pos, duration));
+        myAnim.Join(topMove.DOScaleX(scal, duration));
 
-        myAnim.Join(topMove2.DOLocalMoveY(pos, delay));
-        myAnim.Join(topMove2.DOScaleY(scal, delay));
+        myAnim.Join(topMove2.DOLocalMoveY(pos, duration));
+        myAnim.Join(topMove2.DOScaleY(scal, duration));
 
-        myAnim.Join(rightMove.DOLocalMoveX(pos, delay));
-        myAnim.Join(rightMove.DOScaleX(scal, delay));
+        myAnim.Join(rightMove.DOLocalMoveX(pos, duration));
+        myAnim.Join(rightMove.DOScaleX(scal, duration));
 
-        myAnim.Join(rightMove2.DOLocalMoveY(pos, delay));
-        myAnim.Join(rightMove2.DOScaleY(scal, delay));
+        myAnim.Join(rightMove2.DOLocalMoveY(pos, duration));
+        myAnim.Join(rightMove2.DOScaleY(scal, duration));
 
-        myAnim.Join(leftMove.DOLocalMoveX(-pos, delay));
-        myAnim.Join(leftMove.DOScaleX(scal, delay));
+        myAnim.Join(leftMove.DOLocalMoveX(-pos, duration));
+        myAnim.Join(leftMove.DOScaleX(scal, duration));
 
-        myAnim.Join(leftMove2.DOLocalMoveY(-pos, delay));
-        myAnim.Join(leftMove2.DOScaleY(scal, delay));
+        myAnim.Join(leftMove2.DOLocalMoveY(-pos, duration));
+        myAnim.Join(leftMove2.DOScaleY(scal, duration));
 
-        myAnim.Join(bottomMove.DOLocalMoveX(pos, delay));
-        myAnim.Join(bottomMove.DOScaleX(scal, delay));
+        myAnim.Join(bottomMove.DOLocalMoveX(pos, duration));
+        myAnim.Join(bottomMove.DOScaleX(scal, duration));
 
-        myAnim.Join(bottomMove2.DOLocalMoveY(-pos, delay));
-        myAnim.Join(bottomMove2.DOScaleY(scal, delay));
+        myAnim.Join(bottomMove2.DOLocalMoveY(-pos, duration));
+        myAnim.Join(bottomMove2.DOScaleY(scal, duration));
 
         // Kept so tileDeselect can stop it if the tile is deselected mid-growth.
         selectTileSeq = myAnim;
@@ -1487,7 +1487,7 @@ public class TweenAnimations : MonoBehaviour
             #endregion
 
             #region ParentStuff
-            float delay = 0.2f;
+            float duration = 0.2f;
             float pos = 0.49f;
             float scal = 0.07f;
 
@@ -1510,33 +1510,30 @@ public class TweenAnimations : MonoBehaviour
             #region Old Animation
             mySeq.Append(mat.DOFade(0, 0.2f));
 
-            pos = 0.49f;
-            scal = 0.07f;
+            mySeq.Join(topMove.DOLocalMoveX(-pos, duration));
+            mySeq.Join(topMove.DOScaleX(scal, duration));
 
-            mySeq.Join(topMove.DOLocalMoveX(-pos, delay));
-            mySeq.Join(topMove.DOScaleX(scal, delay));
+            mySeq.Join(topMove2.DOLocalMoveY(pos, duration));
+            mySeq.Join(topMove2.DOScaleY(scal, duration));
 
-            mySeq.Join(topMove2.DOLocalMoveY(pos, delay));
-            mySeq.Join(topMove2.DOScaleY(scal, delay));
+            mySeq.Join(rightMove.DOLocalMoveX(pos, duration));
+            mySeq.Join(rightMove.DOScaleX(scal, duration));
 
-            mySeq.Join(rightMove.DOLocalMoveX(pos, delay));
-            mySeq.Join(rightMove.DOScaleX(scal, delay));
-
-            mySeq.Join(rightMove2.DOLocalMoveY(pos, delay));
-            mySeq.Join(rightMove2.DOScaleY(scal, delay));
+            mySeq.Join(rightMove2.DOLocalMoveY(pos, duration));
+            mySeq.Join(rightMove2.DOScaleY(scal, duration));
 
 
-            mySeq.Join(leftMove.DOLocalMoveX(-pos, delay));
-            mySeq.Join(leftMove.DOScaleX(scal, delay));
+            mySeq.Join(leftMove.DOLocalMoveX(-pos, duration));
+            mySeq.Join(leftMove.DOScaleX(scal, duration));
 
-            mySeq.Join(leftMove2.DOLocalMoveY(-pos, delay));
-            mySeq.Join(leftMove2.DOScaleY(scal, delay));
+            mySeq.Join(leftMove2.DOLocalMoveY(-pos, duration));
+            mySeq.Join(leftMove2.DOScaleY(scal, duration));
 
-            mySeq.Join(bottomMove.DOLocalMoveX(pos, delay));
-            mySeq.Join(bottomMove.DOScaleX(scal, delay));
+            mySeq.Join(bottomMove.DOLocalMoveX(pos, duration));
+            mySeq.Join(bottomMove.DOScaleX(scal, duration));
 
-            mySeq.Join(bottomMove2.DOLocalMoveY(-pos, delay));
-            mySeq.Join(bottomMove2.DOScaleY(scal, delay));
+            mySeq.Join(bottomMove2.DOLocalMoveY(-pos, duration));
+            mySeq.Join(bottomMove2.DOScaleY(scal, duration));
 
 
             mySeq.Append(GameManagerScript.instance.tileSelected.DOScale(0, 0));
@@ -1624,14 +1621,12 @@ public class TweenAnimations : MonoBehaviour
     {
         GameManagerScript.instance.bookParticle.gameObject.SetActive(true);
         ParticleSystem part = GameManagerScript.instance.bookParticle.GetComponent<ParticleSystem>();
-        var go = part.main;
         part.DOPlay();
     }
 
     public void bookParticleDisable(bool animation)
     {
         ParticleSystem part = GameManagerScript.instance.bookParticle.GetComponent<ParticleSystem>();
-        var go = part.main;
         part.Clear();
         part.Stop();
         GameManagerScript.instance.bookParticle.gameObject.SetActive(false);
@@ -1645,48 +1640,48 @@ public class TweenAnimations : MonoBehaviour
     /// </summary>
     public void endLevelAnimation(int index, int tileIndex)
     {
-        char[] c;
-        float first = 0;
-        float alpha = 0;
-        float asDuration = 0;
+        char[] letters;
+        float fadeDuration = 0;
+        float letterDelayStep = 0;
+        float letterDelay = 0;
         switch (index)
         {
             case 0:
-                c = new char[6] { 'T', 'H', 'A', 'N', 'K', 'S' };
-                first = 0.5f;
-                alpha = 0.1f;
+                letters = new char[6] { 'T', 'H', 'A', 'N', 'K', 'S' };
+                fadeDuration = 0.5f;
+                letterDelayStep = 0.1f;
                 break;
             case 1:
-                asDuration = 0.2f;
-                first = 0.6f;
-                alpha = 0.2f;
-                c = new char[3] { 'F', 'O', 'R' };
+                letterDelay = 0.2f;
+                fadeDuration = 0.6f;
+                letterDelayStep = 0.2f;
+                letters = new char[3] { 'F', 'O', 'R' };
                 break;
             case 2:
-                asDuration = 0.1f;
-                first = 0.5f;
-                alpha = 0.05f;
-                c = new char[7] { 'P', 'L', 'A', 'Y', 'I', 'N', 'G' };
+                letterDelay = 0.1f;
+                fadeDuration = 0.5f;
+                letterDelayStep = 0.05f;
+                letters = new char[7] { 'P', 'L', 'A', 'Y', 'I', 'N', 'G' };
                 break;
             default:
-                c = new char[0];
+                letters = new char[0];
                 break;
         }
 
 
         // Back up by the word length so the last letter goes on tile tileIndex - 1; for "FOR" with
         // tileIndex 10, the letters fill tiles 7, 8 and 9.
-        tileIndex -= c.Length;
-        foreach (char s in c)
+        tileIndex -= letters.Length;
+        foreach (char letter in letters)
         {
             Transform tile = GameManagerScript.instance.tileHolder.GetChild(tileIndex);
             Transform t = Instantiate(GameManagerScript.instance.finalTextPrefab);
             t.SetParent(tile.transform);
             t.localScale = new Vector3(0.6f, 0.6f, 0.6f);
             t.localPosition = Vector3.zero;
-            t.GetComponent<TextMesh>().text = s.ToString();
-            t.GetComponent<MeshRenderer>().material.DOFade(0, first).From().SetDelay(asDuration);
-            asDuration += alpha;
+            t.GetComponent<TextMesh>().text = letter.ToString();
+            t.GetComponent<MeshRenderer>().material.DOFade(0, fadeDuration).From().SetDelay(letterDelay);
+            letterDelay += letterDelayStep;
             tileIndex++;
         }
     }
@@ -1785,7 +1780,7 @@ public class TweenAnimations : MonoBehaviour
                 {
                     ParticleSystem part = highlight.GetChild(0).GetComponent<ParticleSystem>();
                     var main = part.main;
-                    float delayDuration = 0.5f;
+                    float fadeDuration = 0.5f;
                     if (animation)
                     {
                         main.prewarm = false;
@@ -1793,13 +1788,13 @@ public class TweenAnimations : MonoBehaviour
                     else
                     {
                         main.prewarm = true;
-                        delayDuration = 0f;
+                        fadeDuration = 0f;
                     }
 
                     var mat = highlight.GetComponent<MeshRenderer>().material;
                     color.a = 0;
                     mat.color = color;
-                    mat.DOFade(0.2f, delayDuration);
+                    mat.DOFade(0.2f, fadeDuration);
 
                     color.a = 1;
                     main.startColor = color;
@@ -1808,14 +1803,14 @@ public class TweenAnimations : MonoBehaviour
                 }
                 else
                 {
-                    float delayDuration = 0.5f;
+                    float fadeDuration = 0.5f;
                     if (!animation)
-                        delayDuration = 0f;
+                        fadeDuration = 0f;
 
                     var mat = highlight.GetComponent<MeshRenderer>().material;
                     color.a = 0;
                     mat.color = color;
-                    mat.DOFade(0.2f, delayDuration);
+                    mat.DOFade(0.2f, fadeDuration);
                 }
                
             }
