@@ -99,7 +99,7 @@ public class GameManagerScript : MonoBehaviour
     public float addHeightForMoreTranstion = 0;
     public bool moreScreenShown;
     GlitchEffect glitch;
-    AchievementManagerScript achievmentManager;
+    AchievementManagerScript achievementManager;
 
     public bool gameOn;
 
@@ -122,7 +122,7 @@ public class GameManagerScript : MonoBehaviour
             instance = GetComponent<GameManagerScript>();
         }
 
-        achievmentManager = GetComponent<AchievementManagerScript>();
+        achievementManager = GetComponent<AchievementManagerScript>();
         glitch = Camera.main.GetComponent<GlitchEffect>();
         // adTimer is initialised only once per process, so returning to this scene does not reset
         // the ad timer.
@@ -176,16 +176,16 @@ public class GameManagerScript : MonoBehaviour
         transitionLevelText.text = currentLevel + "/" + DataManager.levelsCount[chapter];
         transitionTitle.GetComponent<Text>().text = LanguageManager.currentLanguage[DataManager.chapterName[chapter]];
 
-        var b = DataManager.getCurrentThemeColorWithName("loadingBG");
-        var l1 = DataManager.getCurrentThemeColorWithName("loadingText1");
-        var l2 = DataManager.getCurrentThemeColorWithName("loadingText2");
+        var loadingBgColor = DataManager.getCurrentThemeColorWithName("loadingBG");
+        var loadingText1Color = DataManager.getCurrentThemeColorWithName("loadingText1");
+        var loadingText2Color = DataManager.getCurrentThemeColorWithName("loadingText2");
 
-        mainPanel.GetComponent<Image>().DOColor(b, 0);
-        transitionTitle.GetComponent<Text>().color = l1;
-        transitionLevelText.color = l2;
+        mainPanel.GetComponent<Image>().DOColor(loadingBgColor, 0);
+        transitionTitle.GetComponent<Text>().color = loadingText1Color;
+        transitionLevelText.color = loadingText2Color;
 
-        loadingImage.GetComponent<Image>().color = l1;
-        loadingImage.GetChild(1).GetChild(0).GetComponent<Image>().color = l2;
+        loadingImage.GetComponent<Image>().color = loadingText1Color;
+        loadingImage.GetChild(1).GetChild(0).GetComponent<Image>().color = loadingText2Color;
 
         mainPanel.GetChild(2).GetChild(0).GetComponent<Text>().text = LanguageManager.currentLanguage[DataManager.chapterName[PlayerPrefManager.getCurrentBookInt()]];
         mainPanel.GetChild(2).GetChild(1).GetComponentInChildren<Text>().text = PlayerPrefManager.getCurrentLevelInt() + "/" + DataManager.levelsCount[PlayerPrefManager.getCurrentBookInt()];
@@ -237,7 +237,7 @@ public class GameManagerScript : MonoBehaviour
       
     }
 
-    void setTitile()
+    void setTitle()
     {
 
         int chapter = PlayerPrefManager.getCurrentBookInt();
@@ -261,9 +261,9 @@ public class GameManagerScript : MonoBehaviour
         var transitionLevelText = mainPanel.GetChild(1).GetComponent<Text>();
         var transitionTitle = mainPanel.GetChild(0).GetComponent<Text>();
         // The title and level text colours are swapped for the congratulations layout.
-        var temp = transitionTitle.color;
+        var titleColor = transitionTitle.color;
             transitionTitle.color = transitionLevelText.color;
-        transitionLevelText.color = temp;
+        transitionLevelText.color = titleColor;
 
         transitionLevelText.text = "'" + LanguageManager.currentLanguage[DataManager.chapterName[PlayerPrefManager.getCurrentBookInt() - 1]] + "' " + LanguageManager.currentLanguage["Completed"] + ".";
         transitionTitle.text = LanguageManager.currentLanguage["CONGRATULATIONS!"];
@@ -395,7 +395,7 @@ public class GameManagerScript : MonoBehaviour
         if (isNext)
         {
             // updateCurrentLevel advances the stored level and reports whether that crossed into
-            // the next book. It must run before setTitile and the analytics calls below, because
+            // the next book. It must run before setTitle and the analytics calls below, because
             // they read the updated book and level.
             goingNextBook = PlayerPrefManager.updateCurrentLevel();
             newBookUnlocked=  PlayerPrefManager.checkUnlockedLevelsInt();
@@ -411,7 +411,7 @@ public class GameManagerScript : MonoBehaviour
                 {
                 GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start,"Book"+PlayerPrefManager.getCurrentBookInt());
                 }
-                achievmentManager.openAchievement(PlayerPrefManager.getCurrentBookInt() - 1);
+                achievementManager.openAchievement(PlayerPrefManager.getCurrentBookInt() - 1);
             }
             else if(goingNextBook)
             {
@@ -419,7 +419,7 @@ public class GameManagerScript : MonoBehaviour
             }
             else
             {
-                setTitile();
+                setTitle();
             }
             
         }
@@ -823,12 +823,12 @@ public class GameManagerScript : MonoBehaviour
         // The theme's gradient colour is overwritten right away, so the gradient is always black
         // at alpha 0.71. The pause panel starts from the same colour with alpha 0, fully
         // transparent.
-        Color gredientColor = DataManager.getCurrentThemeColorWithName("game_gredient");
-        gredientColor = new Color(0, 0, 0, 0.71f);
-        gradientPlane.GetComponent<MeshRenderer>().materials[0].DOColor(gredientColor, 0.5f);
-        gredientColor.a = 0;
-        morePanel.GetChild(0).GetComponent<Image>().color = gredientColor;
-        morePanel.GetComponent<Image>().color = gredientColor;
+        Color gradientColor = DataManager.getCurrentThemeColorWithName("game_gredient");
+        gradientColor = new Color(0, 0, 0, 0.71f);
+        gradientPlane.GetComponent<MeshRenderer>().materials[0].DOColor(gradientColor, 0.5f);
+        gradientColor.a = 0;
+        morePanel.GetChild(0).GetComponent<Image>().color = gradientColor;
+        morePanel.GetComponent<Image>().color = gradientColor;
     }
 
     /// <summary>

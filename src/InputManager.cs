@@ -14,7 +14,7 @@ public class InputManager : MonoBehaviour {
 	public static InputManager instance;
 
 	private bool newTouch = false;
-	private bool logPressed = false;
+	private bool longPressed = false;
 	private float touchTime = 0f;
 	private bool playerSelect = false;
 	private Player panPlayer;
@@ -165,7 +165,7 @@ public class InputManager : MonoBehaviour {
 						selectedPlayerType = PlayerType.None;
 					}
 				}
-				else if(myTouch.phase == TouchPhase.Stationary && !panPlayer && !PanTile && newTouch && Time.time - touchTime > 0.2f && !logPressed) {
+				else if(myTouch.phase == TouchPhase.Stationary && !panPlayer && !PanTile && newTouch && Time.time - touchTime > 0.2f && !longPressed) {
 					if(selectedPlayerType != PlayerType.None) {
 						GameManagerScript.instance.resetGlitchTimer();
 						Player player = LevelManager.instance.playersDict [selectedPlayerType];
@@ -181,16 +181,16 @@ public class InputManager : MonoBehaviour {
 					// Blocks the main panel while players are hidden so the UI does not take taps
 					// during the hold.
 					GameManagerScript.instance.mainPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
-					logPressed = true;
+					longPressed = true;
 				}
 			}
 			else if(myTouch.phase == TouchPhase.Canceled || myTouch.phase == TouchPhase.Ended) {
-				if(logPressed){
+				if(longPressed){
 					// A hide tween still running is stopped so the show tween does not fight it.
 					if(!playerSeq.IsComplete()) {playerSeq.Kill(false);}
 					GameManagerScript.instance.resetGlitchTimer();
 					playerSeq = TweenAnimations.instance.showPlayers();
-					logPressed = false;
+					longPressed = false;
 					GameManagerScript.instance.mainPanel.GetComponent<CanvasGroup>().blocksRaycasts = true;
 				}
 				touchTime = 0f;
@@ -213,7 +213,7 @@ public class InputManager : MonoBehaviour {
 	private void click() {
 		RaycastHit hit;
 		Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
-		if(Input.GetMouseButtonUp(0) && !logPressed && !GameManagerScript.instance.moreScreenShown){
+		if(Input.GetMouseButtonUp(0) && !longPressed && !GameManagerScript.instance.moreScreenShown){
 			if (Physics.Raycast (ray, out hit, 100.0f)) {
 				if(HintManager.instance.hintMode){
 					if(hit.transform.tag == "tile") {
@@ -341,27 +341,27 @@ public class InputManager : MonoBehaviour {
 							TileUtility.deselectTile ();
 						}
 						else {
-							Player playerTemp = LevelManager.instance.playersDict [selectedPlayerType];
-							if(PathManager.IsPositionPresentInPath (playerTemp, player.currentGridPosition)) {
+							Player selectedPlayer = LevelManager.instance.playersDict [selectedPlayerType];
+							if(PathManager.IsPositionPresentInPath (selectedPlayer, player.currentGridPosition)) {
 								TileUtility.selectTile (TileUtility.getTileForGridPosition (player.currentGridPosition));
 								GameManagerScript.instance.resetGlitchTimer();
-								PathManager.clearPlayerPath(playerTemp);
+								PathManager.clearPlayerPath(selectedPlayer);
 								Move m = new Move();
-								m.startGridPosition = playerTemp.currentGridPosition;
+								m.startGridPosition = selectedPlayer.currentGridPosition;
 								m.endGridPosition = player.currentGridPosition;
-								m.stackCount = playerTemp.stackedPlayers.Count + 1;
+								m.stackCount = selectedPlayer.stackedPlayers.Count + 1;
 								UndoManager.instance.addNewMove(m);
 								clickAllow = false;
-								MovementManager.instance.moveToStack(playerTemp, player);
+								MovementManager.instance.moveToStack(selectedPlayer, player);
 								selectedPlayerType = PlayerType.None;
 							}
 							else
 							{
 								GameManagerScript.instance.resetGlitchTimer();
-								PathManager.clearPlayerPath(playerTemp);
-								TweenAnimations.instance.deSelectAnimation(playerTemp);
+								PathManager.clearPlayerPath(selectedPlayer);
+								TweenAnimations.instance.deSelectAnimation(selectedPlayer);
 
-								PathManager.clearBoxColliderTrigger(playerTemp, playerTemp.currentGridPosition);
+								PathManager.clearBoxColliderTrigger(selectedPlayer, selectedPlayer.currentGridPosition);
 
 								selectedPlayerType = player.type;
 								PathManager.FindTraversePath (player);

@@ -21,7 +21,7 @@ public class LevelManager : MonoBehaviour
     public List<Vector2> interChangeTiles;
 
 
-    bool isLevelAlreadyCreatded = false;
+    bool isLevelAlreadyCreated = false;
 
     void Awake()
     { 
@@ -49,7 +49,7 @@ public class LevelManager : MonoBehaviour
         iteratePlayers();
         // Must be set after both createTileMap and iteratePlayers, because both check it to choose
         // between instantiating objects and reusing them.
-        isLevelAlreadyCreatded = true; // so that grid and players are created once only
+        isLevelAlreadyCreated = true; // so that grid and players are created once only
 
         if (animation)
         {
@@ -129,13 +129,13 @@ public class LevelManager : MonoBehaviour
 
                 // Tile objects are instantiated only for the first level; later levels reuse them
                 // by grid position and reset them in place.
-                if (!isLevelAlreadyCreatded)
+                if (!isLevelAlreadyCreated)
                 {
                     // Tiles are spaced 1.15 units apart; column j maps to +x and row i to -z, so
                     // grid (2,3) sits at (3.45, 0.0575, -2.3).
-                    GameObject tempTile = Instantiate(GameManagerScript.instance.tilePreFab.gameObject, new Vector3(j, 0.05f, -i) * 1.15f, Quaternion.Euler(new Vector3(rotation, 0, 0)));
-                    tempTile.transform.SetParent(GameManagerScript.instance.tileHolder);
-                    tile = tempTile.GetComponent<Tile>();
+                    GameObject tileObject = Instantiate(GameManagerScript.instance.tilePreFab.gameObject, new Vector3(j, 0.05f, -i) * 1.15f, Quaternion.Euler(new Vector3(rotation, 0, 0)));
+                    tileObject.transform.SetParent(GameManagerScript.instance.tileHolder);
+                    tile = tileObject.GetComponent<Tile>();
                     tile.gridPosition = gridPosition; // set tile grid position so we can retrive back tile on this positon
                     tile.name = "Tile (" + i + "," + j + ")";
                 }
@@ -177,7 +177,7 @@ public class LevelManager : MonoBehaviour
 
     }
 
-    IEnumerator FeedTileDetail(Tile tileDetail)
+    IEnumerator FeedTileDetail(Tile tile)
     {
         // Tile setup waits until end of frame, so the element detail is applied after createLevel
         // has returned and after iteratePlayers has already run for this level.
@@ -185,62 +185,62 @@ public class LevelManager : MonoBehaviour
         // The same unseparated key is rebuilt from the float grid position; it matches the key
         // tested in createTileMap only while the floats print as whole numbers, e.g. (2,5) gives
         // "25".
-        Dictionary<string, System.Object> data = currentLevel.elementDetail["" + tileDetail.gridPosition.x + tileDetail.gridPosition.y];
-        tileDetail.tileElementType = (ElementType)data["ElementType"];
-        tileDetail.elementState = true;
+        Dictionary<string, System.Object> data = currentLevel.elementDetail["" + tile.gridPosition.x + tile.gridPosition.y];
+        tile.tileElementType = (ElementType)data["ElementType"];
+        tile.elementState = true;
 
-        switch (tileDetail.tileElementType)
+        switch (tile.tileElementType)
         {
 
             case ElementType.Empty:
-                setEmptyTile(tileDetail);
+                setEmptyTile(tile);
 
                 break;
             case ElementType.Flip:
-                setFlipTile(tileDetail, data);
+                setFlipTile(tile, data);
 
                 break;
             case ElementType.Trigger:
-                setTriggerTile(tileDetail, data);
+                setTriggerTile(tile, data);
                 break;
             case ElementType.BrokenTile:
-                setBrokenTile(tileDetail);
+                setBrokenTile(tile);
                 break;
             case ElementType.DirectionTile:
-                setDirectionTile(tileDetail, data);
+                setDirectionTile(tile, data);
                 break;
             case ElementType.JumpingTile:
-                setJumpingTile(tileDetail, data);
+                setJumpingTile(tile, data);
                 break;
             case ElementType.JumpDestination:
-                setJumpDestination(tileDetail, data);
+                setJumpDestination(tile, data);
                 break;
             case ElementType.PillarTile:
-                setPillarTile(tileDetail, data);
+                setPillarTile(tile, data);
                 break;
             case ElementType.SwapTile:
-                setSwapTile(tileDetail, data);
+                setSwapTile(tile, data);
                 break;
             case ElementType.GodTile:
-                setGodTile(tileDetail, data);
+                setGodTile(tile, data);
                 // standingPlayerType is read a frame after iteratePlayers has set standing
                 // players, so a god tile that starts under a player gets highlighted once the
                 // two-second intro delay has passed.
-                if (tileDetail.standingPlayerType != PlayerType.None)
+                if (tile.standingPlayerType != PlayerType.None)
                 {
                     Sequence seq = DOTween.Sequence();
                     seq.AppendInterval(2);
                     seq.AppendCallback(() =>
                     {
-                         TweenAnimations.instance.highlightGodTile(tileDetail, true);
+                         TweenAnimations.instance.highlightGodTile(tile, true);
                     });
                 }
                 break;
             case ElementType.InterchangeTile:
-                setInterchangeTile(tileDetail, data);
+                setInterchangeTile(tile, data);
                 break;
             case ElementType.EndPortal:
-                setEndPortal(tileDetail);
+                setEndPortal(tile);
                 break;
         }
 
@@ -249,14 +249,14 @@ public class LevelManager : MonoBehaviour
         // builds the tile in its enabled look first and this call then switches it off.
         if (!(bool)data["ElementState"])
         {
-            TileUtility.changeElementStatus(tileDetail, false);
+            TileUtility.changeElementStatus(tile, false);
         }
         // colorIndex is copied only when the entry holds a value; several setters cast
         // data["colorIndex"] to int directly, so those element types need the key present and
         // non-null.
         if (data["colorIndex"] != null)
         {
-            tileDetail.colorIndex = (int)data["colorIndex"];
+            tile.colorIndex = (int)data["colorIndex"];
         }
     }
 
@@ -835,7 +835,7 @@ public class LevelManager : MonoBehaviour
     {
         // here create the player gameObjects only once as said
 
-        if (!isLevelAlreadyCreatded)
+        if (!isLevelAlreadyCreated)
         {
             createPlayerGameObjects();
         }

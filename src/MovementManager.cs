@@ -153,18 +153,18 @@ public class MovementManager : MonoBehaviour
 	public void zoomWhileMoving(Player player, Tile tile)
 	{
 		// Difference is source minus target, so a positive x means moving toward a lower x index.
-		Vector2 posDifferece = player.currentGridPosition - tile.gridPosition;
+		Vector2 posDifference = player.currentGridPosition - tile.gridPosition;
 		Vector3 moveCameraWhileMoving = Vector3.zero;
 		float cameraStep = 0.02f;
 		switch (player.type)
 		{
 			case PlayerType.Vertical:
 				{
-					if (posDifferece.x > 0 && posDifferece.y == 0)
+					if (posDifference.x > 0 && posDifference.y == 0)
 					{
 						moveCameraWhileMoving = new Vector3(0, 0, -cameraStep);
 					}
-					else if (posDifferece.x < 0 && posDifferece.y == 0)
+					else if (posDifference.x < 0 && posDifference.y == 0)
 					{
 						moveCameraWhileMoving = new Vector3(0, 0, cameraStep);
 					}
@@ -172,11 +172,11 @@ public class MovementManager : MonoBehaviour
 				break;
 			case PlayerType.Horizontal:
 				{
-					if (posDifferece.y > 0 && posDifferece.x == 0)
+					if (posDifference.y > 0 && posDifference.x == 0)
 					{
 						moveCameraWhileMoving = new Vector3(cameraStep, 0, 0);
 					}
-					else if (posDifferece.y < 0 && posDifferece.x == 0)
+					else if (posDifference.y < 0 && posDifference.x == 0)
 					{
 						moveCameraWhileMoving = new Vector3(-cameraStep, 0, 0);
 					}
@@ -184,11 +184,11 @@ public class MovementManager : MonoBehaviour
 				break;
 			case PlayerType.RightDiagonal:
 				{
-					if (posDifferece.x > 0 && posDifferece.y < 0)
+					if (posDifference.x > 0 && posDifference.y < 0)
 					{
 						moveCameraWhileMoving = new Vector3(-cameraStep, 0, -cameraStep);
 					}
-					else if (posDifferece.x < 0 && posDifferece.y > 0)
+					else if (posDifference.x < 0 && posDifference.y > 0)
 					{
 						moveCameraWhileMoving = new Vector3(cameraStep, 0, cameraStep);
 					}
@@ -196,11 +196,11 @@ public class MovementManager : MonoBehaviour
 				break;
 			case PlayerType.LeftDiagonal:
 				{
-					if (posDifferece.x > 0 && posDifferece.y > 0)
+					if (posDifference.x > 0 && posDifference.y > 0)
 					{
 						moveCameraWhileMoving = new Vector3(cameraStep, 0, -cameraStep);
 					}
-					else if (posDifferece.x < 0 && posDifferece.y < 0)
+					else if (posDifference.x < 0 && posDifference.y < 0)
 					{
 						moveCameraWhileMoving = new Vector3(-cameraStep, 0, cameraStep);
 					}
@@ -249,10 +249,10 @@ public class MovementManager : MonoBehaviour
 		int xPosDif = (oldGridPosition.x == tileGridPosition.x) ? 0 : (oldGridPosition.x < tileGridPosition.x) ? 1 : -1;
 		int yPosDif = (oldGridPosition.y == tileGridPosition.y) ? 0 : (oldGridPosition.y < tileGridPosition.y) ? 1 : -1;
 
-		Vector2 minus = new Vector2(xPosDif, yPosDif);
+		Vector2 step = new Vector2(xPosDif, yPosDif);
 		// The source stops on the cell just before the destination player, e.g. destination (2,2)
 		// with step (-1,0) gives (3,2).
-		Tile destinationTile = TileUtility.getTileForGridPosition(tileGridPosition - minus);
+		Tile destinationTile = TileUtility.getTileForGridPosition(tileGridPosition - step);
 		Sequence seq = DOTween.Sequence();
 
 		if (destinationTile.tileElementType == ElementType.BrokenTile)

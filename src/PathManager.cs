@@ -57,9 +57,7 @@ public class PathManager : MonoBehaviour
 		// Scans outward in each direction from the player and stops at the first blocked cell.
 		for (int i = (int)player.currentGridPosition.x - 1; i >= 0; i--)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2(i, (int)player.currentGridPosition.y));
-
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2(i, (int)player.currentGridPosition.y)))
 			{
 				break;
 			}
@@ -67,9 +65,7 @@ public class PathManager : MonoBehaviour
 
 		for (int i = (int)player.currentGridPosition.x + 1; i < LevelManager.instance.mapSizeX; i++)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2(i, (int)player.currentGridPosition.y));
-
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2(i, (int)player.currentGridPosition.y)))
 			{
 				break;
 			}
@@ -87,9 +83,7 @@ public class PathManager : MonoBehaviour
 
 		for (int j = (int)player.currentGridPosition.y - 1; j >= 0; j--)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2((int)player.currentGridPosition.x, j));
-
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2((int)player.currentGridPosition.x, j)))
 			{
 				break;
 			}
@@ -97,9 +91,7 @@ public class PathManager : MonoBehaviour
 
 		for (int j = (int)player.currentGridPosition.y + 1; j < LevelManager.instance.mapSizeY; j++)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2((int)player.currentGridPosition.x, j));
-
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2((int)player.currentGridPosition.x, j)))
 			{
 				break;
 			}
@@ -118,15 +110,13 @@ public class PathManager : MonoBehaviour
 		// then (1,3).
 		for (int i = (int)player.currentGridPosition.x - 1, j = (int)player.currentGridPosition.y + 1; i >= 0 && j < LevelManager.instance.mapSizeY; i--, j++)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2(i, j));
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2(i, j)))
 				break;
 		}
 
 		for (int i = (int)player.currentGridPosition.x + 1, j = (int)player.currentGridPosition.y - 1; i < LevelManager.instance.mapSizeX && j >= 0; i++, j--)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2(i, j));
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2(i, j)))
 				break;
 		}
 	}
@@ -143,15 +133,13 @@ public class PathManager : MonoBehaviour
 		// Left diagonal moves both indices together, e.g. from (3,3) it tries (2,2) then (1,1).
 		for (int i = (int)player.currentGridPosition.x - 1, j = (int)player.currentGridPosition.y - 1; i >= 0 && j >= 0; i--, j--)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2(i, j));
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2(i, j)))
 				break;
 		}
 
 		for (int i = (int)player.currentGridPosition.x + 1, j = (int)player.currentGridPosition.y + 1; i < LevelManager.instance.mapSizeX && j < LevelManager.instance.mapSizeY; i++, j++)
 		{
-			bool val = IsPlayerCanMoveToGridPosition(player, new Vector2(i, j));
-			if (!val)
+			if (!IsPlayerCanMoveToGridPosition(player, new Vector2(i, j)))
 				break;
 		}
 	}
@@ -159,7 +147,7 @@ public class PathManager : MonoBehaviour
 	//Check if player can move to the provided grid position
 	private static bool IsPlayerCanMoveToGridPosition(Player player, Vector2 gridPosition)
 	{
-		bool val = true;
+		bool canContinue = true;
 		// Only x is bounds-checked here; callers keep y within the map.
 		if (float.IsNaN(gridPosition.x) || gridPosition.x > LevelManager.instance.mapSizeX || gridPosition.x < 0)
 			return false;
@@ -177,15 +165,15 @@ public class PathManager : MonoBehaviour
 		// the two flags are independent.
 		if (tileStatus.isPlayerCanStay)
 		{
-			val = true;
+			canContinue = true;
 			player.traversePath.Add(tile);
 		}
 		if (!tileStatus.isNextStepAllowed)
 		{
-			val = false;
+			canContinue = false;
 		}
 
-		return val;
+		return canContinue;
 	}
 
 	/// <summary>
@@ -258,7 +246,7 @@ public class PathManager : MonoBehaviour
 	/// </summary>
 	public static bool checkTriggerAndTriggerElementPresentInPath(Player player)
 	{
-		bool val = false;
+		bool isTargetBlocked = false;
 		Tile triggerTile = null;
 		Tile targetElementTile = null;
 
@@ -297,17 +285,17 @@ public class PathManager : MonoBehaviour
 					player.currentGridPosition != triggerTile.gridPosition &&
 					t.standingPlayerType == PlayerType.None)
 				{
-					float xmin = player.currentGridPosition.x - triggerTile.gridPosition.x;
-					float ymin = player.currentGridPosition.y - triggerTile.gridPosition.y;
+					float xDiff = player.currentGridPosition.x - triggerTile.gridPosition.x;
+					float yDiff = player.currentGridPosition.y - triggerTile.gridPosition.y;
 
 					// Which side of the trigger the player stands on, using the same sign rule as
 					// getPlayerTrailParticleDirection; the trigger only blocks its target from the
 					// side isLeft selects.
-					if ((xmin >= 0 && ymin >= 0) || (xmin < 0 && ymin > 0))
+					if ((xDiff >= 0 && yDiff >= 0) || (xDiff < 0 && yDiff > 0))
 					{
 						if (triggerTile.isLeft)
 						{
-							val = true;
+							isTargetBlocked = true;
 							targetElementTile.tileStatus = new TileStatus(false, false);
 						}
 					}
@@ -315,14 +303,14 @@ public class PathManager : MonoBehaviour
 					{
 						if (!triggerTile.isLeft)
 						{
-							val = true;
+							isTargetBlocked = true;
 							targetElementTile.tileStatus = new TileStatus(false, false);
 						}
 					}
 				}
 			}
 		}
-		return val;
+		return isTargetBlocked;
 	}
 
 	//Renderes god mode path
@@ -400,7 +388,7 @@ public class PathManager : MonoBehaviour
 
 		Tile destinationTile = TileUtility.getTileForGridPosition(player.currentGridPosition);
 
-		if ((destinationTile.tileElementType == ElementType.GodTile))
+		if (destinationTile.tileElementType == ElementType.GodTile)
 		{
 			for (int i = 0; i < destinationTile.godPoweredTiles.Count; i++)
 			{

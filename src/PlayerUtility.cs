@@ -16,7 +16,7 @@ public class PlayerUtility : MonoBehaviour
 	/// <summary>
 	/// Collider width sized just above a 2.5 tile width.
 	/// </summary>
-	float coliderWidth = 2.5f + 0.025f;
+	float colliderWidth = 2.5f + 0.025f;
 
 	private void Awake()
 	{
@@ -31,7 +31,7 @@ public class PlayerUtility : MonoBehaviour
 		if (stackedPlayerCount == 0)
 		{
 			player.gameObject.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0.5f);
-			player.gameObject.GetComponent<BoxCollider>().size = new Vector3(coliderWidth, coliderWidth, 3);
+			player.gameObject.GetComponent<BoxCollider>().size = new Vector3(colliderWidth, colliderWidth, 3);
 		}
 		else
 		{
@@ -40,7 +40,7 @@ public class PlayerUtility : MonoBehaviour
 			float neededSpace = (stackedPlayerCount + 1) * 2;
 			float adjustmentSpace = (stackedPlayerCount / 2) * 2;
 			player.gameObject.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0 + adjustmentSpace);
-			player.gameObject.GetComponent<BoxCollider>().size = new Vector3(coliderWidth, coliderWidth, neededSpace);
+			player.gameObject.GetComponent<BoxCollider>().size = new Vector3(colliderWidth, colliderWidth, neededSpace);
 		}
 
 
@@ -95,8 +95,7 @@ public class PlayerUtility : MonoBehaviour
 		tile.standingPlayerType = player.type;
 		foreach (var p in player.stackedPlayers)
 		{
-			var pla = instance.getPlayer(p);
-			pla.currentGridPosition = tile.gridPosition;
+			instance.getPlayer(p).currentGridPosition = tile.gridPosition;
 		}
 	}
 
@@ -161,13 +160,13 @@ public class PlayerUtility : MonoBehaviour
 	/// </summary>
 	public Vector3 getPlayerTrailParticleDirection(Player player, Vector2 gridPosition)
 	{
-		float xmin = player.currentGridPosition.x - gridPosition.x;
-		float ymin = player.currentGridPosition.y - gridPosition.y;
+		float xDiff = player.currentGridPosition.x - gridPosition.x;
+		float yDiff = player.currentGridPosition.y - gridPosition.y;
 		bool isLeftDirection = false;
 
 		// Treated as the left direction when both differences are non-negative, or x is negative
 		// and y positive.
-		if ((xmin >= 0 && ymin >= 0) || (xmin < 0 && ymin > 0))
+		if ((xDiff >= 0 && yDiff >= 0) || (xDiff < 0 && yDiff > 0))
 		{
 			isLeftDirection = true;
 		}

@@ -269,15 +269,15 @@ public class TileUtility : MonoBehaviour
     /// </summary>
     public static void setTextToTile(Tile tile, string text, int size = 50, float c = 0.6f)
     {
-        GameObject a = Instantiate(GameManagerScript.instance.textPrefab.gameObject, Vector3.zero, Quaternion.Euler(new Vector3(90, 45, 0)));
-        a.transform.SetParent(tile.transform);
-        a.tag = "text";
-        a.GetComponent<TextMesh>().text = text;
+        GameObject label = Instantiate(GameManagerScript.instance.textPrefab.gameObject, Vector3.zero, Quaternion.Euler(new Vector3(90, 45, 0)));
+        label.transform.SetParent(tile.transform);
+        label.tag = "text";
+        label.GetComponent<TextMesh>().text = text;
         // Font size is doubled while the scale is halved, which gives sharper text at the same
         // visible size.
-        a.GetComponent<TextMesh>().fontSize = size * 2;
-        a.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-        a.transform.localPosition = new Vector3(0, 0.001f, 0);
+        label.GetComponent<TextMesh>().fontSize = size * 2;
+        label.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        label.transform.localPosition = new Vector3(0, 0.001f, 0);
     }
 
     public static void setTileTexture(Tile tile, string textureName)
@@ -373,15 +373,15 @@ public class TileUtility : MonoBehaviour
 
             if (tile.isLeft == false)
             {
-                Transform part1 = trigger.GetChild(3);
-                part1.DOLocalMove(new Vector3(2.52f, 0.05f, -2.52f), speed);
-                part1.GetChild(2).DOLocalMove(new Vector3(-0.54f, 0, -0.54f), speed);
+                Transform movingSprite = trigger.GetChild(3);
+                movingSprite.DOLocalMove(new Vector3(2.52f, 0.05f, -2.52f), speed);
+                movingSprite.GetChild(2).DOLocalMove(new Vector3(-0.54f, 0, -0.54f), speed);
             }
             else
             {
-                Transform part2 = trigger.GetChild(3);
-                part2.DOLocalMove(new Vector3(-2.52f, 0.05f, 2.52f), speed);
-                part2.GetChild(2).DOLocalMove(new Vector3(0.54f, 0, 0.54f), speed);
+                Transform movingSprite = trigger.GetChild(3);
+                movingSprite.DOLocalMove(new Vector3(-2.52f, 0.05f, 2.52f), speed);
+                movingSprite.GetChild(2).DOLocalMove(new Vector3(0.54f, 0, 0.54f), speed);
             }
         }
         else
@@ -390,15 +390,15 @@ public class TileUtility : MonoBehaviour
 
             if (tile.isLeft == false)
             {
-                Transform part1 = trigger.GetChild(3);
-                part1.DOLocalMove(new Vector3(2.52f, 0.05f, 2.52f), speed);
-                part1.GetChild(2).DOLocalMove(new Vector3(-0.54f, 0f, -0.54f), speed);
+                Transform movingSprite = trigger.GetChild(3);
+                movingSprite.DOLocalMove(new Vector3(2.52f, 0.05f, 2.52f), speed);
+                movingSprite.GetChild(2).DOLocalMove(new Vector3(-0.54f, 0f, -0.54f), speed);
             }
             else
             {
-                Transform part2 = trigger.GetChild(3);
-                part2.DOLocalMove(new Vector3(-2.52f, 0.05f, -2.52f), speed);
-                part2.GetChild(2).DOLocalMove(new Vector3(0.54f, 0, 0.54f), speed);
+                Transform movingSprite = trigger.GetChild(3);
+                movingSprite.DOLocalMove(new Vector3(-2.52f, 0.05f, -2.52f), speed);
+                movingSprite.GetChild(2).DOLocalMove(new Vector3(0.54f, 0, 0.54f), speed);
             }
         }
         trigger.GetComponent<TriggerController>().changeStateTriggered(animation);
@@ -571,17 +571,17 @@ public class TileUtility : MonoBehaviour
     {
         foreach (var grid in LevelManager.instance.interChangeTiles)
         {
-            Tile t2 = getTileForGridPosition(grid);
+            Tile tile = getTileForGridPosition(grid);
 
             // Portals already used, or already in the requested state, are skipped.
-            if (t2.interchangeUsed == false && t2.elementState != changeState)
+            if (tile.interchangeUsed == false && tile.elementState != changeState)
             {
 
-                if (t2.interchangePortalType1 == type || t2.interchangePortalType2 == type)
+                if (tile.interchangePortalType1 == type || tile.interchangePortalType2 == type)
                 {
-                    t2.elementState = changeState;
+                    tile.elementState = changeState;
                     // An active portal stops the piece and an inactive one lets it pass.
-                    t2.tileStatus = new TileStatus(true, !changeState);
+                    tile.tileStatus = new TileStatus(true, !changeState);
 
                     float animSpeed = 0;
                     if (animation)
@@ -591,7 +591,7 @@ public class TileUtility : MonoBehaviour
 
                     // The portal visual is expected at child index 3, the first added child after
                     // the tile's permanent parts.
-                    Transform interchange = t2.transform.GetChild(3);
+                    Transform interchange = tile.transform.GetChild(3);
 
                     if (changeState == false)
                     {

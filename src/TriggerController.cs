@@ -76,14 +76,14 @@ public class TriggerController : MonoBehaviour
         // where stopping rewound it.
         if (triggerLeftSeq == null) {
             Vector3 toDestination = new Vector3(-toPosition, 0, -toPosition);
-            Vector3 FromPostion = new Vector3(-fromPosition, 0, -fromPosition);
+            Vector3 startPosition = new Vector3(-fromPosition, 0, -fromPosition);
 
             var spriteRender = leftArrow.GetComponent<SpriteRenderer>();
             var color = spriteRender.color;
             color.a = 0;
             spriteRender.color = color;
             
-            leftArrow.localPosition = FromPostion;
+            leftArrow.localPosition = startPosition;
 
             triggerLeftSeq = DOTween.Sequence();
 
@@ -104,7 +104,7 @@ public class TriggerController : MonoBehaviour
             // Snaps the arrow back to its start after each slide so every loop begins from the
             // same place.
             triggerLeftSeq.AppendCallback(() => {
-                leftArrow.DOLocalMove(FromPostion, 0);
+                leftArrow.DOLocalMove(startPosition, 0);
             });
             
             // Loops forever; stopping rewinds and pauses it, and it is killed when the switch is
@@ -120,7 +120,7 @@ public class TriggerController : MonoBehaviour
 
         if (triggerRightSeq == null) {
             Vector3 toDestination = new Vector3(toPosition, 0, toPosition);
-            Vector3 FromPostion = new Vector3(fromPosition, 0, fromPosition);
+            Vector3 startPosition = new Vector3(fromPosition, 0, fromPosition);
             
 
             var spriteRender = rightArrow.GetComponent<SpriteRenderer>();
@@ -128,7 +128,7 @@ public class TriggerController : MonoBehaviour
             color.a = 0;
             spriteRender.color = color;
 
-            rightArrow.localPosition = FromPostion;
+            rightArrow.localPosition = startPosition;
  
             triggerRightSeq = DOTween.Sequence();
 
@@ -145,7 +145,7 @@ public class TriggerController : MonoBehaviour
             triggerRightSeq.Join(opacitySeq);
 
             triggerRightSeq.AppendCallback(() => {
-                rightArrow.DOLocalMove(FromPostion, 0);
+                rightArrow.DOLocalMove(startPosition, 0);
             });
 
             triggerRightSeq.SetLoops(-1);

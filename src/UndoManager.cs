@@ -100,7 +100,7 @@ public class UndoManager : MonoBehaviour
 				case ElementType.SwapTile:
 					// A swap is replayed only when the paired tile is occupied and no split
 					// happened, so there is a second piece to exchange back.
-					if ((int)TileUtility.getTileForGridPosition(tileAtEnd.swapPairGridPosition).standingPlayerType != 0 && currentMove.stackCount == 0)
+					if (TileUtility.getTileForGridPosition(tileAtEnd.swapPairGridPosition).standingPlayerType != PlayerType.None && currentMove.stackCount == 0)
 						swap();
 					else
 						Movement();
@@ -185,7 +185,7 @@ public class UndoManager : MonoBehaviour
 			if (tileAtEnd.tileElementType == ElementType.SwapTile)
 			{
 				Tile swapTile = TileUtility.getTileForGridPosition(tileAtEnd.swapPairGridPosition);
-				if ((int)swapTile.standingPlayerType != 0)
+				if (swapTile.standingPlayerType != PlayerType.None)
 				{
 					TweenAnimations.instance.startHighlight(tileAtEnd, false, true);
 				}
@@ -208,7 +208,7 @@ public class UndoManager : MonoBehaviour
 			else if (tileAtStart.tileElementType == ElementType.SwapTile)
 			{
 				Tile swapTile = TileUtility.getTileForGridPosition(tileAtStart.swapPairGridPosition);
-				if ((int)swapTile.standingPlayerType != 0)
+				if (swapTile.standingPlayerType != PlayerType.None)
 				{
 					TweenAnimations.instance.stopHighlight(tileAtStart, false, true);
 
@@ -240,7 +240,7 @@ public class UndoManager : MonoBehaviour
 			else if (tileAtStart.tileElementType == ElementType.SwapTile)
 			{
 				Tile swapTile = TileUtility.getTileForGridPosition(tileAtStart.swapPairGridPosition);
-				if ((int)swapTile.standingPlayerType != 0)
+				if (swapTile.standingPlayerType != PlayerType.None)
 				{
 					TweenAnimations.instance.stopHighlight(tileAtStart, false, true);
 
@@ -306,9 +306,9 @@ public class UndoManager : MonoBehaviour
 
 				if (!GameManagerScript.instance.powerSaveModeOn)
 				{
-					Color temp = tempPlayer.shadow.color;
-					temp.a = 0f;
-					tempPlayer.shadow.color = temp;
+					Color shadowColor = tempPlayer.shadow.color;
+					shadowColor.a = 0f;
+					tempPlayer.shadow.color = shadowColor;
 				}
 
 				count++;
@@ -351,7 +351,7 @@ public class UndoManager : MonoBehaviour
 		// The pillar move is rebuilt along its direction. The tile behind the end is where the
 		// mover stands, and the tile past the end may hold the piece it pushed.
 		Vector2 direction = TileUtility.getDifference(currentMove.startGridPosition, currentMove.endGridPosition);
-		Tile nextTileToFormula = TileUtility.getTileForGridPosition(currentMove.endGridPosition + direction);
+		Tile tilePastEnd = TileUtility.getTileForGridPosition(currentMove.endGridPosition + direction);
 		Tile tileAtEnd = TileUtility.getTileForGridPosition(currentMove.endGridPosition - direction);
 
 		if (!currentMove.action)
@@ -368,23 +368,23 @@ public class UndoManager : MonoBehaviour
 
 		tileAtEnd.standingPlayerType = PlayerType.None;
 
-		if (nextTileToFormula != null && (int)nextTileToFormula.standingPlayerType != 0)
+		if (tilePastEnd != null && tilePastEnd.standingPlayerType != PlayerType.None)
 		{
 			Player player;
 
 			if (currentMove.stackCount != 0)
 			{
-				player = PlayerUtility.instance.getPlayer(nextTileToFormula.standingPlayerType);
+				player = PlayerUtility.instance.getPlayer(tilePastEnd.standingPlayerType);
 				player = splitPlayer(player, currentMove.stackCount);
 			}
 			else
 			{
-				player = PlayerUtility.instance.getPlayer(nextTileToFormula.standingPlayerType);
+				player = PlayerUtility.instance.getPlayer(tilePastEnd.standingPlayerType);
 
 				if (!GameManagerScript.instance.powerSaveModeOn)
 					player.shadow.DOFade(0.63f, 0f);
 
-				nextTileToFormula.standingPlayerType = PlayerType.None;
+				tilePastEnd.standingPlayerType = PlayerType.None;
 
 				if (player.stackedPlayers.Count == 0)
 					StartCoroutine(PlayerUtility.instance.pauseArrowSeq(player));
@@ -455,14 +455,14 @@ public class UndoManager : MonoBehaviour
 		player1.transform.localPosition = tempPos2;
 		player2.transform.localPosition = tempPos1;
 
-		Tile gridPosition1 = TileUtility.getTileForGridPosition(player1.currentGridPosition);
-		Tile gridPosition2 = TileUtility.getTileForGridPosition(player2.currentGridPosition);
+		Tile tile1 = TileUtility.getTileForGridPosition(player1.currentGridPosition);
+		Tile tile2 = TileUtility.getTileForGridPosition(player2.currentGridPosition);
 
-		PlayerType tempType1 = gridPosition1.standingPlayerType;
-		PlayerType tempType2 = gridPosition2.standingPlayerType;
+		PlayerType tempType1 = tile1.standingPlayerType;
+		PlayerType tempType2 = tile2.standingPlayerType;
 
-		Player tempGridposition1Player = PlayerUtility.instance.getPlayer(gridPosition1.standingPlayerType);
-		Player tempGridposition2Player = PlayerUtility.instance.getPlayer(gridPosition2.standingPlayerType);
+		Player tile1Player = PlayerUtility.instance.getPlayer(tile1.standingPlayerType);
+		Player tile2Player = PlayerUtility.instance.getPlayer(tile2.standingPlayerType);
 
 		BoxCollider collider1 = player1.transform.GetComponent<BoxCollider>();
 		BoxCollider collider2 = player2.transform.GetComponent<BoxCollider>();
@@ -484,28 +484,28 @@ public class UndoManager : MonoBehaviour
 		// standing piece or an entry in the stack that holds it.
 		if (tempType1 == player1.type)
 		{
-			gridPosition1.standingPlayerType = player2.type;
+			tile1.standingPlayerType = player2.type;
 		}
-		else if (tempGridposition1Player.stackedPlayers.Contains(player1.type))
+		else if (tile1Player.stackedPlayers.Contains(player1.type))
 		{
-			tempGridposition1Player.stackedPlayers[tempGridposition1Player.stackedPlayers.IndexOf(player1.type)] = player2.type;
+			tile1Player.stackedPlayers[tile1Player.stackedPlayers.IndexOf(player1.type)] = player2.type;
 		}
 
 		if (tempType2 == player2.type)
 		{
-			gridPosition2.standingPlayerType = player1.type;
+			tile2.standingPlayerType = player1.type;
 		}
-		else if (tempGridposition2Player.stackedPlayers.Contains(player2.type))
+		else if (tile2Player.stackedPlayers.Contains(player2.type))
 		{
-			tempGridposition2Player.stackedPlayers[tempGridposition2Player.stackedPlayers.IndexOf(player2.type)] = player1.type;
+			tile2Player.stackedPlayers[tile2Player.stackedPlayers.IndexOf(player2.type)] = player1.type;
 		}
 
-		List<PlayerType> temp = player1.stackedPlayers;
+		List<PlayerType> player1Stack = player1.stackedPlayers;
 		player1.stackedPlayers = player2.stackedPlayers;
-		player2.stackedPlayers = temp;
+		player2.stackedPlayers = player1Stack;
 
-		player1.currentGridPosition = gridPosition2.gridPosition;
-		player2.currentGridPosition = gridPosition1.gridPosition;
+		player1.currentGridPosition = tile2.gridPosition;
+		player2.currentGridPosition = tile1.gridPosition;
 
 		bool isPlayer1Stacked = PlayerUtility.instance.isStacked(player1);
 		bool isPlayer2Stacked = PlayerUtility.instance.isStacked(player2);
@@ -652,9 +652,9 @@ public class UndoManager : MonoBehaviour
 		int index = player.stackedPlayers.Count - stackCount;
 		Player splitedPlayer = PlayerUtility.instance.getPlayer(player.stackedPlayers[index]);
 
-		List<PlayerType> temp = player.stackedPlayers.GetRange(index, stackCount);
-		temp.RemoveAt(0);
-		splitedPlayer.stackedPlayers = temp;
+		List<PlayerType> carriedPlayers = player.stackedPlayers.GetRange(index, stackCount);
+		carriedPlayers.RemoveAt(0);
+		splitedPlayer.stackedPlayers = carriedPlayers;
 
 		PlayerUtility.instance.UpdatePlayerColliderSize(splitedPlayer);
 		splitedPlayer.gameObject.GetComponent<BoxCollider>().enabled = true;
