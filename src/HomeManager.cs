@@ -217,14 +217,14 @@ public Transform titleAnimation;
 			DataManager.setCurrentTheme ();
 		}
 		// The loading panel's children must be in order: 0 is the chapter title, 1 is the count.
-		Transform countLable = LoadingPanel.GetChild (1);
+		Transform countLabel = LoadingPanel.GetChild (1);
 		Transform title = LoadingPanel.GetChild (0);
 		// The label shows the level index against the chapter total. For example, index 3 in a
 		// 20-level book gives "3/20".
-		countLable.GetComponent<Text>().text = levelIndex + "/" + DataManager.levelsCount [bookIndex];
+		countLabel.GetComponent<Text>().text = levelIndex + "/" + DataManager.levelsCount [bookIndex];
 		title.GetComponent<Text>().text = LanguageManager.currentLanguage[DataManager.chapterName [bookIndex]];
 		LoadingPanel.gameObject.SetActive (true);
-		StartCoroutine (startLevelLoadAnimation(bookIndex , title, countLable));
+		StartCoroutine (startLevelLoadAnimation(bookIndex , title, countLabel));
 
 	}
 	IEnumerator LoadGameScene()
@@ -235,7 +235,7 @@ public Transform titleAnimation;
 			yield return null;
 		}
 	}
-	IEnumerator startLevelLoadAnimation(int bookIndex, Transform title, Transform countLable){
+	IEnumerator startLevelLoadAnimation(int bookIndex, Transform title, Transform countLabel){
 		// Waiting one frame lets the panel activated by the caller become active before its
 		// colours are set.
 		yield return new WaitForEndOfFrame ();
@@ -245,14 +245,14 @@ public Transform titleAnimation;
 	
 		LoadingPanel.GetComponent<Image> ().color = loadingBGColor;
 		title.GetComponent<Text> ().color = loadingTitleColor;
-		countLable.GetComponent<Text> ().color = loadingCountColor;
+		countLabel.GetComponent<Text> ().color = loadingCountColor;
 		// From() tweens from alpha 0 up to the theme colour just assigned, so each element fades
 		// in.
 		LoadingPanel.GetComponent<Image> ().DOFade (0, 0.2f).From ();
 		title.GetComponent<Text> ().DOFade (0, 0.5f).From ();
 		gredeint.DOFade (0, 0.5f);
 		// The scene load starts only when the count fade ends, 0.5 s after the animation begins.
-		countLable.GetComponent<Text> ().DOFade (0, 0.5f).From ().OnComplete (delegate {
+		countLabel.GetComponent<Text> ().DOFade (0, 0.5f).From ().OnComplete (delegate {
 			StartCoroutine(LoadGameScene());
 		});
 	}
@@ -296,11 +296,11 @@ public Transform titleAnimation;
 					int bookIndex = PlayerPrefManager.getCurrentBookInt ();
 					int levelIndex = PlayerPrefManager.getCurrentLevelInt ();
 					Transform title = LoadingPanel.GetChild (0);
-					Transform countLable = LoadingPanel.GetChild (1);
-					countLable.GetComponent<Text> ().text = levelIndex + "/" + DataManager.levelsCount [bookIndex];
+					Transform countLabel = LoadingPanel.GetChild (1);
+					countLabel.GetComponent<Text> ().text = levelIndex + "/" + DataManager.levelsCount [bookIndex];
 					title.GetComponent<Text> ().text = LanguageManager.currentLanguage [DataManager.chapterName [bookIndex]];
 					LoadingPanel.gameObject.SetActive (true);
-					StartCoroutine (startLevelLoadAnimation (bookIndex, title, countLable));
+					StartCoroutine (startLevelLoadAnimation (bookIndex, title, countLabel));
 
 					PlayerPrefs.SetInt ("isFirstTime", 0);
 
@@ -372,9 +372,9 @@ public Transform titleAnimation;
 	#endregion
 	#region settingsPage
 	public void hapticButtonClicked() {
-		bool value = PlayerPrefManager.isHapticOn ();
+		bool hapticOn = PlayerPrefManager.isHapticOn ();
 
-		if (value) {
+		if (hapticOn) {
 			SoundManager.instance.playButtonOffSound ();
 		} else {
 			SoundManager.instance.playTapSound ();
@@ -385,14 +385,14 @@ public Transform titleAnimation;
 		DOTween.Sequence ()
 			.Join (hapticButton.GetComponent<RectTransform> ().DOScale (0.9f, 0.1f))
 			.AppendCallback (delegate {
-				if(!value){
+				if(!hapticOn){
 					GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Haptic On");
 					instance.enableButton (hapticButton.transform);
 				}else{
 					GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Haptic Off");
 					instance.disableButton (hapticButton.transform);
 				}
-				PlayerPrefManager.updateHaptic(!value);
+				PlayerPrefManager.updateHaptic(!hapticOn);
 			})
 			.Append (hapticButton.GetComponent<RectTransform> ().DOScale (1f, 0.1f));
 	}
@@ -403,8 +403,8 @@ public Transform titleAnimation;
 	}
 
 	public void iCloudButtonClicked() {
-		bool value = PlayerPrefManager.isiCloudOn ();
-		if (value) {
+		bool iCloudOn = PlayerPrefManager.isiCloudOn ();
+		if (iCloudOn) {
 			SoundManager.instance.playButtonOffSound ();
 		} else {
 			SoundManager.instance.playTapSound ();
@@ -413,7 +413,7 @@ public Transform titleAnimation;
 		DOTween.Sequence ()
 			.Join (iCloudButton.GetComponent<RectTransform> ().DOScale (0.9f, 0.1f))
 			.AppendCallback (delegate {
-				if(!value){
+				if(!iCloudOn){
 					// Only when the user is authenticated does the "enabled" toast appear.
 					// Otherwise the cloud manager is initialised and the button is enabled without
 					// a toast.
@@ -432,7 +432,7 @@ public Transform titleAnimation;
 					ShowToast.instance.ShowToastWithString("Cloud Service Disabled!");
 				}
 				// The preference flips in both branches, whatever the authentication result.
-				PlayerPrefManager.updateiCloud(!value);
+				PlayerPrefManager.updateiCloud(!iCloudOn);
 				iCloudManager.instance.checkValue();
 			})
 			.Append (iCloudButton.GetComponent<RectTransform> ().DOScale (1f, 0.1f));

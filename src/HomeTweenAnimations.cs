@@ -23,52 +23,52 @@ public class HomeTweenAnimations : MonoBehaviour
 	/// </summary>
 	public Sequence titleAnimation()
 	{
-		var ch = HomeManager.instance.mainTitle.GetChild(0);
-		var first = ch.GetChild(0);
-		var second = ch.GetChild(1);
-		var title = ch.GetChild(2);
+		var titleHolder = HomeManager.instance.mainTitle.GetChild(0);
+		var first = titleHolder.GetChild(0);
+		var second = titleHolder.GetChild(1);
+		var title = titleHolder.GetChild(2);
 
-		Sequence sss = DOTween.Sequence();
-		sss.AppendInterval(0.5f);
-		sss.Append(second.GetComponent<SpriteRenderer>().DOColor(Color.white,1.0f));
+		Sequence secondSeq = DOTween.Sequence();
+		secondSeq.AppendInterval(0.5f);
+		secondSeq.Append(second.GetComponent<SpriteRenderer>().DOColor(Color.white,1.0f));
 		// From() starts the sprite 1.7 units below its current local position and moves it back up
 		// over 2 seconds.
-		sss.Join(second.DOLocalMoveY(second.localPosition.y-1.7f,2f).From());
-		sss.AppendCallback(()=>{
+		secondSeq.Join(second.DOLocalMoveY(second.localPosition.y-1.7f,2f).From());
+		secondSeq.AppendCallback(()=>{
 			HomeManager.instance.moreButton.GetComponent<CanvasGroup>().DOFade(1.0f,0.5f);
 			HomeManager.instance.levelSelectionButton.GetComponent<CanvasGroup>().DOFade(1.0f,0.5f);
 
 		});
 
-		Sequence ssss = DOTween.Sequence();
-		ssss.AppendInterval(0.6f);
-		ssss.Append(first.GetComponent<SpriteRenderer>().DOColor(Color.white,1.0f));
-		ssss.Join(first.DOLocalMoveY(first.localPosition.y-1.7f,2f).From());
-		ssss.AppendCallback(()=>{
+		Sequence firstSeq = DOTween.Sequence();
+		firstSeq.AppendInterval(0.6f);
+		firstSeq.Append(first.GetComponent<SpriteRenderer>().DOColor(Color.white,1.0f));
+		firstSeq.Join(first.DOLocalMoveY(first.localPosition.y-1.7f,2f).From());
+		firstSeq.AppendCallback(()=>{
 			// Home buttons accept input only after the first sprite has finished moving, about 2.6
 			// seconds in.
 			HomeManager.instance.homeScreenPanel.GetComponent<CanvasGroup>().blocksRaycasts = true;
 		});
 
 
-		Sequence sssss = DOTween.Sequence();
-		sssss.AppendInterval(1.0f);
-		sssss.AppendCallback(()=>{
+		Sequence titleSeq = DOTween.Sequence();
+		titleSeq.AppendInterval(1.0f);
+		titleSeq.AppendCallback(()=>{
 			title.gameObject.SetActive(true);
 		});
 
 		// Joined at the 1.0 second mark, so the scale runs while the title is activated; the
 		// callback after it fires at about 5 seconds.
-		sssss.Join(title.DOScale(new Vector3(1,1,1),2f));
-		sssss.AppendInterval(2);
-		sssss.AppendCallback(()=>{
+		titleSeq.Join(title.DOScale(new Vector3(1,1,1),2f));
+		titleSeq.AppendInterval(2);
+		titleSeq.AppendCallback(()=>{
 			HomeManager.instance.resetGlitchTimer();
 			HomeManager.instance.homeScreenShown = true;		
-			ch.GetComponent<RandomMovement>().startRandomMovement();
+			titleHolder.GetComponent<RandomMovement>().startRandomMovement();
 			AndroidPageNavigation.instance.screenType = 0;
 		});
 
-		return sssss;
+		return titleSeq;
 	}
 
 
@@ -114,14 +114,14 @@ public class HomeTweenAnimations : MonoBehaviour
 		// Only the first child blinks, after the box has finished its own blink.
 		if(box.childCount != 0)
 		{
-			Material m1 = box.GetChild(0).GetComponent<MeshRenderer>().material;
-			s.Append(m1.DOFade(0.8f,0.1f));
+			Material childMat = box.GetChild(0).GetComponent<MeshRenderer>().material;
+			s.Append(childMat.DOFade(0.8f,0.1f));
 			s.AppendInterval(0.1f);
-			s.Append(m1.DOFade(1.0f,0.1f));
+			s.Append(childMat.DOFade(1.0f,0.1f));
 			s.AppendInterval(0.1f);
-			s.Append(m1.DOFade(0.5f,0.1f));
+			s.Append(childMat.DOFade(0.5f,0.1f));
 			s.AppendInterval(0.1f);
-			s.Append(m1.DOFade(0.7f,0.1f));
+			s.Append(childMat.DOFade(0.7f,0.1f));
 		}
 
 		return s;

@@ -74,12 +74,12 @@ public class LevelSelectionConnector : MonoBehaviour
     {
        // Offsets up to 0.4 are applied on local Y and Z around position; X stays fixed, e.g.
        // position (0,1,2) gives Y in 0.6 to 1.4 and Z in 1.6 to 2.4.
-       float x = Random.Range(0,0.4f);
        float y = Random.Range(0,0.4f);
-       float y1 = position.y + (Random.Range(0,2)==0 ? x : -x);
-       float x1 = position.z + (Random.Range(0,2)==0 ? y : -y);
+       float z = Random.Range(0,0.4f);
+       float y1 = position.y + (Random.Range(0,2)==0 ? y : -y);
+       float z1 = position.z + (Random.Range(0,2)==0 ? z : -z);
 
-       return new Vector3(position.x,y1,x1);
+       return new Vector3(position.x,y1,z1);
     }
 
     Vector3 getRandomRotation()

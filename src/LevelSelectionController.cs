@@ -46,7 +46,7 @@ public class LevelSelectionController : MonoBehaviour
     private DG.Tweening.Sequence titleSeq;
     LevelSelectionConnector previousOne;
     LevelSelectionConnector currentOne;
-    private Vector3 titilePosition = Vector3.zero;
+    private Vector3 titlePosition = Vector3.zero;
 
     void Awake()
     {
@@ -98,7 +98,7 @@ public class LevelSelectionController : MonoBehaviour
                 y++;
                 LevelSelectionConnector connector = level.GetComponent<LevelSelectionConnector>();
                 Transform levelParent = level.GetChild(0);
-                TextMesh textBg = levelParent.GetChild(0).GetComponent<TextMesh>(); ;
+                TextMesh textBg = levelParent.GetChild(0).GetComponent<TextMesh>();
                 textBg.text = level.name;
                 textBg.transform.localRotation = Quaternion.Euler(Vector3.zero);
                 textBg.transform.localPosition = new Vector3(0, -0.61f, 0);
@@ -123,13 +123,11 @@ public class LevelSelectionController : MonoBehaviour
                 {
                     bgColor = content;
                     bgColor.a = 1f;
-                    highLightColor = highLightColor;
-                    textBg.text = (DataManager.getCurrentLevelNumber(z, level.name)).ToString();
+                    textBg.text = DataManager.getCurrentLevelNumber(z, level.name).ToString();
                     textBg.transform.localPosition = new Vector3(0, -0.93f, 0);
                     textBg.fontSize = 34;
                     highLightColor.a = 1f;
                     textBg.color = highLightColor;
-                    activeColor = activeColor;
                     activeColor.a = 1f;
 
                     // Current level swaps colours so its tile is drawn dark with the highlight as
@@ -139,7 +137,6 @@ public class LevelSelectionController : MonoBehaviour
                         highLightColor = bgColor;
                         highLightColor.a = 1f;
 
-                        activeColor = activeColor;
                         activeColor.a = 1f;
                         bgColor = new Color(12f / 255f, 15f / 255f, 17f / 255f);
                         levelParent.GetChild(3).GetComponent<MeshRenderer>().material.mainTexture = null;
@@ -164,7 +161,6 @@ public class LevelSelectionController : MonoBehaviour
 
                     bgColor = content;
                     bgColor.a = .7f;
-                    activeColor = activeColor;
                     activeColor.a = .7f;
                     highLightColor = bgColor;
                     highLightColor.a = 1f;
@@ -303,7 +299,7 @@ public class LevelSelectionController : MonoBehaviour
         // Pointer pixels become world Z by dividing by scrollSpeed, e.g. 100 px at 10 gives 10,
         // capped at ±20 per event.
         float zPos = eventData.delta.x / this.scrollSpeed;
-        float particleZPos = eventData.delta.x / this.particleScrollSpeed;
+        float particleXDelta = eventData.delta.x / this.particleScrollSpeed;
 
         if (eventData.delta.x < 0)
         {
@@ -313,7 +309,7 @@ public class LevelSelectionController : MonoBehaviour
             }
 
             float newZ = transform.localPosition.z + zPos;
-            float particleXPos = HomeManager.instance.particle.localPosition.x + particleZPos;
+            float particleXPos = HomeManager.instance.particle.localPosition.x + particleXDelta;
 
             // Left limit is seven cells past the first book plus 5 of overscroll, i.e. -152; the
             // right limit allows 5 of overscroll.
@@ -331,7 +327,7 @@ public class LevelSelectionController : MonoBehaviour
             }
 
             float newZ = transform.localPosition.z + zPos;
-            float particleXPos = HomeManager.instance.particle.localPosition.x + particleZPos;
+            float particleXPos = HomeManager.instance.particle.localPosition.x + particleXDelta;
 
             if (newZ > 5)
                 newZ = 5;
@@ -418,16 +414,14 @@ public class LevelSelectionController : MonoBehaviour
 
     private void GetTargetPosition(int index, ref Vector3 targetPos)
     {
-        float temp = cellSpacing * index;
-        targetPos = new Vector3(0, 0, -temp);
+        targetPos = new Vector3(0, 0, -(cellSpacing * index));
     }
 
     private void GetParticleTargetPosition(int index, ref Vector3 targetPos)
     {
         // Chapter n moves the plane left by (n + 1) * particleSpacing, e.g. chapter 2 is 12 left
         // of particlePosition.
-        float newVal = HomeManager.instance.particlePosition.x - ((index * particleSpacing) + particleSpacing);
-        targetPos = new Vector3(newVal, HomeManager.instance.particlePosition.y, HomeManager.instance.particlePosition.z);
+        targetPos = new Vector3(HomeManager.instance.particlePosition.x - ((index * particleSpacing) + particleSpacing), HomeManager.instance.particlePosition.y, HomeManager.instance.particlePosition.z);
     }
 
     /// <summary>
@@ -452,12 +446,12 @@ public class LevelSelectionController : MonoBehaviour
 
         // The first stored title position is kept as home so repeated opens and slides always
         // start from the same place.
-        if (titilePosition != Vector3.zero)
+        if (titlePosition != Vector3.zero)
         {
-            HomeManager.instance.chapterTitle.localPosition = titilePosition;
+            HomeManager.instance.chapterTitle.localPosition = titlePosition;
         } else
         {
-            titilePosition = HomeManager.instance.chapterTitle.localPosition;
+            titlePosition = HomeManager.instance.chapterTitle.localPosition;
         }
 
         pageNavigation.DOScale(new Vector3(.06f, 0.06f, 0.06f), .7f);
@@ -532,7 +526,7 @@ public class LevelSelectionController : MonoBehaviour
         //Change Color 
         for (int i = 0; i < pageNavigation.childCount; i++)
         {
-            Transform children = pageNavigation.GetChild(i);
+            Transform navigationDot = pageNavigation.GetChild(i);
             // Alpha is never restored inside the loop, so from the first locked book onward every
             // dot stays at half alpha.
             if (HomeManager.instance.unlockedBookInt < i)
@@ -540,8 +534,8 @@ public class LevelSelectionController : MonoBehaviour
                 activeColor.a = .5f;
                 normalColor.a = .5f;
             }
-            children.GetComponent<MeshRenderer>().material.color = normalColor;
-            children.GetChild(0).GetComponent<MeshRenderer>().material.color = activeColor;
+            navigationDot.GetComponent<MeshRenderer>().material.color = normalColor;
+            navigationDot.GetChild(0).GetComponent<MeshRenderer>().material.color = activeColor;
         }
     }
 
@@ -650,14 +644,14 @@ public class LevelSelectionController : MonoBehaviour
     /// </summary>
     public void changeText(int currIndex, int prevIndex)
     {
-        if (titilePosition == Vector3.zero)
-            titilePosition = HomeManager.instance.chapterTitle.localPosition;
+        if (titlePosition == Vector3.zero)
+            titlePosition = HomeManager.instance.chapterTitle.localPosition;
         // Kills an unfinished slide so quick swipes do not stack animations on the title.
         titleSeq.Kill();
 
         HomeManager.instance.chapterTitleTemp.GetComponent<Text>().DOFade(0, 0f);
         HomeManager.instance.chapterTitle.GetComponent<Text>().DOFade(1, 0f);
-        HomeManager.instance.chapterTitle.localPosition = titilePosition;
+        HomeManager.instance.chapterTitle.localPosition = titlePosition;
 
         titleSeq = DOTween.Sequence();
 
@@ -665,14 +659,14 @@ public class LevelSelectionController : MonoBehaviour
         if (currIndex > prevIndex)
         {
 
-            HomeManager.instance.chapterTitleTemp.localPosition = titilePosition + Vector3.right * 200;
+            HomeManager.instance.chapterTitleTemp.localPosition = titlePosition + Vector3.right * 200;
 
             titleSeq.Join(HomeManager.instance.chapterTitle.DOLocalMoveX(HomeManager.instance.chapterTitle.localPosition.x - 200, .3f));
             titleSeq.Join(HomeManager.instance.chapterTitleTemp.DOLocalMoveX(HomeManager.instance.chapterTitleTemp.localPosition.x - 200, .3f));
         }
         else
         {
-            HomeManager.instance.chapterTitleTemp.localPosition = titilePosition + Vector3.left * 200;
+            HomeManager.instance.chapterTitleTemp.localPosition = titlePosition + Vector3.left * 200;
 
             titleSeq.Join(HomeManager.instance.chapterTitle.DOLocalMoveX(HomeManager.instance.chapterTitle.localPosition.x + 200, .3f));
             titleSeq.Join(HomeManager.instance.chapterTitleTemp.DOLocalMoveX(HomeManager.instance.chapterTitleTemp.localPosition.x + 200, .3f));

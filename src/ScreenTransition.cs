@@ -70,10 +70,10 @@ public class ScreenTransition : MonoBehaviour
 		sequence.Join(HomeManager.instance.levelSelectionButton.GetComponent<CanvasGroup>().DOFade(0f,0.2f));
 		sequence.Join(HomeManager.instance.morePanel.GetComponent<Image>().DOFade(0.3f,0.4f));
 		sequence.Join(HomeManager.instance.morePanel.GetChild(0).GetComponent<Image>().DOFade(1f,0.4f));
-		// This is the camera height, not the width, because there is no aspect factor. It is used
-		// for the title's Z push.
-		float cameraOrthographicWidth= Camera.main.orthographicSize * 2 ;
-		sequence.Join(HomeManager.instance.mainTitle.DOLocalMoveZ(cameraOrthographicWidth/2+2.15f,0.4f));
+		// This is the camera height, as there is no aspect factor. It is used for the title's Z
+		// push.
+		float cameraOrthographicHeight= Camera.main.orthographicSize * 2 ;
+		sequence.Join(HomeManager.instance.mainTitle.DOLocalMoveZ(cameraOrthographicHeight/2+2.15f,0.4f));
 		sequence.Join(HomeManager.instance.morePanel.GetChild(1).GetComponent<CanvasGroup>().DOFade(1f,0.25f));
 		sequence.Join(HomeManager.instance.morePanel.GetChild(1).DOLocalMoveY(0f,0.4f));
 		if (!PlayerPrefManager.savePowerIsOn()) {
@@ -152,14 +152,14 @@ public class ScreenTransition : MonoBehaviour
 		// fading.
 		HomeManager.instance.levelSelectionPanel.GetComponentInChildren<ScrollCont>().targetIndex=HomeManager.instance.currentBookInt-1;
 		HomeManager.instance.levelSelectionPanel.GetComponentInChildren<ScrollCont>().scrolltoIndex();
-		Text countLable= HomeManager.instance.transitionPanel.GetChild(0).GetComponent<Text>();
-		Text congrateLable= HomeManager.instance.transitionPanel.GetChild(1).GetComponent<Text>();
-		countLable.color=DataManager.getCurrentThemeColorWithName("loadingText1");
-		congrateLable.color=DataManager.getCurrentThemeColorWithName("loadingText2");
+		Text countLabel= HomeManager.instance.transitionPanel.GetChild(0).GetComponent<Text>();
+		Text congratsLabel= HomeManager.instance.transitionPanel.GetChild(1).GetComponent<Text>();
+		countLabel.color=DataManager.getCurrentThemeColorWithName("loadingText1");
+		congratsLabel.color=DataManager.getCurrentThemeColorWithName("loadingText2");
 		// The name is taken from the previous book, because the chapterName index is the current
 		// book minus one. A current book of 0 would give index -1 and throw.
-		countLable.text="'"+LanguageManager.currentLanguage[DataManager.chapterName[PlayerPrefManager.getCurrentBookInt()-1]]+"' "+ LanguageManager.currentLanguage["Completed"]+".";
-		congrateLable.text=LanguageManager.currentLanguage["CONGRATULATIONS!"];
+		countLabel.text="'"+LanguageManager.currentLanguage[DataManager.chapterName[PlayerPrefManager.getCurrentBookInt()-1]]+"' "+ LanguageManager.currentLanguage["Completed"]+".";
+		congratsLabel.text=LanguageManager.currentLanguage["CONGRATULATIONS!"];
 
 		// The theme switches only after the overlay and label colours have been copied from the
 		// old theme, so the overlay keeps the finished book's colours while the panels behind it
@@ -171,11 +171,11 @@ public class ScreenTransition : MonoBehaviour
 		// back in. The callback runs only once the fade-out is done, so the player never sees the
 		// text change while it is visible.
 		if (newBook) {
-			sequence.Join(countLable.DOFade(0,0.2f));	
+			sequence.Join(countLabel.DOFade(0,0.2f));	
 			sequence.AppendCallback(()=> {
-				countLable.text=LanguageManager.currentLanguage["New Book Unlocked"];
+				countLabel.text=LanguageManager.currentLanguage["New Book Unlocked"];
 			});
-			sequence.Append(countLable.DOFade(1,0.2f));	
+			sequence.Append(countLabel.DOFade(1,0.2f));	
 			sequence.AppendInterval(1.5f);
 		}
 		else {
@@ -192,8 +192,8 @@ public class ScreenTransition : MonoBehaviour
 				// animation are joined to it so they all start together.
 				sequence.Append(HomeManager.instance.transitionPanel.GetComponent<Image>().DOFade(0,1f));
 				sequence.Join(c);
-				sequence.Join(countLable.DOFade(0,0.3f));
-				sequence.Join(congrateLable.DOFade(0,0.3f));
+				sequence.Join(countLabel.DOFade(0,0.3f));
+				sequence.Join(congratsLabel.DOFade(0,0.3f));
 		return sequence;
 
 	}

@@ -28,7 +28,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     private float minDistance;
     private int minIndex;
     private bool goToHome= false;
-    private Vector3 titilePosition = Vector3.zero;
+    private Vector3 titlePosition = Vector3.zero;
     private Sequence titleSeq;
 
     private Vector2 delta = Vector2.zero;
@@ -110,17 +110,17 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     private void CheckChildPosition(int index)
     {
         Transform child = children[index];
-        float distanceTemp = Mathf.Abs(rect.localPosition.x - distance[index]);
+        float childDistance = Mathf.Abs(rect.localPosition.x - distance[index]);
         // Scale falls linearly from maxScale by 1 per commonDifference of distance. With the 5 and
         // 3 defaults, a neighbour one page away (2 * commonDifference) ends at 3, the minScale.
-        float scale = (((((-1 / commonDifference) * distanceTemp)) + maxScale));
+        float scale = (((((-1 / commonDifference) * childDistance)) + maxScale));
         child.localScale = Vector3.Lerp(child.localScale, new Vector3(scale, scale, child.localScale.z), Time.deltaTime * 70f);
 
        
 
-        if (distanceTemp < minDistance)
+        if (childDistance < minDistance)
         {
-            minDistance = distanceTemp;
+            minDistance = childDistance;
             minIndex = index;
         }
 
@@ -130,7 +130,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     {
         yield return new WaitForEndOfFrame();
         
-        List<Vector3> localPosition = new List<Vector3>();
+        List<Vector3> childPositions = new List<Vector3>();
         // Offset of the middle page. children.Length / 2 is integer division, so Round has no
         // effect. Example: 5 pages of 100 + 20 gives 240.
         startX = (grid.cellSize.x + grid.spacing.x) * Mathf.Round((children.Length / 2));
@@ -138,7 +138,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         for (int i = 0; i < grid.transform.childCount; i++)
         {
             Transform child = grid.transform.GetChild(i);
-            localPosition.Add(child.localPosition);
+            childPositions.Add(child.localPosition);
             children[i] = child;
             // The content x that brings child i to the centre is the negated child x.
             distance[i] = -children[i].transform.localPosition.x;
@@ -155,7 +155,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         int j = 0;
         foreach (Transform child in rect.transform)
         {
-            child.localPosition = localPosition[j];
+            child.localPosition = childPositions[j];
             child.GetChild(0).gameObject.SetActive(true);
             j++;
         }
@@ -189,7 +189,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         HomeManager.instance.levelSelectionBack.GetComponent<CanvasGroup>().DOFade(0,0);
         HomeManager.instance.chapterTitle.GetComponent<Text>().DOFade(0, 0);
         print(DataManager.chapterName[targetIndex]);
-        print(LanguageManager.currentLanguage[DataManager.chapterName[targetIndex]]); ;
+        print(LanguageManager.currentLanguage[DataManager.chapterName[targetIndex]]);
         HomeManager.instance.chapterTitle.GetComponent<Text>().text = LanguageManager.currentLanguage[DataManager.chapterName[targetIndex]];
         rect.localPosition = GetTargetPosition(targetIndex);
 
@@ -227,13 +227,13 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 
         // The title's resting position is recorded on the first call and restored on later calls,
         // so a title slide that was cut short cannot shift it.
-        if (titilePosition!=Vector3.zero)
+        if (titlePosition!=Vector3.zero)
         {
-            HomeManager.instance.chapterTitle.localPosition = titilePosition;
+            HomeManager.instance.chapterTitle.localPosition = titlePosition;
         }
         else
         {
-            titilePosition = HomeManager.instance.chapterTitle.localPosition;
+            titlePosition = HomeManager.instance.chapterTitle.localPosition;
         }
     }
     public void animateToIndex(int index)
@@ -265,14 +265,15 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
 
     private void InitializeButtonsAndEvents()
     {
-        int c1 = PlayerPrefManager.getCurrentBookInt();
-        int c2 = PlayerPrefManager.getUnlockedBookInt();
-        int c3 = PlayerPrefManager.getCurrentLevelInt();
-        int c4 = PlayerPrefManager.getUnlockedLevelInt();
+        int currentBook = PlayerPrefManager.getCurrentBookInt();
+        int unlockedBook = PlayerPrefManager.getUnlockedBookInt();
+        int currentLevel = PlayerPrefManager.getCurrentLevelInt();
+        int unlockedLevel = PlayerPrefManager.getUnlockedLevelInt();
         Color col = gray;
         int i = 0;
         // Levels are unlocked in order. checkLevel stays true until the first level past the
-        // unlocked chapter (c2) or level (c4) is reached, and every later button stays locked.
+        // unlocked chapter (unlockedBook) or level (unlockedLevel) is reached, and every later
+        // button stays locked.
         foreach (Transform child in rect.transform)
         {
 
@@ -291,13 +292,13 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
                 if (checkLevel)
                 {
                     // i is the chapter index and j the 1-based level number within it.
-                    if (i > c2)
+                    if (i > unlockedBook)
                     {
                         checkLevel = false;
                     }
-                    else if (i == c2)
+                    else if (i == unlockedBook)
                     {
-                        if (j > c4)
+                        if (j > unlockedLevel)
                         {
                             checkLevel = false;
                         }
@@ -320,7 +321,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
                     dots.a = 0.4f;
                     // The current level is drawn inverted: a bg-coloured label on the theme
                     // colour, with the background image sprite cleared.
-                    if (c1 == i && j == c3)
+                    if (currentBook == i && j == currentLevel)
                     {
                         textColor = bg;
 
@@ -374,11 +375,11 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         }
     }
 
-    private void LevelClicked(GameObject obj)
+    private void LevelClicked(GameObject levelButton)
     {
         SoundManager.instance.playTapSound();
-        int level = int.Parse(obj.name);
-        HomeManager.instance.levelSelectedAction(currentIndex, level, obj.transform.Find("Main").position);
+        int level = int.Parse(levelButton.name);
+        HomeManager.instance.levelSelectedAction(currentIndex, level, levelButton.transform.Find("Main").position);
         
     }
 
@@ -389,9 +390,9 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     /// </summary>
     public void ChangeColor(int currIndex, int prevIndex)
     {
-        if (titilePosition == Vector3.zero)
+        if (titlePosition == Vector3.zero)
         {
-            titilePosition = HomeManager.instance.chapterTitle.localPosition;
+            titlePosition = HomeManager.instance.chapterTitle.localPosition;
         }
         // Kills a slide still running so two slides never overlap; the title is reset to its
         // resting position first.
@@ -399,7 +400,7 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         HomeManager.instance.chapterTitleTemp.GetComponent<Text>().DOFade(0, 0);
         HomeManager.instance.chapterTitle.GetComponent<Text>().DOFade(1, 0);
 
-        HomeManager.instance.chapterTitle.localPosition = titilePosition;
+        HomeManager.instance.chapterTitle.localPosition = titlePosition;
 
 
         titleSeq = DOTween.Sequence();
@@ -407,13 +408,13 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         HomeManager.instance.chapterTitleTemp.GetComponent<Text>().text = LanguageManager.currentLanguage[DataManager.chapterName[currIndex]];
         if (currIndex>prevIndex)
         {
-            HomeManager.instance.chapterTitleTemp.localPosition = titilePosition + new Vector3(200, 0, 0);
+            HomeManager.instance.chapterTitleTemp.localPosition = titlePosition + new Vector3(200, 0, 0);
             titleSeq.Join(HomeManager.instance.chapterTitle.DOLocalMoveX(HomeManager.instance.chapterTitle.localPosition.x - 200, 0.3f));
             titleSeq.Join(HomeManager.instance.chapterTitleTemp.DOLocalMoveX(HomeManager.instance.chapterTitleTemp.localPosition.x - 200, 0.3f));
         }
         else
         {
-            HomeManager.instance.chapterTitleTemp.localPosition = titilePosition + new Vector3(-200, 0, 0);
+            HomeManager.instance.chapterTitleTemp.localPosition = titlePosition + new Vector3(-200, 0, 0);
             titleSeq.Join(HomeManager.instance.chapterTitle.DOLocalMoveX(HomeManager.instance.chapterTitle.localPosition.x + 200, 0.3f));
             titleSeq.Join(HomeManager.instance.chapterTitleTemp.DOLocalMoveX(HomeManager.instance.chapterTitleTemp.localPosition.x + 200, 0.3f));
         }
@@ -465,12 +466,12 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     {
         Transform group = children[index].GetChild(0);
         children[index].GetComponent<CanvasGroup>().blocksRaycasts = false;
-        foreach (Transform b in group.transform)
+        foreach (Transform button in group.transform)
         {
-            if (b.gameObject.activeSelf)
+            if (button.gameObject.activeSelf)
             {
                 // Only active buttons are tinted gray, while enableGroup clears every button.
-                b.GetChild(1).GetComponent<Image>().DOColor(gray, 0.5f);
+                button.GetChild(1).GetComponent<Image>().DOColor(gray, 0.5f);
             }
         }
     }
@@ -478,9 +479,9 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     {
         Transform group = children[index].GetChild(0);
         children[index].GetComponent<CanvasGroup>().blocksRaycasts = true;
-        foreach (Transform b in group.transform)
+        foreach (Transform button in group.transform)
         {
-            b.GetChild(1).GetComponent<Image>().DOColor(Color.clear, 0.5f);
+            button.GetChild(1).GetComponent<Image>().DOColor(Color.clear, 0.5f);
         }
     }
 
@@ -494,15 +495,15 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     {
         // Drag is amplified 4x and capped at 700 per event. The target is clamped to half the
         // content width on either side.
-        float delt = eventData.delta.x*4;
+        float deltaX = eventData.delta.x*4;
         if (eventData.delta.x < 0)
         {
             
-            if ((delt )<-700f)
+            if (deltaX < -700f)
             {
-                delt = -700f;
+                deltaX = -700f;
             }
-            targetPos = new Vector2(rect.localPosition.x + (delt) , rect.localPosition.y);
+            targetPos = new Vector2(rect.localPosition.x + deltaX, rect.localPosition.y);
             if (targetPos.x <= -(rect.sizeDelta.x / 2))
             {
                 targetPos.x = -(rect.sizeDelta.x / 2);
@@ -512,11 +513,11 @@ public class ScrollCont : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
         else
         {
             
-            if ((delt) > 700f)
+            if (deltaX > 700f)
             {
-                delt = 700f;
+                deltaX = 700f;
             }
-            targetPos = new Vector2(rect.localPosition.x + (delt), rect.localPosition.y);
+            targetPos = new Vector2(rect.localPosition.x + deltaX, rect.localPosition.y);
             if (targetPos.x >= (rect.sizeDelta.x / 2))
             {
                 targetPos.x = (rect.sizeDelta.x / 2);

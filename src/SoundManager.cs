@@ -94,7 +94,7 @@ public class SoundManager : MonoBehaviour
             playTapSound();
         }
         Sequence seq = DOTween.Sequence();
-        seq.Join((musicButton.GetComponent<RectTransform>()).DOScale(0.9f, 0.1f));
+        seq.Join(musicButton.GetComponent<RectTransform>().DOScale(0.9f, 0.1f));
         seq.AppendCallback(() =>
         {
             if (!musicOn)
@@ -132,7 +132,7 @@ public class SoundManager : MonoBehaviour
         }
 
         Sequence seq = DOTween.Sequence();
-        seq.Join((soundButton.GetComponent<RectTransform>()).DOScale(0.9f, 0.1f));
+        seq.Join(soundButton.GetComponent<RectTransform>().DOScale(0.9f, 0.1f));
         seq.AppendCallback(() =>
         {
             if (!soundOn)
