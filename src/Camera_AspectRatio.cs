@@ -46,7 +46,7 @@ public class Camera_AspectRatio : MonoBehaviour {
 
 
         // Perform gradient plane resizing to fit in the current camera orthographicsize.
-        float height = (float)Camera.main.orthographicSize * 2.0f;
+        float height = Camera.main.orthographicSize * 2.0f;
         float width = height * Screen.width / Screen.height;
         // A Unity plane is 10 units wide at scale 1, so each size is divided by 10; height gets
         // heightOffset added to cover beyond the view.

@@ -30,34 +30,34 @@ public class FileGenerator : MonoBehaviour
             if (pair.Value.ContainsKey("triggerTargetGridPosition"))
             {
                 // Casts truncate toward zero, so (2.9, -1.7) becomes [2, -1].
-                Vector2 _V = (Vector2)pair.Value["triggerTargetGridPosition"];
-                pair.Value["triggerTargetGridPosition"] = new int[] { (int)_V.x, (int)_V.y };
+                Vector2 position = (Vector2)pair.Value["triggerTargetGridPosition"];
+                pair.Value["triggerTargetGridPosition"] = new int[] { (int)position.x, (int)position.y };
             }
             if (pair.Value.ContainsKey("jumpDestinationGridPosition"))
             {
-                Vector2 _V = (Vector2)pair.Value["jumpDestinationGridPosition"];
-                pair.Value["jumpDestinationGridPosition"] = new int[] { (int)_V.x, (int)_V.y };
+                Vector2 position = (Vector2)pair.Value["jumpDestinationGridPosition"];
+                pair.Value["jumpDestinationGridPosition"] = new int[] { (int)position.x, (int)position.y };
             }
             if (pair.Value.ContainsKey("jumpTileGridPosition"))
             {
-                Vector2 _V = (Vector2)pair.Value["jumpTileGridPosition"];
-                pair.Value["jumpTileGridPosition"] = new int[] { (int)_V.x, (int)_V.y };
+                Vector2 position = (Vector2)pair.Value["jumpTileGridPosition"];
+                pair.Value["jumpTileGridPosition"] = new int[] { (int)position.x, (int)position.y };
             }
             if (pair.Value.ContainsKey("swapPairGridPosition"))
             {
-                Vector2 _V = (Vector2)pair.Value["swapPairGridPosition"];
-                pair.Value["swapPairGridPosition"] = new int[] { (int)_V.x, (int)_V.y };
+                Vector2 position = (Vector2)pair.Value["swapPairGridPosition"];
+                pair.Value["swapPairGridPosition"] = new int[] { (int)position.x, (int)position.y };
             }
             if (pair.Value.ContainsKey("godPoweredTiles"))
             {
-                List<Vector2> _list = (List<Vector2>)pair.Value["godPoweredTiles"];
-                List<int[]> _li = new List<int[]>();
-                foreach (Vector2 _V in _list)
+                List<Vector2> positions = (List<Vector2>)pair.Value["godPoweredTiles"];
+                List<int[]> converted = new List<int[]>();
+                foreach (Vector2 position in positions)
                 {
-                    int[] values = { (int)_V.x, (int)_V.y };
-                    _li.Add(values);
+                    int[] values = { (int)position.x, (int)position.y };
+                    converted.Add(values);
                 }
-                pair.Value["godPoweredTiles"] = _li;
+                pair.Value["godPoweredTiles"] = converted;
             }
             // Key joins x and y with no separator, so (1, 12) and (11, 2) both give "112" and Add
             // throws on the duplicate.
@@ -67,19 +67,19 @@ public class FileGenerator : MonoBehaviour
         if (level.hintList != null)
         {
             // Each hint is exactly two positions; only indices 0 and 1 are read.
-            foreach (Vector2[] _v in level.hintList)
+            foreach (Vector2[] hint in level.hintList)
             {
-                int[][] _i = new int[2][];
-                _i[0] = new int[] { (int)_v[0].x, (int)_v[0].y };
-                _i[1] = new int[] { (int)_v[1].x, (int)_v[1].y };
-                _hints.Add(_i);
+                int[][] hintValues = new int[2][];
+                hintValues[0] = new int[] { (int)hint[0].x, (int)hint[0].y };
+                hintValues[1] = new int[] { (int)hint[1].x, (int)hint[1].y };
+                _hints.Add(hintValues);
             }
         }
         // The first element of each player entry must be a Vector2 grid position.
-        foreach (List<object> o in level.playerDetails)
+        foreach (List<object> playerDetail in level.playerDetails)
         {
-            Vector2 _d = (Vector2)o[0];
-            o[0] = new int[] { (int)_d.x, (int)_d.y };
+            Vector2 playerPosition = (Vector2)playerDetail[0];
+            playerDetail[0] = new int[] { (int)playerPosition.x, (int)playerPosition.y };
         }
         return new LevelData(lData, level.playerDetails, _hints);
     }

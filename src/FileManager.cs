@@ -27,21 +27,21 @@ public class FileManager : MonoBehaviour
 
     public static LevelData loadFile(string path)
     {
-        byte[] dataStream = ReadAllBytes(path);
+        byte[] fileBytes = ReadAllBytes(path);
         MemoryStream memoryStream = new MemoryStream();
-        memoryStream.Write(dataStream, 0, dataStream.Length);
+        memoryStream.Write(fileBytes, 0, fileBytes.Length);
         memoryStream.Seek(0, SeekOrigin.Begin);
         // Returns null if the stream holds a non-LevelData object.
-        LevelData d = new BinaryFormatter().Deserialize(memoryStream) as LevelData;
+        LevelData data = new BinaryFormatter().Deserialize(memoryStream) as LevelData;
         memoryStream.Close();
-        return d;
+        return data;
     }
-    static string getPath(int index, string _key)
+    static string getPath(int index, string levelId)
     {
         // Android jar URL into the APK's assets folder, which cannot be read with File IO, hence
         // WWW below.
         string baseFilePath = "jar:file://" + Application.dataPath + "!/assets/";
-        string path = index + "/" + _key + ".txt";
+        string path = index + "/" + levelId + ".txt";
         return Path.Combine(baseFilePath,path);
     }
     public static byte[] ReadAllBytes(string _filePath)

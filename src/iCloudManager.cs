@@ -112,26 +112,26 @@ public class iCloudManager : MonoBehaviour {
 		}
 		
 		
-		int ks = (int)NPBinding.CloudServices.GetDouble(levelKey);
-		int kb = (int)NPBinding.CloudServices.GetDouble(bookKey);
+		int cloud_level = (int)NPBinding.CloudServices.GetDouble(levelKey);
+		int cloud_book = (int)NPBinding.CloudServices.GetDouble(bookKey);
 		
 		
 		int local_level = PlayerPrefManager.getUnlockedLevelInt();
 		int local_book = PlayerPrefManager.getUnlockedBookInt();
 		
-		if(local_book > kb){
+		if(local_book > cloud_book){
 			NPBinding.CloudServices.SetDouble(levelKey, local_level);
 			NPBinding.CloudServices.SetDouble(bookKey, local_book);
 		}
-		else if(local_book == kb){
+		else if(local_book == cloud_book){
 			
-			if(ks < local_level ){
+			if(cloud_level < local_level ){
 				NPBinding.CloudServices.SetDouble(levelKey, local_level);
 				NPBinding.CloudServices.SetDouble(bookKey, local_book);
 			}
-			else if(ks != local_level){
-				PlayerPrefManager.setUnlockedLevelIndex(ks);
-				PlayerPrefManager.setUnlockedBookIndex(kb);
+			else if(cloud_level != local_level){
+				PlayerPrefManager.setUnlockedLevelIndex(cloud_level);
+				PlayerPrefManager.setUnlockedBookIndex(cloud_book);
 				
 				if(!PlayerPrefs.HasKey("isFirstTime")){
 					PlayerPrefs.SetInt("isFirstTime",0);
@@ -146,8 +146,8 @@ public class iCloudManager : MonoBehaviour {
 			}
 		}
 		else{
-			PlayerPrefManager.setUnlockedLevelIndex(ks);
-			PlayerPrefManager.setUnlockedBookIndex(kb);
+			PlayerPrefManager.setUnlockedLevelIndex(cloud_level);
+			PlayerPrefManager.setUnlockedBookIndex(cloud_book);
 			
 			if(!PlayerPrefs.HasKey("isFirstTime")){
 				PlayerPrefs.SetInt("isFirstTime",0);
