@@ -122,13 +122,13 @@ public static class GameScene
 		inGame.GetComponent<CanvasGroup>().alpha = 0;
 		B.UI("chapter", inGame, 600, 100, typeof(Text));
 		B.UI("levelNumber", B.UI("levelBox", inGame, 200, 100), 200, 100, typeof(Text));
-		var go = B.Button("goButton", main, gms.goButtonAciion);
-		var goGroup = go.gameObject.AddComponent<CanvasGroup>();
+		var goButton = B.Button("goButton", main, gms.goButtonAciion);
+		var goGroup = goButton.gameObject.AddComponent<CanvasGroup>();
 		goGroup.alpha = 0;
 		goGroup.blocksRaycasts = false;
-		B.Button("goHomeButton", go, gms.levelStartScreentoHome);
-		B.UI("Image", B.UI("loading", go, 100, 100), 100, 100, typeof(Image));
-		go.gameObject.SetActive(false);
+		B.Button("goHomeButton", goButton, gms.levelStartScreentoHome);
+		B.UI("Image", B.UI("loading", goButton, 100, 100), 100, 100, typeof(Image));
+		goButton.gameObject.SetActive(false);
 		gms.moreButton = B.Button("moreButton", main, gms.moreAction, typeof(CanvasGroup));
 		gms.undoButton = B.Button("undoButton", main, undo.startUndo, typeof(CanvasGroup));
 		gms.hintButton = B.Button("hintButton", main, gms.hintAction, typeof(CanvasGroup));

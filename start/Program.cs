@@ -88,20 +88,20 @@ public static class Launcher
 	public static void Execute(string line, TextWriter output)
 	{
 		Output = output;
-		string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0 || w[0].StartsWith("#")) return;
+		string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#")) return;
 		try
 		{
-			switch (w[0])
+			switch (words[0])
 			{
-				case "wait" when w.Length == 2: Engine.Run(Number(w[1])); return;
-				case "click" when w.Length == 2: Click(w[1], output); break;
-				case "tap" when w.Length == 2: Touch(Find(w[1], output), 0, Vector2.zero); break;
-				case "hold" when w.Length == 3: Touch(Find(w[1], output), Number(w[2]), Vector2.zero); break;
-				case "drag" when w.Length == 4: Drag(Find(w[1], output), new Vector2(Number(w[2]), Number(w[3]))); break;
-				case "back" when w.Length == 1: Engine.PressKey(KeyCode.Escape); Engine.Step(); break;
-				case "show" when w.Length == 1: Show(output); return;
-				case "quit" when w.Length == 1: Engine.Quit(); return;
+				case "wait" when words.Length == 2: Engine.Run(Number(words[1])); return;
+				case "click" when words.Length == 2: Click(words[1], output); break;
+				case "tap" when words.Length == 2: Touch(Find(words[1], output), 0, Vector2.zero); break;
+				case "hold" when words.Length == 3: Touch(Find(words[1], output), Number(words[2]), Vector2.zero); break;
+				case "drag" when words.Length == 4: Drag(Find(words[1], output), new Vector2(Number(words[2]), Number(words[3]))); break;
+				case "back" when words.Length == 1: Engine.PressKey(KeyCode.Escape); Engine.Step(); break;
+				case "show" when words.Length == 1: Show(output); return;
+				case "quit" when words.Length == 1: Engine.Quit(); return;
 				default: output.WriteLine("unknown command: " + line.Trim()); return;
 			}
 			Engine.Run(Settle);

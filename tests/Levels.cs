@@ -91,8 +91,8 @@ public static class Levels
             else if (piece > 0) level.playerDetails.Add(new List<object> { at, (PlayerType)piece, t.Skip(3).Select(Type).ToList() });
             else level.elementDetail[at] = Element(new[] { ElementType.EndPortal, ElementType.Flip, ElementType.PillarTile, ElementType.BrokenTile, ElementType.Empty }["EFPBX".IndexOf(t[0])]);
         }
-        for (int x = 0; x < 9; x++)
-            for (int y = 0; y < 9; y++)
+        for (int x = 0; x < level.mapSizeX; x++)
+            for (int y = 0; y < level.mapSizeY; y++)
                 if ((x < area[1] - '0' || x > area[3] - '0' || y < area[2] - '0' || y > area[4] - '0') && !level.elementDetail.ContainsKey(new Vector2(x, y)))
                     level.elementDetail[new Vector2(x, y)] = Element(ElementType.Empty);
         FileManager.saveFile(new GameObject("FileGenerator").AddComponent<FileGenerator>().iterateLevelData(level), Path.Combine(dir, "0", "0_2.txt"));
